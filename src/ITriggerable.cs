@@ -1,0 +1,7 @@
+/// <summary>
+/// Runs the object's effect for the given player.
+/// </summary>
+public interface ITriggerable
+{
+    void Trigger(PlayerBehavior player);
+}

@@ -1,0 +1,59 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Polyglot;
+
+public class IntroTextLevelObject : MonoBehaviour, ISerializableLevelObject
+{
+	public string[] localizationIds;
+	public LocalizedText text;
+	public bool loop;
+	protected bool m_triggered;
+	protected int i;
+
+	private void OnEnable()
+	{
+		i = 0;
+		AudioManager.OnBeat.AddListener(AudioManager_OnBeat);
+		text.Key = localizationIds[i];
+		// Deactivates itself right after enabling, which also removes the beat listener in
+		// OnDisable.
+		gameObject.SetActive(false);
+	}
+
+	private void OnDisable()
+	{
+		AudioManager.OnBeat.RemoveListener(AudioManager_OnBeat);
+	}
+
+	private void AudioManager_OnBeat(AudioManager.TimelineInfo timelineInfo)
+	{
+		// Without loop the last id stays shown on later beats.
+		if (i + 1 < localizationIds.Length)
+		{
+			i++;
+		}
+		else if (loop)
+		{
+			i = 0;
+		}
+		text.Key = localizationIds[i];
+	}
+
+	public void SetData(string data)
+	{
+		// Format is "loop;id1;id2" or "noloop;..."; the first field is the loop flag and the rest
+		// are ids in order.
+		string[] idsAndLoop = data.Split(';');
+		loop = idsAndLoop[0] == "loop" ? true : false;
+		localizationIds = new string[idsAndLoop.Length - 1];
+		for (int i = 1; i < idsAndLoop.Length; i++)
+		{
+			localizationIds[i - 1] = idsAndLoop[i];
+		}
+	}
+
+	public string GetData()
+	{
+		return (loop ? "loop" : "noloop") + ";" + string.Join(";", localizationIds);
+	}
+}

@@ -1,0 +1,83 @@
+using System;
+using System.Threading.Tasks;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Vectronom.API;
+using Vectronom.API.Schema;
+
+/// <summary>
+/// Submit handler that switches the community menu to the view set on this button and loads that
+/// view's list into the current sub-menu.
+/// </summary>
+public class SpecialButton: MonoBehaviour, ISubmitHandler
+{
+    public CommunityLevelsMenu.CommunityView View;
+
+    public async void OnSubmit(BaseEventData eventData)
+    {
+        var menu = Menu<CommunityLevelsMenu>.Instance;
+
+        // Awaiting the API first means nothing changes on the menu until the API is available.
+        APIState api = await APIManager.Instance.API;
+        
+        switch (View)
+        {
+            case CommunityLevelsMenu.CommunityView.ExploreLevels:
+                menu.CurrentView = View;
+                menu.CurrentMenu.GetComponent<PlaylistViewerMenu>().LoadList(new CustomList(api.GetRecentLevels()));
+                break;
+            case CommunityLevelsMenu.CommunityView.MyLevels:
+                menu.CurrentView = View;
+                menu.CurrentMenu.GetComponent<PlaylistViewerMenu>().LoadList(new CustomList(api.Self.GetCreatedLevels()));
+                break;
+            case CommunityLevelsMenu.CommunityView.SavedLevels:
+                menu.CurrentView = View;
+                menu.CurrentMenu.GetComponent<PlaylistViewerMenu>().LoadList(new CustomList(api.Self.GetSavedLevels()));
+                break;
+            case CommunityLevelsMenu.CommunityView.ExploreLists:
+                menu.CurrentView = View;
+                var lists = api.GetRecentPlaylists();
+
+                menu.CurrentMenu.GetComponent<PlaylistsViewerMenu>().LoadLists(lists);
+                break;
+            default:
+                // Only the four views above have a list source; any other view set on a button
+                // throws here.
+                throw new Exception("Can't use View " + View.ToString() + " in SpecialButton");
+        }
+    }
+
+    /// <summary>
+    /// Wraps a pending level query so it can be passed to PlaylistViewerMenu.LoadList like any
+    /// other playlist.
+    /// </summary>
+    private class CustomList : LightPlaylist
+    {
+        Task<LevelIndexResponse> query;
+
+        public CustomList(Task<LevelIndexResponse> query)
+        {
+            this.query = query;
+        }
+
+        public override async Task<Playlist> Get()
+        {
+            // The query starts when the list is built, so Get only awaits it and does not issue a
+            // new request.
+            var result = await query;
+
+            API = result.API;
+
+            var list = new Playlist();
+            list.levels = result.levels;
+            // Every list built here gets this title and a "System" creator, whichever query
+            // supplied the levels.
+            list.title = "Recently Uploaded Levels";
+            list.creator = new User();
+            list.creator.nick = "System";
+            list.API = API;
+
+            return list;
+        }
+    }
+}

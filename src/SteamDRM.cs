@@ -1,0 +1,7 @@
+using UnityEngine;
+/// <summary>
+/// Has no members, so it does nothing at runtime.
+/// </summary>
+public class SteamDRM : MonoBehaviour
+{
+}
