@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Sirenix.OdinInspector;
 using Polyglot;
+using Vectronom.API;
 
 /// <summary>
 /// Shows campaign completion as a percentage and grants the campaign-wide badge achievements.

@@ -8,6 +8,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Vectronom.API.Schema;
 using Debug = UnityEngine.Debug;
+using Vectronom.API;
 
 public class CommunityLevelsMenu : Menu<CommunityLevelsMenu> {
     public enum CommunityView {

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
+using Vectronom.API;
 
 public class LevelFinishTrigger : MonoBehaviour, ITriggerable, ISerializableLevelObject, IPLacableLevelObject
 {

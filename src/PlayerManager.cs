@@ -5,6 +5,7 @@ using UnityEngine;
 using Rewired;
 using System.Linq;
 using Sirenix.OdinInspector;
+using Vectronom.API;
 
 /// <summary>
 /// Owns the scene's PlayerBehavior instances, keyed by Rewired player id, and moves Rewired players

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Vectronom.API.Schema;
+using Vectronom.API;
 
 [RequireComponent(typeof(LevelObjectHandler))]
 public class RuntimeLevelEditor : MonoBehaviour

@@ -1,0 +1,10 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using UnityEngine;
+
+public class LevelDataDropdownAttribute : UnityEngine.PropertyAttribute
+{
+    public LevelDataDropdownAttribute() { }
+}

@@ -1,0 +1,9 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using UnityEngine;
+
+public class RecordAndSaveGif : UnityEngine.MonoBehaviour
+{
+}

@@ -1,0 +1,22 @@
+// Stand-in for UnityEngine.EventSystems.UIBehaviour
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Networking;
+using UnityEngine.PostProcessing;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : UnityEngine.MonoBehaviour
+    {
+        protected virtual void Awake() { throw new System.NotImplementedException(); }
+        protected virtual void OnDisable() { throw new System.NotImplementedException(); }
+        protected virtual void Start() { throw new System.NotImplementedException(); }
+    }
+}
