@@ -19,11 +19,13 @@ namespace UnityEngine
         public GameObject(string name) { }
         public bool activeInHierarchy { get; }
         public bool activeSelf { get; }
+        public string tag { get; set; }
         public GameObject gameObject { get; }
         public Transform transform { get; }
         public static GameObject FindGameObjectWithTag(string tag) { throw new System.NotImplementedException(); }
         public static GameObject Find(string name) { throw new System.NotImplementedException(); }
         public T AddComponent<T>() where T : Component { throw new System.NotImplementedException(); }
+        public Component AddComponent(Type componentType) { throw new System.NotImplementedException(); }
         public bool CompareTag(string tag) { throw new System.NotImplementedException(); }
         public T GetComponentInChildren<T>() { throw new System.NotImplementedException(); }
         public T[] GetComponentsInChildren<T>() { throw new System.NotImplementedException(); }

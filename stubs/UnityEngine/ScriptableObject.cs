@@ -15,5 +15,7 @@ namespace UnityEngine
 {
     public class ScriptableObject : UnityEngine.Object
     {
+        public static T CreateInstance<T>() where T : ScriptableObject { throw new System.NotImplementedException(); }
+        public static ScriptableObject CreateInstance(Type type) { throw new System.NotImplementedException(); }
     }
 }

@@ -16,6 +16,7 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEngine.Events.UnityEventBase
     {
         public void AddListener(UnityAction call) { throw new System.NotImplementedException(); }
+        public void Invoke() { throw new System.NotImplementedException(); }
         public void RemoveListener(UnityAction call) { throw new System.NotImplementedException(); }
     }
 }
