@@ -16,6 +16,11 @@ namespace UnityEngine
     public class AsyncOperation : UnityEngine.YieldInstruction
     {
         public bool allowSceneActivation { get; set; }
-        public float progress { get; }
+        public float progress { get; internal set; }
+        public bool isDone { get; private set; }
+        public event Action<AsyncOperation> completed;
+
+        /// <summary>Marks the operation done (on the main thread) and calls the completed handlers.</summary>
+        internal void Complete() { throw new System.NotImplementedException(); }
     }
 }

@@ -25,6 +25,12 @@ namespace UnityEngine
         /// <summary>A prefab asset: outside every scene, gets no messages, not found by Find; Instantiate clones it into the scene.</summary>
         public static GameObject NewPrefab(string name) { throw new System.NotImplementedException(); }
 
+        /// <summary>Runs each frame after the input edges are set and before Update (input libraries poll here).</summary>
+        internal static event Action EarlyUpdate;
+
+        /// <summary>Runs in Reset, so other stand-ins drop their state too.</summary>
+        internal static event Action OnReset;
+
         /// <summary>Destroys every object and scene registration and sets time, input and quit state back, so a test can start anew.</summary>
         public static void Reset() { throw new System.NotImplementedException(); }
     }
