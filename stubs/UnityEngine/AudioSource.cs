@@ -13,9 +13,10 @@ using UnityEngine.UI;
 
 namespace UnityEngine
 {
+    /// <summary>Holds its clip; plays no sound.</summary>
     public sealed class AudioSource : UnityEngine.Behaviour
     {
-        public AudioClip clip { get; set; }
-        public void PlayOneShot(AudioClip clip) { throw new System.NotImplementedException(); }
+        [field: SerializeField] public AudioClip clip { get; set; }
+        public void PlayOneShot(AudioClip clip) { }
     }
 }

@@ -15,8 +15,8 @@ namespace UnityEngine
 {
     public sealed class Canvas : UnityEngine.Behaviour
     {
-        public float planeDistance { get; set; }
-        public int sortingOrder { get; set; }
-        public Camera worldCamera { get; set; }
+        [field: SerializeField] public float planeDistance { get; set; } = 100f;
+        [field: SerializeField] public int sortingOrder { get; set; }
+        [field: SerializeField] public Camera worldCamera { get; set; }
     }
 }

@@ -15,7 +15,7 @@ namespace UnityEngine
 {
     public sealed class CanvasGroup : UnityEngine.Behaviour
     {
-        public float alpha { get; set; }
-        public bool interactable { get; set; }
+        [field: SerializeField] public float alpha { get; set; } = 1f;
+        [field: SerializeField] public bool interactable { get; set; } = true;
     }
 }

@@ -15,6 +15,6 @@ namespace UnityEngine
 {
     public static class Cursor
     {
-        public static bool visible { get; set; }
+        public static bool visible { get; set; } = true;
     }
 }

@@ -15,6 +15,9 @@ namespace UnityEngine
 {
     public struct LayerMask
     {
-        public static implicit operator int(LayerMask mask) { throw new System.NotImplementedException(); }
+        [SerializeField] int m_Bits;
+
+        public static implicit operator int(LayerMask mask) { return mask.m_Bits; }
+        public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Bits = intVal }; }
     }
 }

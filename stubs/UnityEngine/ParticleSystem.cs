@@ -13,8 +13,10 @@ using UnityEngine.UI;
 
 namespace UnityEngine
 {
+    /// <summary>Counts the particles it emits; draws none.</summary>
     public sealed class ParticleSystem : UnityEngine.Component
     {
-        public void Emit(int count) { throw new System.NotImplementedException(); }
+        public int particleCount { get; private set; }
+        public void Emit(int count) { particleCount += count; }
     }
 }

@@ -15,7 +15,8 @@ namespace UnityEngine
 {
     public class Physics
     {
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction) { throw new System.NotImplementedException(); }
-        public static void SyncTransforms() { throw new System.NotImplementedException(); }
+        // This stand-in has no colliders, so a ray meets nothing.
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction) { return new RaycastHit[0]; }
+        public static void SyncTransforms() { }
     }
 }

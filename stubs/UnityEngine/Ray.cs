@@ -15,8 +15,10 @@ namespace UnityEngine
 {
     public struct Ray
     {
-        public Ray(Vector3 origin, Vector3 direction) { }
-        public Vector3 direction { get => throw new System.NotImplementedException(); set => throw new System.NotImplementedException(); }
-        public Vector3 origin { get => throw new System.NotImplementedException(); set => throw new System.NotImplementedException(); }
+        Vector3 m_Origin, m_Direction;
+
+        public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
+        public Vector3 direction { get => m_Direction; set => m_Direction = value.normalized; }
+        public Vector3 origin { get => m_Origin; set => m_Origin = value; }
     }
 }

@@ -15,7 +15,7 @@ namespace UnityEngine
 {
     public struct RaycastHit
     {
-        public Collider collider { get => throw new System.NotImplementedException(); }
-        public float distance { get => throw new System.NotImplementedException(); set => throw new System.NotImplementedException(); }
+        public Collider collider { get; }
+        public float distance { get; set; }
     }
 }

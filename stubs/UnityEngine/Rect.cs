@@ -15,8 +15,17 @@ namespace UnityEngine
 {
     public struct Rect
     {
-        public float height { get => throw new System.NotImplementedException(); set => throw new System.NotImplementedException(); }
-        public float width { get => throw new System.NotImplementedException(); set => throw new System.NotImplementedException(); }
-        public float x { get => throw new System.NotImplementedException(); set => throw new System.NotImplementedException(); }
+        public Rect(float x, float y, float width, float height)
+        {
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
+        }
+
+        public float height { get; set; }
+        public float width { get; set; }
+        public float x { get; set; }
+        public float y { get; set; }
     }
 }

@@ -15,8 +15,8 @@ namespace UnityEngine
 {
     public struct Resolution
     {
-        public int height { get => throw new System.NotImplementedException(); set => throw new System.NotImplementedException(); }
-        public int refreshRate { get => throw new System.NotImplementedException(); set => throw new System.NotImplementedException(); }
-        public int width { get => throw new System.NotImplementedException(); set => throw new System.NotImplementedException(); }
+        public int height { get; set; }
+        public int refreshRate { get; set; }
+        public int width { get; set; }
     }
 }

@@ -15,6 +15,6 @@ namespace UnityEngine
 {
     public sealed class SystemInfo
     {
-        public static DeviceType deviceType { get; }
+        public static DeviceType deviceType { get => DeviceType.Desktop; }
     }
 }

@@ -15,6 +15,6 @@ namespace UnityEngine
 {
     public sealed class TextMesh : UnityEngine.Component
     {
-        public string text { get; set; }
+        [field: SerializeField] public string text { get; set; }
     }
 }
