@@ -17,10 +17,10 @@ namespace UnityEngine
     {
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public Color(float r, float g, float b) : this(r, g, b, 1f) { }
-        public float a;
-        public float b;
-        public float g;
         public float r;
+        public float g;
+        public float b;
+        public float a;
         public static Color black { get => new Color(0f, 0f, 0f, 1f); }
         public static Color blue { get => new Color(0f, 0f, 1f, 1f); }
         public static Color green { get => new Color(0f, 1f, 0f, 1f); }

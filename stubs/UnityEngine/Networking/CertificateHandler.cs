@@ -1,20 +1,13 @@
 // Stand-in for UnityEngine.Networking.CertificateHandler
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.Events;
-using UnityEngine.Networking;
-using UnityEngine.PostProcessing;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 
 namespace UnityEngine.Networking
 {
+    /// <summary>Decides whether an HTTPS server's certificate is accepted; the base class accepts none.</summary>
     public class CertificateHandler
     {
-        protected virtual bool ValidateCertificate(byte[] certificateData) { throw new System.NotImplementedException(); }
+        protected virtual bool ValidateCertificate(byte[] certificateData) { return false; }
+
+        internal bool Validate(byte[] certificateData) { return ValidateCertificate(certificateData); }
     }
 }

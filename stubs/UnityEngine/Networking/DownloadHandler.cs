@@ -1,20 +1,14 @@
 // Stand-in for UnityEngine.Networking.DownloadHandler
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.Events;
-using UnityEngine.Networking;
-using UnityEngine.PostProcessing;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
+using System.Text;
 
 namespace UnityEngine.Networking
 {
+    /// <summary>Keeps the response body of a request.</summary>
     public class DownloadHandler
     {
-        public string text { get; }
+        internal byte[] data;
+
+        public string text { get => data == null ? "" : Encoding.UTF8.GetString(data); }
     }
 }
