@@ -15,6 +15,8 @@ namespace UnityEngine.EventSystems
 {
     public class AxisEventData : UnityEngine.EventSystems.BaseEventData
     {
+        public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
+
         public MoveDirection moveDir { get; set; }
     }
 }

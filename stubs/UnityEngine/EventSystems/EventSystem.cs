@@ -13,10 +13,155 @@ using UnityEngine.UI;
 
 namespace UnityEngine.EventSystems
 {
+    /// <summary>Keeps the selection and, each frame, turns arrow keys into Move and Return/Space into Submit
+    /// for the selected object (the standalone input module's part).</summary>
     public class EventSystem : UnityEngine.EventSystems.UIBehaviour
     {
-        public static EventSystem current { get; set; }
-        public GameObject currentSelectedGameObject { get; }
-        public void SetSelectedGameObject(GameObject selected) { throw new System.NotImplementedException(); }
+        // The front one is current; the last enabled goes to the front.
+        private static readonly List<EventSystem> enabledSystems = new List<EventSystem>();
+
+        [SerializeField]
+        private GameObject m_FirstSelected;
+        [SerializeField]
+        private bool m_sendNavigationEvents = true;
+
+        // KeyCode names the Input stand-in does not declare yet (Unity's values).
+        private const KeyCode Return = (KeyCode)13, UpArrow = (KeyCode)273, DownArrow = (KeyCode)274,
+            RightArrow = (KeyCode)275, LeftArrow = (KeyCode)276;
+
+        private GameObject selected;
+        private bool selecting;
+        private bool moduleActive;
+
+        public static EventSystem current
+        {
+            get => enabledSystems.Count > 0 ? enabledSystems[0] : null;
+            set
+            {
+                if (enabledSystems.Remove(value))
+                {
+                    enabledSystems.Insert(0, value);
+                }
+            }
+        }
+
+        public GameObject currentSelectedGameObject => selected;
+
+        public GameObject firstSelectedGameObject
+        {
+            get => m_FirstSelected;
+            set => m_FirstSelected = value;
+        }
+
+        public bool sendNavigationEvents
+        {
+            get => m_sendNavigationEvents;
+            set => m_sendNavigationEvents = value;
+        }
+
+        public bool alreadySelecting => selecting;
+
+        public void SetSelectedGameObject(GameObject selected)
+        {
+            SetSelectedGameObject(selected, new BaseEventData(this));
+        }
+
+        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
+        {
+            if (selecting)
+            {
+                Debug.LogError("Attempting to select " + selected + " while already selecting an object.");
+                return;
+            }
+            selecting = true;
+            try
+            {
+                if (selected == this.selected)
+                {
+                    return;
+                }
+                Send<IDeselectHandler>(this.selected, h => h.OnDeselect(pointer));
+                this.selected = selected;
+                Send<ISelectHandler>(selected, h => h.OnSelect(pointer));
+            }
+            finally
+            {
+                selecting = false;
+            }
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            enabledSystems.Insert(0, this);
+        }
+
+        protected override void OnDisable()
+        {
+            enabledSystems.Remove(this);
+            base.OnDisable();
+        }
+
+        protected virtual void Update()
+        {
+            if (current != this)
+            {
+                return;
+            }
+            if (!moduleActive)
+            {
+                moduleActive = true;
+                SetSelectedGameObject(selected != null ? selected : m_FirstSelected);
+            }
+            if (!m_sendNavigationEvents)
+            {
+                return;
+            }
+
+            MoveDirection direction = Input.GetKeyDown(LeftArrow) ? MoveDirection.Left
+                : Input.GetKeyDown(RightArrow) ? MoveDirection.Right
+                : Input.GetKeyDown(UpArrow) ? MoveDirection.Up
+                : Input.GetKeyDown(DownArrow) ? MoveDirection.Down
+                : MoveDirection.None;
+            bool used = false;
+            if (direction != MoveDirection.None)
+            {
+                var axisData = new AxisEventData(this) { moveDir = direction };
+                Send<IMoveHandler>(selected, h => h.OnMove(axisData));
+                used = axisData.used;
+            }
+            if (!used && (Input.GetKeyDown(Return) || Input.GetKeyDown(KeyCode.Space)))
+            {
+                var data = new BaseEventData(this);
+                Send<ISubmitHandler>(selected, h => h.OnSubmit(data));
+            }
+        }
+
+        /// <summary>Calls every handler of type T on the object whose component is active and enabled;
+        /// an exception in one is logged and the others still run.</summary>
+        internal static void Send<T>(GameObject target, Action<T> call)
+        {
+            if (target == null)
+            {
+                return;
+            }
+            var handlers = new List<T>();
+            target.GetComponents(handlers);
+            foreach (T handler in handlers)
+            {
+                if (handler is Behaviour behaviour && !behaviour.isActiveAndEnabled)
+                {
+                    continue;
+                }
+                try
+                {
+                    call(handler);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError(e);
+                }
+            }
+        }
     }
 }

@@ -15,5 +15,6 @@ namespace UnityEngine.EventSystems
 {
     public class PointerEventData : UnityEngine.EventSystems.BaseEventData
     {
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 }

@@ -13,10 +13,19 @@ using UnityEngine.UI;
 
 namespace UnityEngine.Events
 {
+    [Serializable]
     public class UnityEvent : UnityEngine.Events.UnityEventBase
     {
-        public void AddListener(UnityAction call) { throw new System.NotImplementedException(); }
-        public void Invoke() { throw new System.NotImplementedException(); }
-        public void RemoveListener(UnityAction call) { throw new System.NotImplementedException(); }
+        public void AddListener(UnityAction call) { AddCall(call); }
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in Calls())
+            {
+                call();
+            }
+        }
+
+        public void RemoveListener(UnityAction call) { RemoveCall(call); }
     }
 }

@@ -13,6 +13,7 @@ using UnityEngine.UI;
 
 namespace UnityEngine.PostProcessing
 {
+    [Serializable]
     public class AmbientOcclusionModel : UnityEngine.PostProcessing.PostProcessingModel
     {
     }

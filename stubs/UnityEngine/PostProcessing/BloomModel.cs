@@ -13,6 +13,7 @@ using UnityEngine.UI;
 
 namespace UnityEngine.PostProcessing
 {
+    [Serializable]
     public class BloomModel : UnityEngine.PostProcessing.PostProcessingModel
     {
     }

@@ -15,9 +15,9 @@ namespace UnityEngine.PostProcessing
 {
     public class PostProcessingProfile : UnityEngine.ScriptableObject
     {
-        public AmbientOcclusionModel ambientOcclusion;
-        public AntialiasingModel antialiasing;
-        public BloomModel bloom;
-        public MotionBlurModel motionBlur;
+        public AmbientOcclusionModel ambientOcclusion = new AmbientOcclusionModel();
+        public AntialiasingModel antialiasing = new AntialiasingModel();
+        public BloomModel bloom = new BloomModel();
+        public MotionBlurModel motionBlur = new MotionBlurModel();
     }
 }

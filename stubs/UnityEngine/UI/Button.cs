@@ -13,9 +13,26 @@ using UnityEngine.UI;
 
 namespace UnityEngine.UI
 {
-    public class Button : UnityEngine.UI.Selectable
+    public class Button : UnityEngine.UI.Selectable, UnityEngine.EventSystems.ISubmitHandler
     {
-        public Button.ButtonClickedEvent onClick { get; set; }
+        [SerializeField]
+        private Button.ButtonClickedEvent m_OnClick = new Button.ButtonClickedEvent();
+
+        public Button.ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+
+        public virtual void OnPointerClick(PointerEventData eventData) { Press(); }
+
+        public virtual void OnSubmit(BaseEventData eventData) { Press(); }
+
+        private void Press()
+        {
+            if (IsActive() && IsInteractable())
+            {
+                m_OnClick.Invoke();
+            }
+        }
+
+        [Serializable]
         public class ButtonClickedEvent : UnityEngine.Events.UnityEvent
         {
         }

@@ -13,8 +13,12 @@ using UnityEngine.UI;
 
 namespace UnityEngine.UI
 {
+    [Serializable]
     public struct ColorBlock
     {
-        public Color highlightedColor { get => throw new System.NotImplementedException(); set => throw new System.NotImplementedException(); }
+        [SerializeField]
+        private Color m_HighlightedColor;
+
+        public Color highlightedColor { get => m_HighlightedColor; set => m_HighlightedColor = value; }
     }
 }

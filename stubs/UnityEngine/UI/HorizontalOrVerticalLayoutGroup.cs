@@ -15,6 +15,9 @@ namespace UnityEngine.UI
 {
     public abstract class HorizontalOrVerticalLayoutGroup : UnityEngine.UI.LayoutGroup
     {
-        public float spacing { get; set; }
+        [SerializeField]
+        private float m_Spacing;
+
+        public float spacing { get => m_Spacing; set => m_Spacing = value; }
     }
 }

@@ -15,6 +15,9 @@ namespace UnityEngine.UI
 {
     public class Image : UnityEngine.UI.MaskableGraphic
     {
-        public Sprite sprite { get; set; }
+        [SerializeField]
+        private Sprite m_Sprite;
+
+        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
     }
 }

@@ -15,6 +15,9 @@ namespace UnityEngine.UI
 {
     public abstract class LayoutGroup : UnityEngine.EventSystems.UIBehaviour
     {
-        public RectOffset padding { get; set; }
+        [SerializeField]
+        private RectOffset m_Padding = new RectOffset();
+
+        public RectOffset padding { get => m_Padding; set => m_Padding = value; }
     }
 }

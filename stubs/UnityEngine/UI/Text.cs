@@ -15,6 +15,9 @@ namespace UnityEngine.UI
 {
     public class Text : UnityEngine.UI.MaskableGraphic
     {
-        public virtual string text { get; set; }
+        [SerializeField]
+        private string m_Text = "";
+
+        public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
     }
 }
