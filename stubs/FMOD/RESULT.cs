@@ -13,5 +13,7 @@ namespace FMOD
 {
     public enum RESULT
     {
+        OK = 0,
+        ERR_INVALID_HANDLE = 30,
     }
 }

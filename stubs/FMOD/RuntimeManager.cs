@@ -11,10 +11,21 @@ using UnityEngine.Events;
 
 namespace FMODUnity
 {
+    /// <summary>Banks are names that load at once; events are handles with no sound.</summary>
     public class RuntimeManager : UnityEngine.MonoBehaviour
     {
-        public static EventInstance CreateInstance(string path) { throw new System.NotImplementedException(); }
-        public static bool HasBankLoaded(string loadedBank) { throw new System.NotImplementedException(); }
-        public static void LoadBank(string bankName, bool loadSamples = false) { throw new System.NotImplementedException(); }
+        private static readonly HashSet<string> loadedBanks = new HashSet<string>();
+
+        static RuntimeManager()
+        {
+            Engine.OnReset += loadedBanks.Clear;
+        }
+
+        public static EventInstance CreateInstance(string path) { return EventInstance.Create(); }
+        public static bool HasBankLoaded(string loadedBank) { return loadedBanks.Contains(loadedBank); }
+        public static void LoadBank(string bankName, bool loadSamples = false) { loadedBanks.Add(bankName); }
+
+        /// <summary>Fire and forget: with no sound to play, nothing is kept.</summary>
+        public static void PlayOneShot(string path, Vector3 position = new Vector3()) { }
     }
 }

@@ -9,7 +9,20 @@ using UnityEngine.Events;
 
 namespace Polyglot
 {
+    /// <summary>The supported languages, in the column order of the localization sheet.</summary>
     public enum Language
     {
+        English,
+        French,
+        Spanish,
+        German,
+        Italian,
+        Portuguese,
+        Russian,
+        Polish,
+        Japanese,
+        Korean,
+        ChineseSimplified,
+        ChineseTraditional,
     }
 }

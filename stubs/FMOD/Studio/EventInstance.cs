@@ -11,12 +11,141 @@ using UnityEngine.Events;
 
 namespace FMOD.Studio
 {
+    /// <summary>A handle to an instance kept in a table. Nothing sounds; the timeline runs on unscaled time.</summary>
     public struct EventInstance
     {
-        public RESULT release() { throw new System.NotImplementedException(); }
-        public RESULT set3DAttributes(ATTRIBUTES_3D attributes) { throw new System.NotImplementedException(); }
-        public RESULT setParameterValue(string name, float value) { throw new System.NotImplementedException(); }
-        public RESULT start() { throw new System.NotImplementedException(); }
-        public RESULT stop(STOP_MODE mode) { throw new System.NotImplementedException(); }
+        private class Instance
+        {
+            public PLAYBACK_STATE state = PLAYBACK_STATE.STOPPED;
+            public bool paused;
+            public float position;
+            public float since;
+            public ATTRIBUTES_3D attributes;
+            public readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
+
+            /// <summary>Seconds into the timeline: the position kept when the clock was last set, plus the time run since.</summary>
+            public float Position => state == PLAYBACK_STATE.PLAYING && !paused ? position + Time.unscaledTime - since : position;
+
+            public void SetPosition(float seconds)
+            {
+                position = seconds;
+                since = Time.unscaledTime;
+            }
+        }
+
+        private static readonly Dictionary<int, Instance> table = new Dictionary<int, Instance>();
+        private static int lastHandle;
+        private readonly int handle;
+
+        static EventInstance()
+        {
+            Engine.OnReset += table.Clear;
+        }
+
+        private EventInstance(int handle)
+        {
+            this.handle = handle;
+        }
+
+        internal static EventInstance Create()
+        {
+            table.Add(++lastHandle, new Instance());
+            return new EventInstance(lastHandle);
+        }
+
+        private RESULT Find(out Instance instance)
+        {
+            return table.TryGetValue(handle, out instance) ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
+        }
+
+        /// <summary>Nothing is left sounding, so the instance goes at once.</summary>
+        public RESULT release()
+        {
+            return table.Remove(handle) ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
+        }
+
+        public RESULT set3DAttributes(ATTRIBUTES_3D attributes)
+        {
+            RESULT result = Find(out Instance instance);
+            if (result == RESULT.OK)
+                instance.attributes = attributes;
+            return result;
+        }
+
+        public RESULT setParameterValue(string name, float value)
+        {
+            RESULT result = Find(out Instance instance);
+            if (result == RESULT.OK)
+                instance.parameters[name] = value;
+            return result;
+        }
+
+        public RESULT getParameterValue(string name, out float value, out float finalvalue)
+        {
+            RESULT result = Find(out Instance instance);
+            value = 0f;
+            if (result == RESULT.OK)
+                instance.parameters.TryGetValue(name, out value);
+            finalvalue = value;
+            return result;
+        }
+
+        /// <summary>Starts the timeline from zero, also when it was playing already.</summary>
+        public RESULT start()
+        {
+            RESULT result = Find(out Instance instance);
+            if (result == RESULT.OK)
+            {
+                instance.state = PLAYBACK_STATE.PLAYING;
+                instance.SetPosition(0f);
+            }
+            return result;
+        }
+
+        /// <summary>No fade-out to wait for: both modes stop at once.</summary>
+        public RESULT stop(STOP_MODE mode)
+        {
+            RESULT result = Find(out Instance instance);
+            if (result == RESULT.OK)
+            {
+                instance.state = PLAYBACK_STATE.STOPPED;
+                instance.SetPosition(0f);
+            }
+            return result;
+        }
+
+        public RESULT setPaused(bool paused)
+        {
+            RESULT result = Find(out Instance instance);
+            if (result == RESULT.OK)
+            {
+                instance.SetPosition(instance.Position);
+                instance.paused = paused;
+            }
+            return result;
+        }
+
+        public RESULT getPlaybackState(out PLAYBACK_STATE state)
+        {
+            RESULT result = Find(out Instance instance);
+            state = result == RESULT.OK ? instance.state : PLAYBACK_STATE.STOPPED;
+            return result;
+        }
+
+        /// <summary>Milliseconds since start(), paused time left out.</summary>
+        public RESULT getTimelinePosition(out int position)
+        {
+            RESULT result = Find(out Instance instance);
+            position = result == RESULT.OK ? (int)(instance.Position * 1000f) : 0;
+            return result;
+        }
+
+        public RESULT setTimelinePosition(int position)
+        {
+            RESULT result = Find(out Instance instance);
+            if (result == RESULT.OK)
+                instance.SetPosition(position / 1000f);
+            return result;
+        }
     }
 }

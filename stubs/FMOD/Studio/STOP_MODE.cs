@@ -14,5 +14,6 @@ namespace FMOD.Studio
     public enum STOP_MODE
     {
         ALLOWFADEOUT = 0,
+        IMMEDIATE = 1,
     }
 }

@@ -11,7 +11,13 @@ namespace Sirenix.OdinInspector
 {
     public class ButtonAttribute : System.Attribute
     {
+        public int ButtonHeight;
+
         public ButtonAttribute() { }
-        public ButtonAttribute(ButtonSizes size) { }
+
+        public ButtonAttribute(ButtonSizes size)
+        {
+            ButtonHeight = (int)size;
+        }
     }
 }

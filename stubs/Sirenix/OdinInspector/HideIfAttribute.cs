@@ -11,6 +11,13 @@ namespace Sirenix.OdinInspector
 {
     public sealed class HideIfAttribute : System.Attribute
     {
-        public HideIfAttribute(string memberName, bool animate = true) { }
+        public string MemberName;
+        public bool Animate;
+
+        public HideIfAttribute(string memberName, bool animate = true)
+        {
+            MemberName = memberName;
+            Animate = animate;
+        }
     }
 }

@@ -11,6 +11,11 @@ namespace Sirenix.OdinInspector
 {
     public class LabelTextAttribute : System.Attribute
     {
-        public LabelTextAttribute(string text) { }
+        public string Text;
+
+        public LabelTextAttribute(string text)
+        {
+            Text = text;
+        }
     }
 }

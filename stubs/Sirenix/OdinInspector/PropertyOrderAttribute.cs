@@ -11,6 +11,11 @@ namespace Sirenix.OdinInspector
 {
     public class PropertyOrderAttribute : System.Attribute
     {
-        public PropertyOrderAttribute(float order) { }
+        public float Order;
+
+        public PropertyOrderAttribute(float order)
+        {
+            Order = order;
+        }
     }
 }

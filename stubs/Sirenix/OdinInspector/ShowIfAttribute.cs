@@ -11,7 +11,21 @@ namespace Sirenix.OdinInspector
 {
     public sealed class ShowIfAttribute : System.Attribute
     {
-        public ShowIfAttribute(string memberName, bool animate = true) { }
-        public ShowIfAttribute(string memberName, object optionalValue, bool animate = true) { }
+        public string MemberName;
+        public object Value;
+        public bool Animate;
+
+        public ShowIfAttribute(string memberName, bool animate = true)
+        {
+            MemberName = memberName;
+            Animate = animate;
+        }
+
+        public ShowIfAttribute(string memberName, object optionalValue, bool animate = true)
+        {
+            MemberName = memberName;
+            Value = optionalValue;
+            Animate = animate;
+        }
     }
 }

@@ -11,6 +11,11 @@ namespace Sirenix.OdinInspector
 {
     public sealed class ValueDropdownAttribute : System.Attribute
     {
-        public ValueDropdownAttribute(string memberName) { }
+        public string MemberName;
+
+        public ValueDropdownAttribute(string memberName)
+        {
+            MemberName = memberName;
+        }
     }
 }

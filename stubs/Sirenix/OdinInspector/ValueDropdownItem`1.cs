@@ -9,7 +9,15 @@ using UnityEngine.Events;
 
 namespace Sirenix.OdinInspector
 {
-    public class ValueDropdownItem<T>
+    public struct ValueDropdownItem<T>
     {
+        public string Text;
+        public T Value;
+
+        public ValueDropdownItem(string text, T value)
+        {
+            Text = text;
+            Value = value;
+        }
     }
 }
