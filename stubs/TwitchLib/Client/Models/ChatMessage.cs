@@ -14,6 +14,12 @@ namespace TwitchLib.Client.Models
 {
     public class ChatMessage
     {
+        public ChatMessage(string username, string message)
+        {
+            Username = username;
+            Message = message;
+        }
+
         public string Message { get; }
         public string Username { get; }
     }

@@ -14,5 +14,11 @@ namespace TwitchLib.Client.Models
 {
     public class JoinedChannel
     {
+        public JoinedChannel(string channel)
+        {
+            Channel = channel;
+        }
+
+        public string Channel { get; }
     }
 }
