@@ -1,10 +1,10 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
 using UnityEngine;
 
-public class FlagDropdownAttribute : UnityEngine.PropertyAttribute
+/// <summary>
+/// Inspector dropdown of gameplay flag ids for string and string[] fields.
+/// </summary>
+[AttributeUsage(AttributeTargets.Field)]
+public class FlagDropdownAttribute : PropertyAttribute
 {
-    public FlagDropdownAttribute() { }
 }

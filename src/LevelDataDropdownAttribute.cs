@@ -1,10 +1,10 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
 using UnityEngine;
 
-public class LevelDataDropdownAttribute : UnityEngine.PropertyAttribute
+/// <summary>
+/// Inspector dropdown of level ids for string and string[] fields.
+/// </summary>
+[AttributeUsage(AttributeTargets.Field)]
+public class LevelDataDropdownAttribute : PropertyAttribute
 {
-    public LevelDataDropdownAttribute() { }
 }

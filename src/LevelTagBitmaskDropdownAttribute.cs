@@ -1,10 +1,10 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
 using UnityEngine;
 
-public class LevelTagBitmaskDropdownAttribute : UnityEngine.PropertyAttribute
+/// <summary>
+/// Inspector bitmask of level tags for an int field.
+/// </summary>
+[AttributeUsage(AttributeTargets.Field)]
+public class LevelTagBitmaskDropdownAttribute : PropertyAttribute
 {
-    public LevelTagBitmaskDropdownAttribute() { }
 }

@@ -1,10 +1,27 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
 using UnityEngine;
 
-public class SingletonNoWarn<T> : UnityEngine.MonoBehaviour
+/// <summary>
+/// Like Singleton, but silent when there is no instance, and it also finds the instance on an
+/// inactive object of the scene.
+/// </summary>
+public abstract class SingletonNoWarn<T> : MonoBehaviour where T : MonoBehaviour
 {
-    public static T Instance { get; }
+    static T cachedInstance;
+
+    public static T Instance
+    {
+        get
+        {
+            if (cachedInstance == null)
+            {
+                foreach (var candidate in Resources.FindObjectsOfTypeAll<T>())
+                {
+                    // TEMP: filter out prefab assets (gameObject.scene.IsValid()) once GameObject.scene exists.
+                    cachedInstance = candidate;
+                    break;
+                }
+            }
+            return cachedInstance;
+        }
+    }
 }

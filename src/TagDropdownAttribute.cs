@@ -1,10 +1,10 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
 using UnityEngine;
 
-public class TagDropdownAttribute : UnityEngine.PropertyAttribute
+/// <summary>
+/// Inspector dropdown of Unity tags for a string field.
+/// </summary>
+[AttributeUsage(AttributeTargets.Field)]
+public class TagDropdownAttribute : PropertyAttribute
 {
-    public TagDropdownAttribute() { }
 }

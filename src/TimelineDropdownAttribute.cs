@@ -1,10 +1,10 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
 using UnityEngine;
 
-public class TimelineDropdownAttribute : UnityEngine.PropertyAttribute
+/// <summary>
+/// Inspector dropdown of the level's timeline ids for an int field.
+/// </summary>
+[AttributeUsage(AttributeTargets.Field)]
+public class TimelineDropdownAttribute : PropertyAttribute
 {
-    public TimelineDropdownAttribute() { }
 }

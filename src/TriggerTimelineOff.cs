@@ -1,9 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+/// <summary>
+/// Switches the target timeline off.
+/// </summary>
 public class TriggerTimelineOff : TriggerTimelineBase
 {
+    public override void Trigger(PlayerBehavior player)
+    {
+        LevelObjectHandler.SetTimelineState(TargetTimelineIndex, false);
+    }
 }
