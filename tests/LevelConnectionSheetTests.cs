@@ -1,0 +1,71 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class LevelConnectionSheetTests : GameFolders
+{
+    static LevelData Level(string id)
+    {
+        return new LevelData { id = id };
+    }
+
+    [Fact]
+    public void EveryExitOfALevelLeadsToTheNextLevel()
+    {
+        var sheet = new LevelConnectionSheet(false, Level("a"), Level("b"), Level("c"));
+
+        Assert.Equal("a", sheet.NewLevelId);
+        Assert.Equal("b", sheet.GetTargetLevelId("a", 0));
+        Assert.Equal("c", sheet.GetTargetLevelId("b", 2));
+    }
+
+    [Fact]
+    public void TransitionZoneComesFirstUnlessOverridden()
+    {
+        var sheet = new LevelConnectionSheet(true, Level("a"), Level("b"));
+
+        Assert.Equal(sheet.TransitionZoneLevelId, sheet.GetTargetLevelId("a", 1));
+        Assert.Equal("b", sheet.GetTargetLevelId("a", 1, true));
+    }
+
+    [Fact]
+    public void WithoutAConnectionTheSheetGoesToTheFallbackLevelOrBackToTheMenu()
+    {
+        var sheet = ScriptableObject.CreateInstance<LevelConnectionSheet>();
+        sheet.Connections.Add(new LevelConnection("a", "b", 0));
+
+        Assert.Equal(sheet.FallbackLevelId, sheet.GetTargetLevelId("unknown", 0));
+        Assert.Equal(sheet.FallbackLevelId, sheet.GetTargetLevelId("a", 7));
+
+        sheet.GoBackToMenuInsteadOfFallbackLevel = true;
+        Assert.Equal("", sheet.GetTargetLevelId("unknown", 0));
+        Assert.Equal("", sheet.GetTargetLevelId("a", 7));
+        // Entering a level from nowhere still starts at the fallback level.
+        Assert.Equal(sheet.FallbackLevelId, sheet.GetTargetLevelId("", 0));
+    }
+
+    [Fact]
+    public void FirstOfTwoConnectionsFromTheSameExitWins()
+    {
+        var sheet = ScriptableObject.CreateInstance<LevelConnectionSheet>();
+        sheet.Connections.Add(new LevelConnection("a", "first", 0));
+        sheet.Connections.Add(new LevelConnection("a", "second", 0));
+
+        Assert.Equal("first", sheet.GetTargetLevelId("a", 0));
+    }
+
+    [Fact]
+    public void SheetAssetKeepsItsConnections()
+    {
+        Directory.CreateDirectory(Path.Combine(AssetsDir, "Resources"));
+        File.WriteAllText(Path.Combine(AssetsDir, "Resources", "TestSheet.json"),
+            "{\"m_Script\": \"LevelConnectionSheet\", \"GoBackToMenuInsteadOfFallbackLevel\": true, \"connections\": ["
+            + "{\"fromLevelId\": \"a\", \"levelFinishTriggerId\": 2, \"toLevelId\": \"b\", \"insertTransitionZone\": true}]}");
+
+        var sheet = Resources.Load<LevelConnectionSheet>("TestSheet");
+
+        Assert.Equal(sheet.TransitionZoneLevelId, sheet.GetTargetLevelId("a", 2));
+        Assert.Equal("b", sheet.GetTargetLevelId("a", 2, true));
+        Assert.Equal("", sheet.GetTargetLevelId("a", 1));
+    }
+}
