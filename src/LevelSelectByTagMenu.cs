@@ -1,10 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
-public class LevelSelectByTagMenu : Menu<LevelSelectByTagMenu>
+/// <summary>
+/// Level select filtered by tag, opened from its button.
+/// </summary>
+public class LevelSelectByTagMenu : SimpleMenu<LevelSelectByTagMenu>
 {
-    public static void Show() { throw new System.NotImplementedException(); }
 }

@@ -1,9 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+/// <summary>
+/// Level browser; MenuManager keeps handling back presses for it while levels load.
+/// </summary>
 public class LevelSelectMenu : Menu<LevelSelectMenu>
 {
 }

@@ -1,12 +1,25 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
 using UnityEngine;
 
-public abstract class OnRhythmPeriodic : UnityEngine.MonoBehaviour
+/// <summary>
+/// Base of components that pulse with the music: every frame Action gets a value that is 1 on the
+/// beat and falls to 0 by the next one, shifted by phaseOffset (in beats). Outside play mode a
+/// 120 bpm clock stands in for the music.
+/// </summary>
+public abstract class OnRhythmPeriodic : MonoBehaviour
 {
-    public float phaseOffset;
-    protected virtual void Action(float timer) { throw new System.NotImplementedException(); }
-    protected virtual void Update() { throw new System.NotImplementedException(); }
+    [SerializeField] protected float phaseOffset;
+
+    protected virtual void Update()
+    {
+        float beatTime = Application.isPlaying
+            ? Singleton<AudioManager>.Instance.NormalizedBeatTime
+            : Time.realtimeSinceStartup * 2f;
+        float phase = beatTime - phaseOffset;
+        Action(1f - (phase - (float)Math.Floor(phase)));
+    }
+
+    protected virtual void Action(float value)
+    {
+    }
 }

@@ -1,11 +1,19 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
 using UnityEngine;
 
-public class PortalSplitLevelObject : LevelObject
+/// <summary>
+/// A portal block: a player passing through it announces the palette on its far side.
+/// </summary>
+public class PortalSplitLevelObject : LevelObject, ITriggerable
 {
-    public string InvertedPaletteName { get; }
     public static event Action<PortalSplitLevelObject> OnPortalSplitTriggered;
+
+    [SerializeField] private string invertedPaletteName;
+
+    public string InvertedPaletteName => invertedPaletteName;
+
+    public void Trigger(PlayerBehavior player)
+    {
+        OnPortalSplitTriggered?.Invoke(this);
+    }
 }

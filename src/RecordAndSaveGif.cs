@@ -1,9 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
 using UnityEngine;
 
-public class RecordAndSaveGif : UnityEngine.MonoBehaviour
+/// <summary>
+/// The main camera's GIF buffer; the options menu switches it on and off through enabled.
+/// </summary>
+public class RecordAndSaveGif : MonoBehaviour
 {
 }
