@@ -15,5 +15,6 @@ namespace Rewired
         Joystick = 2,
         Keyboard = 0,
         Mouse = 1,
+        Custom = 20,
     }
 }

@@ -12,5 +12,9 @@ namespace Rewired
 {
     public abstract class ControllerWithAxes : Rewired.Controller
     {
+        private protected ControllerWithAxes(ControllerType type, int id, string name, string[] axisNames, string[] buttonNames)
+            : base(type, id, name, axisNames, buttonNames)
+        {
+        }
     }
 }

@@ -13,5 +13,6 @@ namespace Rewired
     public enum InputActionType
     {
         Axis = 0,
+        Button = 1,
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Rewired.Joystick
+// Stand-in for Rewired.Joystick: no joystick is attached on this machine, so none is ever created.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,5 +12,13 @@ namespace Rewired
 {
     public class Joystick : Rewired.ControllerWithAxes
     {
+        internal Joystick(int id, string name, string[] axisNames, string[] buttonNames)
+            : base(ControllerType.Joystick, id, name, axisNames, buttonNames)
+        {
+        }
+
+        internal override void ReadInput()
+        {
+        }
     }
 }

@@ -13,5 +13,6 @@ namespace Rewired
     public enum Pole
     {
         Positive = 0,
+        Negative = 1,
     }
 }

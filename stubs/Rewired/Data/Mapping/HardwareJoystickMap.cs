@@ -10,8 +10,12 @@ using UnityEngine.Events;
 
 namespace Rewired.Data.Mapping
 {
+    /// <summary>A joystick definition asset; the game reads the name of the controller it describes.</summary>
     public class HardwareJoystickMap : UnityEngine.ScriptableObject
     {
-        public string ControllerName { get; }
+        [SerializeField]
+        private string controllerName;
+
+        public string ControllerName => controllerName;
     }
 }
