@@ -1,0 +1,10 @@
+// Stand-in for Moments.RecorderState
+namespace Moments
+{
+    public enum RecorderState
+    {
+        Recording,
+        Paused,
+        PreProcessing,
+    }
+}
