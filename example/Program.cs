@@ -1,8 +1,17 @@
 // The host: plays Unity's part for the game's scripts (see README.md).
+using System;
+
 public static class Program
 {
     public static int Main(string[] args)
     {
+        Host.Boot();
+        Console.WriteLine(Host.Status());
+        string line;
+        while ((line = Console.ReadLine()) != null && Host.Execute(line))
+        {
+            Console.WriteLine(Host.Status());
+        }
         return 0;
     }
 }

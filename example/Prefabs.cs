@@ -1,0 +1,116 @@
+// The prefab assets the game scene references: level blocks, the level parent and the player.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Prefabs
+{
+    /// <summary>Block types by id (the index in LevelBlocks); ids not listed stay empty.</summary>
+    static readonly (int id, string name, string category, bool onTimeline, int pool)[] BlockTypes =
+    {
+        (0, "Ground", "Ground", true, 40),
+        (2, "Respawn Point", "Gameplay", false, 4),
+        (3, "Pickup", "Gameplay", true, 4),
+        (4, "Level Exit", "Gameplay", false, 4),
+        (6, "Timeline On", "Triggers", true, 2),
+        (7, "Timeline Off", "Triggers", true, 2),
+        (8, "Timeline Toggle", "Triggers", true, 2),
+        (14, "Empty Frame", "Hidden", true, 4),
+        (44, "Checkpoint", "Gameplay", false, 2),
+    };
+
+    public static int[] PlaceableBlockIds => new[] { 0, 2, 3, 4, 6, 7, 8, 44 };
+
+    public static LevelBlocks BuildLevelBlocks()
+    {
+        var levelBlocks = ScriptableObject.CreateInstance<LevelBlocks>();
+        levelBlocks.name = "LevelBlocks";
+        int count = 0;
+        foreach (var type in BlockTypes)
+        {
+            count = Mathf.Max(count, type.id + 1);
+        }
+        for (int i = 0; i < count; i++)
+        {
+            levelBlocks.blocks.Add(new LevelBlockData { name = "", category = "", initialPoolAmount = 0 });
+        }
+        foreach (var type in BlockTypes)
+        {
+            var entry = levelBlocks.blocks[type.id];
+            entry.name = type.name;
+            entry.category = type.category;
+            entry.canPlaceOnTimeline = type.onTimeline;
+            entry.initialPoolAmount = type.pool;
+            entry.prefab = BuildBlock(type.id, type.name);
+        }
+        return levelBlocks;
+    }
+
+    static GameObject BuildBlock(int id, string name)
+    {
+        var block = Engine.NewPrefab(name);
+        block.AddComponent<LevelObject>().Set("type", id);
+        switch (id)
+        {
+            case 0:
+                block.AddComponent<MeshRenderer>();
+                block.AddComponent<GroundLevelObject>();
+                break;
+            case 2:
+                block.AddComponent<MeshRenderer>();
+                block.AddComponent<RespawnPoint>();
+                break;
+            case 3:
+                block.AddComponent<MeshRenderer>();
+                block.AddComponent<CollectablePickup>();
+                break;
+            case 4:
+                var renderer = block.AddComponent<MeshRenderer>();
+                block.AddComponent<LevelFinishTrigger>().Set("renderer", renderer);
+                break;
+            case 6:
+                block.AddComponent<TriggerTimelineOn>();
+                break;
+            case 7:
+                block.AddComponent<TriggerTimelineOff>();
+                break;
+            case 8:
+                block.AddComponent<TriggerTimelineToggle>();
+                break;
+            case 44:
+                block.AddComponent<MeshRenderer>();
+                block.AddComponent<RespawnPoint>();
+                block.AddComponent<DisableGameObjectOnTrigger>();
+                break;
+        }
+        return block;
+    }
+
+    public static LevelObjectHandler BuildLevelParent()
+    {
+        return Engine.NewPrefab("Level").AddComponent<LevelObjectHandler>();
+    }
+
+    public static PlayerBehavior BuildPlayer()
+    {
+        var player = Engine.NewPrefab("Player");
+        player.tag = "Player";
+        var behavior = player.AddComponent<PlayerBehavior>();
+        player.AddComponent<RewiredPlayerInput>();
+        player.AddComponent<PlayerSessionStats>();
+        player.AddComponent<EndlessModeScoring>();
+        player.AddComponent<PlayerParticleBehaviour>();
+        player.AddComponent<PlayerDarkModeBehaviour>();
+        var model = Child(player, "Model");
+        model.AddComponent<Animator>();
+        model.AddComponent<PlayerAnimationController>();
+        model.AddComponent<SkinnedMeshRenderer>();
+        return behavior;
+    }
+
+    public static GameObject Child(GameObject parent, string name)
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+}

@@ -1,0 +1,120 @@
+// The two scenes of the build, made in code: the boot scene (Preloader) and the game scene.
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Polyglot;
+using Vectronom.API;
+
+public static class Scenes
+{
+    public const string GameScenePath = "Assets/Scenes/Game.unity";
+
+    /// <summary>The community API stand-in the game scene points APIManager at.</summary>
+    public static string ApiRoot = "http://127.0.0.1:8780/";
+
+    public static void Register()
+    {
+        Engine.RegisterScene(0, "Preloader", "Assets/Scenes/Preloader.unity", BuildPreloader);
+        Engine.RegisterScene(1, "Game", GameScenePath, BuildGame);
+    }
+
+    static void BuildPreloader()
+    {
+        new GameObject("Preloader").AddComponent<Preloader>()
+            .Set("masterBank", "Master")
+            .Set("loadingMusicEventRef", "event:/loading");
+    }
+
+    static void BuildGame()
+    {
+        new GameObject("EventSystem").AddComponent<EventSystem>();
+        var eventSystem = Object.FindObjectOfType<EventSystem>();
+
+        var rig = new GameObject("Camera Rig");
+        rig.AddComponent<CameraDolly>();
+        rig.AddComponent<CameraShake>();
+        var cameraObject = Prefabs.Child(rig, "Main Camera");
+        cameraObject.tag = "MainCamera";
+        var camera = cameraObject.AddComponent<Camera>();
+        camera.orthographicSize = 5;
+        camera.nearClipPlane = 0.3f;
+        cameraObject.AddComponent<CameraBehavior>()
+            .Set("currentBackgroundSettings", new CameraBehavior.CameraBackgroundSettings())
+            .Set("shakeProperties", new CameraShake.ShakeProperties());
+        cameraObject.AddComponent<MenuCamera>();
+        cameraObject.AddComponent<Moments.Recorder>();
+        cameraObject.AddComponent<RecordAndSaveGif>();
+
+        new GameObject("AudioManager").AddComponent<AudioManager>();
+
+        var manager = new GameObject("GameManager");
+        var gameManager = manager.AddComponent<GameManager>();
+        gameManager.inTitleMenuScene = true;
+        gameManager.titleScreenSceneId = "title";
+        gameManager.levelBlocks = Prefabs.BuildLevelBlocks();
+        gameManager.levelParentPrefab = Prefabs.BuildLevelParent();
+        gameManager.CurrentLevelConnectionSheet = Resources.Load<LevelConnectionSheet>("Data/LevelConnectionSheets/Campaign");
+        gameManager.Set("newGameSceneId", "level-01");
+        gameManager.Set("levelEditorConfig", BuildEditorConfig());
+        gameManager.gameFlagsScriptableObject = Resources.Load<GameFlagsScriptableObject>("Data/GameFlags");
+        gameManager.levelDataTagsScriptableObject = Resources.Load<LevelDataTagsScriptableObject>("Data/LevelDataTags");
+        gameManager.levelTagStorageScriptableObject = Resources.Load<LevelTagStorageScriptableObject>("Data/LevelTagStorage");
+        gameManager.FlagMappings = new[]
+        {
+            new GameManager.FlagMapping { flagName = "level-01_beaten", levelId = "level-01" },
+            new GameManager.FlagMapping { flagName = "level-02_beaten", levelId = "level-02" },
+        };
+        manager.AddComponent<PlayerManager>().Set("playerPrefab", Prefabs.BuildPlayer());
+
+        new GameObject("Palette").AddComponent<PaletteBehaviour>().basePalette = Palette.GetPalette("Default");
+
+        var ui = new GameObject("UI");
+        var menuManager = Prefabs.Child(ui, "MenuManager").AddComponent<MenuManager>();
+        menuManager.eventSystem = eventSystem;
+        menuManager.menuPrefabs = Menus.BuildAll();
+        menuManager.controllerButtonIconMaps = new ControllerButtonIconMap[0];
+
+        var notifications = Prefabs.Child(ui, "Notifications").AddComponent<UserNotificationHandler>();
+        var text = Prefabs.Child(notifications.gameObject, "Text");
+        notifications.text = text.AddComponent<RectTransform>();
+        text.AddComponent<Text>();
+        text.AddComponent<LocalizedText>();
+        notifications.saving = Prefabs.Child(notifications.gameObject, "Saving").AddComponent<RectTransform>();
+
+        Prefabs.Child(ui, "WorldspaceUI").AddComponent<WorldspaceUIManager>().uiPrefabs = new WorldspaceUI[0];
+
+        new GameObject("APIManager").AddComponent<APIManager>().Root = ApiRoot;
+        new GameObject("LevelStats").AddComponent<LevelStats>();
+
+        // Title screen modules, one per level of the free level select.
+        var rack = new GameObject("Eurorack Big");
+        foreach (var entry in FreeVersionSongInfo.Instance.entries)
+        {
+            var module = Prefabs.Child(rack, "Module " + entry.levelId);
+            module.AddComponent<Button>();
+            module.AddComponent<SelectedModuleBehavior>();
+            module.AddComponent<ModuleBehaviour>().levelId = entry.levelId;
+        }
+
+        // The level and the player the scene was laid out with; GameManager replaces both.
+        new GameObject("Level").AddComponent<LevelObjectHandler>();
+        var player = new GameObject("Player");
+        player.tag = "Player";
+        player.transform.position = Vector3.up;
+    }
+
+    static RuntimeLevelEditorConfig BuildEditorConfig()
+    {
+        var config = ScriptableObject.CreateInstance<RuntimeLevelEditorConfig>();
+        config.Set("templateLevel", "level-01");
+        config.Set("placeableBlockIds", Prefabs.PlaceableBlockIds);
+        config.Set("levelEditorBounds", new Bounds { center = Vector3.zero, size = new Vector3(32, 16, 32) });
+        config.Set("lockedTimelineIds", new int[0]);
+        config.Set("musicDataContainer", Resources.Load<MusicDataContainer>("Data/MusicData"));
+        foreach (var grid in new[] { "gridPrefab", "placingGridPrefab", "removingGridPrefab", "selectingGridPrefab" })
+        {
+            config.Set(grid, Engine.NewPrefab(grid));
+        }
+        return config;
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class BootTests
+{
+    static void Boot()
+    {
+        Engine.Reset();
+        var persistent = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));
+        Engine.SetPaths(Path.Combine(AppContext.BaseDirectory, "Assets"), persistent);
+        Host.Boot();
+    }
+
+    [Fact]
+    public void BootsToTheTitleLevelWithTheMainMenu()
+    {
+        Boot();
+
+        var level = GameManager.Instance.ActiveLevelObjectHandler;
+        Assert.Equal(GameManager.GameState.titlescreen, GameManager.Instance.CurrentState);
+        Assert.Equal("title", level.levelId);
+        Assert.Equal(LevelDataHandler.GetLevelData("title").serializedLevelObjects.Count, level.GetComponentsInChildren<LevelObject>().Length);
+        Assert.True(Menu<MainMenu>.IsOpen);
+        Assert.Contains("state=titlescreen level=title", Host.Status());
+    }
+
+    [Fact]
+    public void EscapeOnTheMainMenuGoesToItsBackHandler()
+    {
+        Boot();
+        Host.Execute("Return");
+        Assert.EndsWith("menu=MainMenu", Host.Status());
+
+        Host.Execute("Escape");
+        Host.Execute("wait 0.1");
+
+        Assert.EndsWith("menu=MainMenu", Host.Status());
+        Assert.Equal(GameManager.GameState.titlescreen, GameManager.Instance.CurrentState);
+    }
+}
