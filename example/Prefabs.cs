@@ -107,6 +107,43 @@ public static class Prefabs
         return behavior;
     }
 
+    /// <summary>The worldspace labels WorldspaceUIManager instantiates.</summary>
+    public static WorldspaceUI[] BuildWorldspaceUI()
+    {
+        var exit = Label<LevelExitLabel>("LevelExitLabel");
+        exit.labelText = Text(exit.gameObject, "Label");
+        var value = Label<PlayerStatsValueLabel>("PlayerStatsValueLabel");
+        value.text = Text(value.gameObject, "Value");
+        Child(value.gameObject, "Backdrop").AddComponent<MeshRenderer>();
+        var stats = Label<LevelStatsLabel>("LevelStatsLabel");
+        stats.levelNameValue = Text(stats.gameObject, "Level Name");
+        stats.completionTimeValue = Text(stats.gameObject, "Completion Time");
+        stats.bestTimeValue = Text(stats.gameObject, "Best Time");
+        stats.beatPrecisionValue = Text(stats.gameObject, "Beat Precision");
+        stats.deathsValue = Text(stats.gameObject, "Deaths");
+        var single = Label<StatsLabelSingle>("StatsLabelSingle");
+        single.text = Text(single.gameObject, "Value");
+        var simple = Label<SimpleLabel>("SimpleLabel");
+        simple.labelText = Text(simple.gameObject, "Label");
+        return new WorldspaceUI[] { exit, value, stats, single, simple };
+    }
+
+    static T Label<T>(string name) where T : WorldspaceUI
+    {
+        var root = Engine.NewPrefab(name);
+        root.AddComponent<RectTransform>();
+        root.AddComponent<Canvas>();
+        root.AddComponent<CanvasGroup>();
+        return root.AddComponent<T>();
+    }
+
+    static UnityEngine.UI.Text Text(GameObject parent, string name)
+    {
+        var text = Child(parent, name);
+        text.AddComponent<RectTransform>();
+        return text.AddComponent<UnityEngine.UI.Text>();
+    }
+
     public static GameObject Child(GameObject parent, string name)
     {
         var child = new GameObject(name);

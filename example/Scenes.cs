@@ -80,8 +80,9 @@ public static class Scenes
         text.AddComponent<Text>();
         text.AddComponent<LocalizedText>();
         notifications.saving = Prefabs.Child(notifications.gameObject, "Saving").AddComponent<RectTransform>();
+        notifications.saving.gameObject.SetActive(false);
 
-        Prefabs.Child(ui, "WorldspaceUI").AddComponent<WorldspaceUIManager>().uiPrefabs = new WorldspaceUI[0];
+        Prefabs.Child(ui, "WorldspaceUI").AddComponent<WorldspaceUIManager>().uiPrefabs = Prefabs.BuildWorldspaceUI();
 
         new GameObject("APIManager").AddComponent<APIManager>().Root = ApiRoot;
         new GameObject("LevelStats").AddComponent<LevelStats>();
