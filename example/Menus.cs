@@ -92,6 +92,7 @@ public static class Menus
     static Menu MainMenu()
     {
         var menu = Create<MainMenu>("MainMenu");
+        menu.gameObject.AddComponent<CanvasGroup>();
         var buttons = Ui(menu.gameObject, "Buttons");
         menu.firstSelected = Button(buttons, "Continue").gameObject;
         Button(buttons, "New Game");
@@ -214,7 +215,7 @@ public static class Menus
     {
         var menu = Create<ControllerDetectionPrompt>("ControllerDetectionPrompt");
         Label(menu.gameObject, "Prompt", "Press any button");
-        menu.disableMenusUnderneath = false;
+        menu.alphaMenuUnderneath = 0.5f;
         return menu;
     }
 

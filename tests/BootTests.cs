@@ -31,7 +31,7 @@ public class BootTests
     public void EscapeOnTheMainMenuGoesToItsBackHandler()
     {
         Boot();
-        Host.Execute("Return");
+        Host.Execute("LeftShift");
         Assert.EndsWith("menu=MainMenu", Host.Status());
 
         Host.Execute("Escape");
