@@ -92,21 +92,23 @@ public static class Host
             return;
         }
         var button = target.GetComponent<Button>();
-        if (button != null && button.IsInteractable())
+        if (button != null)
         {
-            button.onClick.Invoke();
+            if (!button.IsInteractable())
+            {
+                return;
+            }
+            button.OnPointerClick(new PointerEventData(EventSystem.current));
             var call = target.GetComponent<PersistentCall>();
             if (call != null)
             {
                 Call(call.GetComponentInParent<Menu>(), call.method, args);
             }
+            return;
         }
         foreach (var handler in target.GetComponents<ISubmitHandler>())
         {
-            if (!(handler is Selectable))
-            {
-                handler.OnSubmit(new BaseEventData());
-            }
+            handler.OnSubmit(new BaseEventData(EventSystem.current));
         }
     }
 

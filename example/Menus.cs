@@ -94,10 +94,8 @@ public static class Menus
         var menu = Create<MainMenu>("MainMenu");
         menu.gameObject.AddComponent<CanvasGroup>();
         var buttons = Ui(menu.gameObject, "Buttons");
-        menu.firstSelected = Button(buttons, "Continue").gameObject;
-        Button(buttons, "New Game");
-        Button(buttons, "Options");
-        Button(buttons, "Credits");
+        menu.firstSelected = Button(buttons, "Continue", "OnContinuePressed").gameObject;
+        Button(buttons, "New Game", "OnNewGamePressed");
         return menu;
     }
 

@@ -41,7 +41,7 @@ public static class Scenes
         cameraObject.AddComponent<CameraBehavior>()
             .Set("currentBackgroundSettings", new CameraBehavior.CameraBackgroundSettings())
             .Set("shakeProperties", new CameraShake.ShakeProperties());
-        cameraObject.AddComponent<MenuCamera>();
+        cameraObject.AddComponent<MenuCamera>().Set("menuCameraType", Menu.TargetCamera.MainGameCamera);
         cameraObject.AddComponent<Moments.Recorder>();
         cameraObject.AddComponent<RecordAndSaveGif>();
 
