@@ -15,13 +15,16 @@ namespace UnityEngine
 {
     public class Component : UnityEngine.Object
     {
-        public GameObject gameObject { get; }
-        public Transform transform { get; }
-        public T GetComponentInChildren<T>() { throw new System.NotImplementedException(); }
-        public T GetComponentInParent<T>() { throw new System.NotImplementedException(); }
-        public T[] GetComponentsInChildren<T>() { throw new System.NotImplementedException(); }
-        public T[] GetComponents<T>() { throw new System.NotImplementedException(); }
-        public void GetComponents<T>(List<T> results) { throw new System.NotImplementedException(); }
-        public T GetComponent<T>() { throw new System.NotImplementedException(); }
+        internal GameObject m_GameObject;
+        internal bool m_Started;
+
+        public GameObject gameObject { get { return m_GameObject; } }
+        public Transform transform { get { return m_GameObject.m_Transform; } }
+        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
+        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
+        public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
+        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
+        public void GetComponents<T>(List<T> results) { m_GameObject.GetComponents(results); }
+        public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
     }
 }

@@ -15,7 +15,7 @@ namespace UnityEngine
 {
     public struct Touch
     {
-        public TouchPhase phase { get => throw new System.NotImplementedException(); set => throw new System.NotImplementedException(); }
-        public Vector2 position { get => throw new System.NotImplementedException(); set => throw new System.NotImplementedException(); }
+        public TouchPhase phase { get; set; }
+        public Vector2 position { get; set; }
     }
 }

@@ -15,7 +15,16 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        public string name { get => throw new System.NotImplementedException(); }
-        public string path { get => throw new System.NotImplementedException(); }
+        readonly string m_Name;
+        readonly string m_Path;
+
+        internal Scene(string name, string path)
+        {
+            m_Name = name;
+            m_Path = path;
+        }
+
+        public string name { get => m_Name; }
+        public string path { get => m_Path; }
     }
 }
