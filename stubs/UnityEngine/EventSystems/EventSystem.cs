@@ -25,10 +25,6 @@ namespace UnityEngine.EventSystems
         [SerializeField]
         private bool m_sendNavigationEvents = true;
 
-        // KeyCode names the Input stand-in does not declare yet (Unity's values).
-        private const KeyCode Return = (KeyCode)13, UpArrow = (KeyCode)273, DownArrow = (KeyCode)274,
-            RightArrow = (KeyCode)275, LeftArrow = (KeyCode)276;
-
         private GameObject selected;
         private bool selecting;
         private bool moduleActive;
@@ -118,10 +114,10 @@ namespace UnityEngine.EventSystems
                 return;
             }
 
-            MoveDirection direction = Input.GetKeyDown(LeftArrow) ? MoveDirection.Left
-                : Input.GetKeyDown(RightArrow) ? MoveDirection.Right
-                : Input.GetKeyDown(UpArrow) ? MoveDirection.Up
-                : Input.GetKeyDown(DownArrow) ? MoveDirection.Down
+            MoveDirection direction = Input.GetKeyDown(KeyCode.LeftArrow) ? MoveDirection.Left
+                : Input.GetKeyDown(KeyCode.RightArrow) ? MoveDirection.Right
+                : Input.GetKeyDown(KeyCode.UpArrow) ? MoveDirection.Up
+                : Input.GetKeyDown(KeyCode.DownArrow) ? MoveDirection.Down
                 : MoveDirection.None;
             bool used = false;
             if (direction != MoveDirection.None)
@@ -130,7 +126,7 @@ namespace UnityEngine.EventSystems
                 Send<IMoveHandler>(selected, h => h.OnMove(axisData));
                 used = axisData.used;
             }
-            if (!used && (Input.GetKeyDown(Return) || Input.GetKeyDown(KeyCode.Space)))
+            if (!used && (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.Space)))
             {
                 var data = new BaseEventData(this);
                 Send<ISubmitHandler>(selected, h => h.OnSubmit(data));
