@@ -66,20 +66,11 @@ public static class MathFunctions
     /// </summary>
     public static void GetBoundsNonAlloc(ref Bounds bounds, Transform[] transforms)
     {
-        Vector3 min = transforms[0].position;
-        Vector3 max = min;
+        bounds = new Bounds(transforms[0].position, Vector3.zero);
         for (int i = 1; i < transforms.Length; i++)
         {
-            Vector3 p = transforms[i].position;
-            min.x = Math.Min(min.x, p.x);
-            min.y = Math.Min(min.y, p.y);
-            min.z = Math.Min(min.z, p.z);
-            max.x = Math.Max(max.x, p.x);
-            max.y = Math.Max(max.y, p.y);
-            max.z = Math.Max(max.z, p.z);
+            bounds.Encapsulate(transforms[i].position);
         }
-        bounds.center = (min + max) / 2f;
-        bounds.size = max - min;
     }
 
     /// <summary>
@@ -87,8 +78,19 @@ public static class MathFunctions
     /// </summary>
     public static void BoundsToViewportRect(Bounds bounds, Camera camera, out Rect rect)
     {
-        // Needs Camera.WorldToViewportPoint and a Rect(x, y, width, height) constructor, which the
-        // engine stand-in does not declare yet.
-        throw new NotImplementedException();
+        Vector3 min = bounds.min;
+        Vector3 max = bounds.max;
+        float minX = float.PositiveInfinity, minY = float.PositiveInfinity;
+        float maxX = float.NegativeInfinity, maxY = float.NegativeInfinity;
+        for (int corner = 0; corner < 8; corner++)
+        {
+            var point = new Vector3((corner & 1) == 0 ? min.x : max.x, (corner & 2) == 0 ? min.y : max.y, (corner & 4) == 0 ? min.z : max.z);
+            Vector3 viewport = camera.WorldToViewportPoint(point);
+            minX = Math.Min(minX, viewport.x);
+            minY = Math.Min(minY, viewport.y);
+            maxX = Math.Max(maxX, viewport.x);
+            maxY = Math.Max(maxY, viewport.y);
+        }
+        rect = new Rect(minX, minY, maxX - minX, maxY - minY);
     }
 }
