@@ -62,7 +62,8 @@ namespace Polyglot
 
         public Language ConvertSystemLanguage(SystemLanguage selectedLanguage)
         {
-            return Enum.TryParse(selectedLanguage.ToString(), out Language language) ? language : Language.English;
+            string name = selectedLanguage.ToString();
+            return Enum.IsDefined(typeof(Language), name) ? (Language)Enum.Parse(typeof(Language), name) : Language.English;
         }
 
         private Dictionary<string, List<string>> Table
