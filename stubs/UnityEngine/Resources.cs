@@ -90,7 +90,7 @@ namespace UnityEngine
                 ScriptableObject asset = ScriptableObject.CreateInstance(type);
                 asset.name = Path.GetFileName(path);
                 s_Loaded[path] = asset;
-                throw new NotImplementedException("JsonUtility.FromJsonOverwrite is not there yet");
+                JsonUtility.FromJsonOverwrite(json, asset);
                 return asset;
             }
             finally
