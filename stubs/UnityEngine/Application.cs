@@ -39,11 +39,11 @@ namespace UnityEngine
         }
 
         // LinuxPlayer in Unity's numbering.
-        public static RuntimePlatform platform { get { return (RuntimePlatform)13; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static string productName { get { return Assembly.GetEntryAssembly()?.GetName().Name ?? "Player"; } }
         public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
         // English in Unity's numbering.
-        public static SystemLanguage systemLanguage { get { return (SystemLanguage)10; } }
+        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static string version { get { return Assembly.GetEntryAssembly()?.GetName().Version?.ToString(3) ?? "1.0.0"; } }
         public static bool IsPlaying(Object obj) { return isPlaying; }
         public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }

@@ -15,5 +15,6 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
+        LinuxPlayer = 13,
     }
 }
