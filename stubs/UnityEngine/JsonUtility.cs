@@ -152,6 +152,8 @@ namespace UnityEngine
                 writer.WriteStringValue((string)value ?? "");
             else if (t == typeof(bool))
                 writer.WriteBooleanValue((bool)value);
+            else if ((t == typeof(float) || t == typeof(double)) && !double.IsFinite(Convert.ToDouble(value)))
+                writer.WriteStringValue(Convert.ToDouble(value).ToString(CultureInfo.InvariantCulture));
             else if (t == typeof(float))
                 writer.WriteNumberValue((float)value);
             else if (t == typeof(double))
@@ -206,6 +208,9 @@ namespace UnityEngine
             switch (json.ValueKind)
             {
                 case JsonValueKind.String:
+                    // Infinity and NaN are written as text, since JSON numbers cannot hold them.
+                    if (t == typeof(float) || t == typeof(double))
+                        return Convert.ChangeType(double.Parse(json.GetString(), CultureInfo.InvariantCulture), t, CultureInfo.InvariantCulture);
                     return t == typeof(string) ? json.GetString() : existing;
                 case JsonValueKind.True:
                 case JsonValueKind.False:
