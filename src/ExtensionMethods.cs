@@ -64,11 +64,8 @@ public static class ExtensionMethods
 
     static IEnumerator InvokeAfterDelay(Action action, float delay)
     {
-        // TEMP until the engine stand-in declares WaitForSeconds.
-        throw new NotImplementedException();
-#pragma warning disable CS0162
-        yield break;
-#pragma warning restore CS0162
+        yield return new WaitForSeconds(delay);
+        action();
     }
 
     /// <summary>
