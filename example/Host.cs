@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -12,18 +13,29 @@ public static class Host
 {
     public const int FramesPerSecond = 60;
 
-    /// <summary>Registers the scenes, loads scene 0 and runs frames until the title screen is up.</summary>
-    public static void Boot(float maxSeconds = 60)
+    /// <summary>Registers the scenes, loads scene 0 and runs frames until the title level has assembled.</summary>
+    public static void Boot(float maxSeconds = 30)
     {
+        bool onTitle = false;
+        GameManager.GameStateChangeDelegate titleReached = (prev, current) => onTitle |= prev == GameManager.GameState.loading && current == GameManager.GameState.titlescreen;
+        GameManager.OnGameStateChange += titleReached;
         Scenes.Register();
         Engine.LoadScene(0);
-        RunUntil(() => GameManager.Instance != null && GameManager.Instance.CurrentState == GameManager.GameState.titlescreen, maxSeconds);
+        RunUntil(() => onTitle, maxSeconds);
+        GameManager.OnGameStateChange -= titleReached;
     }
 
+    /// <summary>Runs frames until done, or until both maxSeconds of game time and of real time have passed
+    /// (the level files load on a thread in real time).</summary>
     public static void RunUntil(Func<bool> done, float maxSeconds)
     {
-        for (int frame = 0; frame < maxSeconds * FramesPerSecond && !done(); frame++)
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int frame = 0; !done(); frame++)
         {
+            if (frame >= maxSeconds * FramesPerSecond && clock.Elapsed.TotalSeconds >= maxSeconds)
+            {
+                break;
+            }
             Engine.Step();
         }
     }
@@ -60,7 +72,15 @@ public static class Host
                 Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
                 break;
             case "click":
-                Click(words[1], words.Skip(2).ToArray());
+                // Menu.Method takes arguments after it; any other name may contain spaces.
+                if (words[1].Contains('.'))
+                {
+                    Click(words[1], words.Skip(2).ToArray());
+                }
+                else
+                {
+                    Click(string.Join(" ", words.Skip(1)));
+                }
                 Engine.Step();
                 break;
             default:
@@ -128,7 +148,7 @@ public static class Host
     /// <summary>The menu stack, top first.</summary>
     public static Menu[] OpenMenus()
     {
-        var manager = MenuManager.Instance;
+        var manager = Object.FindObjectOfType<MenuManager>();
         if (manager == null)
         {
             return new Menu[0];
@@ -138,7 +158,7 @@ public static class Host
 
     public static string Status()
     {
-        var game = GameManager.Instance;
+        var game = Object.FindObjectOfType<GameManager>();
         var level = game?.ActiveLevelObjectHandler;
         var player = game?.MainPlayerRef;
         var top = OpenMenus().FirstOrDefault();

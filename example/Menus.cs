@@ -229,7 +229,7 @@ public static class Menus
     {
         var menu = Create<CommunityLevelsMenu>("CommunityLevelsMenu");
         menu.gameObject.AddComponent<CanvasGroup>();
-        menu.Spinner = Ui(menu.gameObject, "Spinner").AddComponent<SpinnerComponent>();
+        menu.Spinner = Spinner(menu.gameObject);
         foreach (CommunityLevelsMenu.CommunityView view in System.Enum.GetValues(typeof(CommunityLevelsMenu.CommunityView)))
         {
             var page = Ui(menu.gameObject, view.ToString());
@@ -245,6 +245,14 @@ public static class Menus
         menu.PlaylistButtonPrefab = PlaylistButtonPrefab();
         menu.firstSelected = create.gameObject;
         return menu;
+    }
+
+    /// <summary>Hidden until a load shows it.</summary>
+    static SpinnerComponent Spinner(GameObject parent)
+    {
+        var spinner = Ui(parent, "Spinner");
+        spinner.SetActive(false);
+        return spinner.AddComponent<SpinnerComponent>();
     }
 
     static PlaylistButton PlaylistButtonPrefab()
@@ -266,7 +274,7 @@ public static class Menus
         viewer.CreatorNick = Label(page, "Creator");
         viewer.Entries = Ui(page, "Entries").AddComponent<ScrollRect>();
         viewer.Entries.content = Ui(viewer.Entries.gameObject, "Content").GetComponent<RectTransform>();
-        viewer.Spinner = Ui(page, "Spinner").AddComponent<SpinnerComponent>();
+        viewer.Spinner = Spinner(page);
         var entry = Engine.NewPrefab("PlaylistViewerEntry");
         entry.AddComponent<RectTransform>();
         entry.AddComponent<Button>();

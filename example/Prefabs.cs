@@ -52,20 +52,22 @@ public static class Prefabs
         switch (id)
         {
             case 0:
-                block.AddComponent<MeshRenderer>();
+                Renderer(block);
                 block.AddComponent<GroundLevelObject>();
                 break;
             case 2:
-                block.AddComponent<MeshRenderer>();
-                block.AddComponent<RespawnPoint>();
+                Renderer(block);
+                Respawn(block);
                 break;
             case 3:
-                block.AddComponent<MeshRenderer>();
+                Renderer(block);
                 block.AddComponent<CollectablePickup>();
                 break;
             case 4:
-                var renderer = block.AddComponent<MeshRenderer>();
-                block.AddComponent<LevelFinishTrigger>().Set("renderer", renderer);
+                block.AddComponent<LevelFinishTrigger>()
+                    .Set("renderer", Renderer(block))
+                    .Set("overrideMaterialInHub", Material("Exit Hub"))
+                    .Set("overrideMaterialInOther", Material("Exit Other"));
                 break;
             case 6:
                 block.AddComponent<TriggerTimelineOn>();
@@ -77,12 +79,32 @@ public static class Prefabs
                 block.AddComponent<TriggerTimelineToggle>();
                 break;
             case 44:
-                block.AddComponent<MeshRenderer>();
-                block.AddComponent<RespawnPoint>();
+                Renderer(block);
+                Respawn(block);
                 block.AddComponent<DisableGameObjectOnTrigger>();
                 break;
         }
         return block;
+    }
+
+    static MeshRenderer Renderer(GameObject block)
+    {
+        var renderer = block.AddComponent<MeshRenderer>();
+        renderer.sharedMaterial = Material(block.name);
+        return renderer;
+    }
+
+    static void Respawn(GameObject block)
+    {
+        block.AddComponent<RespawnPoint>()
+            .Set("materialOff", Material("Respawn Off"))
+            .Set("materialOn", Material("Respawn On"));
+    }
+
+    /// <summary>A blank material (no art); only its name tells the states apart.</summary>
+    static Material Material(string name)
+    {
+        return new Material((Material)null) { name = name };
     }
 
     public static LevelObjectHandler BuildLevelParent()

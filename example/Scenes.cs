@@ -41,11 +41,14 @@ public static class Scenes
         cameraObject.AddComponent<CameraBehavior>()
             .Set("currentBackgroundSettings", new CameraBehavior.CameraBackgroundSettings())
             .Set("shakeProperties", new CameraShake.ShakeProperties());
+        cameraObject.AddComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>().profile =
+            ScriptableObject.CreateInstance<UnityEngine.PostProcessing.PostProcessingProfile>();
         cameraObject.AddComponent<MenuCamera>().Set("menuCameraType", Menu.TargetCamera.MainGameCamera);
         cameraObject.AddComponent<Moments.Recorder>();
         cameraObject.AddComponent<RecordAndSaveGif>();
 
-        new GameObject("AudioManager").AddComponent<AudioManager>();
+        new GameObject("AudioManager").AddComponent<AudioManager>()
+            .Set("musicData", Resources.Load<MusicDataContainer>("Data/MusicData"));
 
         var manager = new GameObject("GameManager");
         var gameManager = manager.AddComponent<GameManager>();
@@ -93,7 +96,11 @@ public static class Scenes
         {
             var module = Prefabs.Child(rack, "Module " + entry.levelId);
             module.AddComponent<Button>();
-            module.AddComponent<SelectedModuleBehavior>();
+            var panel = Prefabs.Child(module, "Panel").AddComponent<MeshRenderer>();
+            panel.sharedMaterial = new Material((Material)null) { color = new Color(0.5f, 0.5f, 0.5f) };
+            var highlight = module.AddComponent<SelectedModuleBehavior>();
+            highlight.PanelRenderer = panel;
+            highlight.enabled = false;
             module.AddComponent<ModuleBehaviour>().levelId = entry.levelId;
         }
 

@@ -3,7 +3,6 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-[Collection("Engine")]
 public class BootTests
 {
     static void Boot()
@@ -11,6 +10,8 @@ public class BootTests
         Engine.Reset();
         var persistent = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));
         Engine.SetPaths(Path.Combine(AppContext.BaseDirectory, "Assets"), persistent);
+        LevelDataHandler.RefreshAll();
+        SaveDataHandler.ClearSaveData();
         Host.Boot();
     }
 
@@ -22,7 +23,7 @@ public class BootTests
         var level = GameManager.Instance.ActiveLevelObjectHandler;
         Assert.Equal(GameManager.GameState.titlescreen, GameManager.Instance.CurrentState);
         Assert.Equal("title", level.levelId);
-        Assert.Equal(LevelDataHandler.GetLevelData("title").serializedLevelObjects.Count, level.GetComponentsInChildren<LevelObject>().Length);
+        Assert.Equal(LevelDataHandler.GetLevelData("title").serializedLevelObjects.Count, level.gameObject.GetComponentsInChildren<LevelObject>(true).Length);
         Assert.True(Menu<MainMenu>.IsOpen);
         Assert.Contains("state=titlescreen level=title", Host.Status());
     }
