@@ -1018,10 +1018,10 @@ public class LevelObjectHandler : MonoBehaviour
 
     int GetResyncedFrame(AudioManager.TimelineInfo timelineInfo) {
         int newFrame = CurrentFrame + 1;
-        // Before the track has looped, the result is currentBeat - 1, e.g. beat 5 gives frame 4.
+        // Before the track has looped, the result is currentBeat - 1 wrapped by the frame count, e.g. beat 5 with 6 frames gives frame 4.
         if (timelineInfo.loopedOnce < 1) {
             int offset = newFrame + 1 - timelineInfo.currentBeat;
-            return newFrame - offset;
+            return (newFrame - offset) % MaxFrameCount;
         }
         // After looping, total elapsed beats decide the frame, e.g. beat 3 in loop 2 of 16 beats
         // with 6 frames gives (2 + 32) % 6 = 4.
