@@ -7,6 +7,7 @@ using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static class Host
@@ -21,7 +22,23 @@ public static class Host
         GameManager.OnGameStateChange += titleReached;
         Scenes.Register();
         Engine.LoadScene(0);
-        RunUntil(() => onTitle, maxSeconds);
+        string scene = null;
+        bool bank = false;
+        RunUntil(() =>
+        {
+            // Boot milestones, as the player's log shows them.
+            if (!bank && FMODUnity.RuntimeManager.HasBankLoaded(Scenes.MasterBank))
+            {
+                bank = true;
+                Debug.LogFormat("Bank {0} loaded", Scenes.MasterBank);
+            }
+            if (SceneManager.GetActiveScene().path != scene)
+            {
+                scene = SceneManager.GetActiveScene().path;
+                Debug.LogFormat("Scene {0} ({1}) active", SceneManager.GetActiveScene().name, scene);
+            }
+            return onTitle;
+        }, maxSeconds);
         GameManager.OnGameStateChange -= titleReached;
     }
 

@@ -8,6 +8,7 @@ using Vectronom.API;
 public static class Scenes
 {
     public const string GameScenePath = "Assets/Scenes/Game.unity";
+    public const string MasterBank = "Master";
 
     /// <summary>The community API stand-in the game scene points APIManager at.</summary>
     public static string ApiRoot = "http://127.0.0.1:8780/";
@@ -21,7 +22,7 @@ public static class Scenes
     static void BuildPreloader()
     {
         new GameObject("Preloader").AddComponent<Preloader>()
-            .Set("masterBank", "Master")
+            .Set("masterBank", MasterBank)
             .Set("loadingMusicEventRef", "event:/loading");
     }
 
