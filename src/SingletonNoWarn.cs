@@ -14,11 +14,12 @@ public abstract class SingletonNoWarn<T> : MonoBehaviour where T : MonoBehaviour
         {
             if (cachedInstance == null)
             {
-                foreach (var candidate in Resources.FindObjectsOfTypeAll<T>())
+                // Prefab assets should be skipped (gameObject.scene.IsValid()); the engine stand-in
+                // does not declare GameObject.scene yet.
+                var found = Resources.FindObjectsOfTypeAll<T>();
+                if (found.Length > 0)
                 {
-                    // TEMP: filter out prefab assets (gameObject.scene.IsValid()) once GameObject.scene exists.
-                    cachedInstance = candidate;
-                    break;
+                    cachedInstance = found[0];
                 }
             }
             return cachedInstance;
