@@ -514,7 +514,8 @@ namespace UnityEngine
             Coroutine coroutine = new Coroutine(owner, routine);
             s_Coroutines.Add(coroutine);
             Advance(coroutine);
-            return coroutine;
+            // A routine that ends within its first step gives no Coroutine, as in Unity.
+            return coroutine.m_Done ? null : coroutine;
         }
 
         internal static void StopCoroutines(MonoBehaviour owner)
