@@ -14,12 +14,14 @@ public abstract class SingletonNoWarn<T> : MonoBehaviour where T : MonoBehaviour
         {
             if (cachedInstance == null)
             {
-                // Prefab assets should be skipped (gameObject.scene.IsValid()); the engine stand-in
-                // does not declare GameObject.scene yet.
-                var found = Resources.FindObjectsOfTypeAll<T>();
-                if (found.Length > 0)
+                // Prefab assets are listed too; only an object of the scene counts.
+                foreach (var candidate in Resources.FindObjectsOfTypeAll<T>())
                 {
-                    cachedInstance = found[0];
+                    if (candidate.gameObject.scene.IsValid())
+                    {
+                        cachedInstance = candidate;
+                        break;
+                    }
                 }
             }
             return cachedInstance;

@@ -42,6 +42,8 @@ namespace UnityEngine
 
         public bool activeSelf { get { return m_ActiveSelf; } }
         public string tag { get { return m_Tag; } set { m_Tag = value; } }
+        /// <summary>The loaded scene; a prefab asset has none (not valid).</summary>
+        public SceneManagement.Scene scene { get { return m_IsAsset ? default : SceneManagement.SceneManager.GetActiveScene(); } }
         public GameObject gameObject { get { return this; } }
         public Transform transform { get { return m_Transform; } }
 

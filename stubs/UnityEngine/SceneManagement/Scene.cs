@@ -26,5 +26,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get => m_Name; }
         public string path { get => m_Path; }
+        public bool IsValid() { return m_Path != null; }
     }
 }
