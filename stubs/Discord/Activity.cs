@@ -1,12 +1,4 @@
 // Stand-in for Discord.Activity
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using Discord;
-using UnityEngine;
-using UnityEngine.Events;
-
 namespace Discord
 {
     public struct Activity

@@ -1,11 +1,6 @@
 // Stand-in for Discord.ActivityManager
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Threading.Tasks;
-using Discord;
-using UnityEngine;
-using UnityEngine.Events;
 
 namespace Discord
 {

@@ -1,11 +1,5 @@
 // Stand-in for Discord.Discord
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using Discord;
-using UnityEngine;
-using UnityEngine.Events;
 
 namespace Discord
 {

@@ -1,13 +1,7 @@
 // Stand-in for FMODUnity.RuntimeManager
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Threading.Tasks;
-using FMOD;
 using FMOD.Studio;
-using FMODUnity;
 using UnityEngine;
-using UnityEngine.Events;
 
 namespace FMODUnity
 {

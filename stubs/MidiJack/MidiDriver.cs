@@ -1,12 +1,4 @@
 // Stand-in for MidiJack.MidiDriver
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using MidiJack;
-using UnityEngine;
-using UnityEngine.Events;
-
 namespace MidiJack
 {
     public class MidiDriver

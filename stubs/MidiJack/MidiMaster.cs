@@ -1,11 +1,6 @@
 // Stand-in for MidiJack.MidiMaster
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Threading.Tasks;
-using MidiJack;
 using UnityEngine;
-using UnityEngine.Events;
 
 namespace MidiJack
 {

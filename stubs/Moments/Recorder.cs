@@ -1,11 +1,7 @@
 // Stand-in for Moments.Recorder
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Threading.Tasks;
-using Moments;
 using UnityEngine;
-using UnityEngine.Events;
 
 namespace Moments
 {

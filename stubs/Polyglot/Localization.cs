@@ -1,11 +1,7 @@
 // Stand-in for Polyglot.Localization
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Threading.Tasks;
-using Polyglot;
 using UnityEngine;
-using UnityEngine.Events;
 
 namespace Polyglot
 {

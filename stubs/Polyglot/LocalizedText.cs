@@ -1,11 +1,6 @@
 // Stand-in for Polyglot.LocalizedText
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Threading.Tasks;
-using Polyglot;
 using UnityEngine;
-using UnityEngine.Events;
 
 namespace Polyglot
 {

@@ -1,12 +1,5 @@
 // Stand-in for Rewired.ActionElementMap
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using Rewired;
-using Rewired.Data.Mapping;
 using UnityEngine;
-using UnityEngine.Events;
 
 namespace Rewired
 {

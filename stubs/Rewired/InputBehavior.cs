@@ -1,13 +1,4 @@
 // Stand-in for Rewired.InputBehavior
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using Rewired;
-using Rewired.Data.Mapping;
-using UnityEngine;
-using UnityEngine.Events;
-
 namespace Rewired
 {
     /// <summary>A player's copy of the button timing settings that its actions use.</summary>

@@ -1,13 +1,4 @@
 // Stand-in for Rewired.Joystick: no joystick is attached on this machine, so none is ever created.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using Rewired;
-using Rewired.Data.Mapping;
-using UnityEngine;
-using UnityEngine.Events;
-
 namespace Rewired
 {
     public class Joystick : Rewired.ControllerWithAxes

@@ -1,12 +1,7 @@
 // Stand-in for Rewired.ReInput
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Threading.Tasks;
-using Rewired;
-using Rewired.Data.Mapping;
 using UnityEngine;
-using UnityEngine.Events;
 
 namespace Rewired
 {

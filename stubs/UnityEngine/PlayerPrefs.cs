@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.PlayerPrefs
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;

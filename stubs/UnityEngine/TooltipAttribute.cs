@@ -1,16 +1,4 @@
 // Stand-in for UnityEngine.TooltipAttribute
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.Events;
-using UnityEngine.Networking;
-using UnityEngine.PostProcessing;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
-
 namespace UnityEngine
 {
     public class TooltipAttribute : UnityEngine.PropertyAttribute

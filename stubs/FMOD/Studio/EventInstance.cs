@@ -1,13 +1,6 @@
 // Stand-in for FMOD.Studio.EventInstance
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Threading.Tasks;
-using FMOD;
-using FMOD.Studio;
-using FMODUnity;
 using UnityEngine;
-using UnityEngine.Events;
 
 namespace FMOD.Studio
 {

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Networking.CertificateHandler
-using System;
-
 namespace UnityEngine.Networking
 {
     /// <summary>Decides whether an HTTPS server's certificate is accepted; the base class accepts none.</summary>

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Networking.DownloadHandler
-using System;
 using System.Text;
 
 namespace UnityEngine.Networking

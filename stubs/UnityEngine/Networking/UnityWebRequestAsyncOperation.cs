@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Networking.UnityWebRequestAsyncOperation
-using System;
-
 namespace UnityEngine.Networking
 {
     public class UnityWebRequestAsyncOperation : UnityEngine.AsyncOperation

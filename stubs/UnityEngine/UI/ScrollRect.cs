@@ -1,16 +1,4 @@
 // Stand-in for UnityEngine.UI.ScrollRect
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.Events;
-using UnityEngine.Networking;
-using UnityEngine.PostProcessing;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
-
 namespace UnityEngine.UI
 {
     /// <summary>Holds the scroll values; nothing is laid out or drawn.</summary>
