@@ -63,6 +63,11 @@ public static class Host
         {
             Engine.Step();
         }
+        // Web requests are answered in real time: frames run on (up to 10 s) until those started are answered and handled.
+        for (var clock = System.Diagnostics.Stopwatch.StartNew(); Engine.HasPendingWork && clock.Elapsed.TotalSeconds < 10;)
+        {
+            Engine.Step();
+        }
     }
 
     /// <summary>Holds these keys for one frame, then releases them.</summary>
@@ -98,6 +103,18 @@ public static class Host
                 {
                     Click(string.Join(" ", words.Skip(1)));
                 }
+                Engine.Step();
+                break;
+            case "show":
+                Show();
+                break;
+            case "type":
+                // Typing into the selected input field.
+                EventSystem.current.currentSelectedGameObject.GetComponent<InputField>().text = string.Join(" ", words.Skip(1));
+                Engine.Step();
+                break;
+            case "inspect":
+                Inspect(words[1], words[2], words.Skip(3).ToArray());
                 Engine.Step();
                 break;
             default:
@@ -139,7 +156,7 @@ public static class Host
             var call = target.GetComponent<PersistentCall>();
             if (call != null)
             {
-                Call(call.GetComponentInParent<Menu>(), call.method, args);
+                Call(call.target != null ? call.target : call.GetComponentInParent<Menu>(), call.method, args);
             }
             return;
         }
@@ -149,7 +166,50 @@ public static class Host
         }
     }
 
-    static void Call(object target, string method, string[] args)
+    /// <summary>Prints the labels of the top menu as the screen shows them, one "path: text" a line.</summary>
+    public static void Show()
+    {
+        var top = OpenMenus().FirstOrDefault();
+        foreach (var label in top != null ? top.GetComponentsInChildren<Text>() : new Text[0])
+        {
+            var path = label.name;
+            for (var parent = label.transform.parent; parent != top.transform; parent = parent.parent)
+            {
+                path = parent.name + "/" + path;
+            }
+            Console.WriteLine("{0}: {1}", path, label.text);
+        }
+    }
+
+    /// <summary>The inspector's part: on the named object, from a component through fields and properties
+    /// (Component.member.…), calls the method at the end of the path (an inspector button) or sets the field
+    /// there to the argument. A task's error goes to the log.</summary>
+    public static void Inspect(string name, string path, params string[] args)
+    {
+        var parts = path.Split('.');
+        object target = GameObject.Find(name)?.GetComponents<Component>().FirstOrDefault(component => component.GetType().Name == parts[0]);
+        if (target == null)
+        {
+            Debug.LogWarningFormat("No {0} on an object named {1}", parts[0], name);
+            return;
+        }
+        const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
+        for (int i = 1; i < parts.Length - 1; i++)
+        {
+            var type = target.GetType();
+            target = type.GetProperty(parts[i], Members)?.GetValue(target) ?? type.GetField(parts[i], Members).GetValue(target);
+        }
+        var last = parts[parts.Length - 1];
+        if (target.GetType().GetMethods(Members).Any(method => method.Name == last))
+        {
+            (Call(target, last, args) as System.Threading.Tasks.Task)?.WrapErrors();
+            return;
+        }
+        var field = target.GetType().GetField(last, Members);
+        field.SetValue(target, Convert.ChangeType(args[0], field.FieldType, CultureInfo.InvariantCulture));
+    }
+
+    static object Call(object target, string method, string[] args)
     {
         var info = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy)
             .First(candidate => candidate.Name == method && candidate.GetParameters().Length == args.Length);
@@ -159,7 +219,7 @@ public static class Host
         {
             values[i] = Convert.ChangeType(args[i], parameters[i].ParameterType, CultureInfo.InvariantCulture);
         }
-        info.Invoke(info.IsStatic ? null : target, values);
+        return info.Invoke(info.IsStatic ? null : target, values);
     }
 
     /// <summary>The menu stack, top first.</summary>

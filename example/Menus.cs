@@ -1,5 +1,6 @@
 // The menu prefabs MenuManager instantiates: a Canvas, the menu component and the UI it reads.
 using System.Collections.Generic;
+using System.Linq;
 using Polyglot;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,13 +9,15 @@ using UnityEngine.UI;
 public class PersistentCall : MonoBehaviour
 {
     public string method;
+    /// <summary>The component whose method it calls, when that is not the parent menu.</summary>
+    public Component target;
 }
 
 public static class Menus
 {
     public static Menu[] BuildAll()
     {
-        return new Menu[]
+        var menus = new Menu[]
         {
             MainMenu(), PauseMenu(), OptionsMenu(), ControlsMenu(), ReassignInputMenu(), YesNoMenu(),
             TextInputMenu(), FreeLevelSelectMenu(), Simple<LevelSelectMenu>("LevelSelectMenu"),
@@ -27,6 +30,10 @@ public static class Menus
             Simple<LevelEditorToolbarMenu>("LevelEditorToolbarMenu"), ColorSchemeSelectorMenu(),
             TimelineLengthMenu(), MusicSelectionMenu(), LevelEditorLevelSelectMenu(),
         };
+        var mainMenuButtons = menus.OfType<MainMenu>().First().transform.Find("Buttons").gameObject;
+        Button(mainMenuButtons, "Community Levels").gameObject.AddComponent<OpenMenuButton>().Set("menu", menus.OfType<CommunityLevelsMenu>().First());
+        Button(mainMenuButtons, "Featured Levels").gameObject.AddComponent<OpenMenuButton>().Set("menu", menus.OfType<FeaturedLevelsMenu>().First());
+        return menus;
     }
 
     static T Create<T>(string name) where T : Menu
@@ -233,14 +240,28 @@ public static class Menus
         foreach (CommunityLevelsMenu.CommunityView view in System.Enum.GetValues(typeof(CommunityLevelsMenu.CommunityView)))
         {
             var page = Ui(menu.gameObject, view.ToString());
-            if (view == CommunityLevelsMenu.CommunityView.PlaylistView)
+            if (view == CommunityLevelsMenu.CommunityView.ExploreLists)
+            {
+                PlaylistsViewer(page);
+            }
+            else
             {
                 PlaylistViewer(page);
             }
             menu.SubMenus.Add(new CommunityLevelsMenu.ViewE { View = view, Menu = page });
+            // A tab for each view: the views with a list of their own load it, the playlist view shows the last list opened.
+            if (view == CommunityLevelsMenu.CommunityView.PlaylistView)
+            {
+                SubmitButton<OpenSubMenu>(menu.gameObject, "Tab " + view).View = view;
+            }
+            else
+            {
+                SubmitButton<SpecialButton>(menu.gameObject, "Tab " + view).View = view;
+            }
         }
         menu.Playlists = Ui(menu.gameObject, "Playlists").transform;
-        var create = Button(menu.Playlists.gameObject, "Create Playlist");
+        var create = SubmitButton<CreatePlaylistButton>(menu.Playlists.gameObject, "Create Playlist");
+        create.Spinner = menu.Spinner;
         menu.PlaylistStaticButtons = new List<Transform> { create.transform };
         menu.PlaylistButtonPrefab = PlaylistButtonPrefab();
         menu.firstSelected = create.gameObject;
@@ -255,11 +276,28 @@ public static class Menus
         return spinner.AddComponent<SpinnerComponent>();
     }
 
+    /// <summary>A selectable with a label whose submit handler is T; a click submits it.</summary>
+    static T SubmitButton<T>(GameObject parent, string name) where T : Component
+    {
+        var selectable = Ui(parent, name).AddComponent<Selectable>();
+        Label(selectable.gameObject, "Text", name);
+        return selectable.gameObject.AddComponent<T>();
+    }
+
+    static void PlaylistsViewer(GameObject page)
+    {
+        var viewer = page.AddComponent<PlaylistsViewerMenu>();
+        viewer.Entries = Ui(page, "Entries").AddComponent<ScrollRect>();
+        viewer.Entries.content = Ui(viewer.Entries.gameObject, "Content").GetComponent<RectTransform>();
+        viewer.Spinner = Spinner(page);
+        viewer.EntryPrefab = PlaylistButtonPrefab();
+    }
+
     static PlaylistButton PlaylistButtonPrefab()
     {
         var root = Engine.NewPrefab("PlaylistButton");
         root.AddComponent<RectTransform>();
-        root.AddComponent<Button>();
+        root.AddComponent<Selectable>();
         var button = root.AddComponent<PlaylistButton>();
         button.Name = Label(root, "Name");
         button.Creator = Label(root, "Creator");
@@ -275,9 +313,9 @@ public static class Menus
         viewer.Entries = Ui(page, "Entries").AddComponent<ScrollRect>();
         viewer.Entries.content = Ui(viewer.Entries.gameObject, "Content").GetComponent<RectTransform>();
         viewer.Spinner = Spinner(page);
+        Button(page, "Play All", "PlayAll").GetComponent<PersistentCall>().target = viewer;
         var entry = Engine.NewPrefab("PlaylistViewerEntry");
         entry.AddComponent<RectTransform>();
-        entry.AddComponent<Button>();
         var entryComponent = entry.AddComponent<PlaylistViewerEntry>();
         entryComponent.LevelName = Label(entry, "Level Name");
         entryComponent.CreatorName = Label(entry, "Creator");

@@ -5,6 +5,7 @@ public static class Program
 {
     public static int Main(string[] args)
     {
+        using var server = StartApiServer();
         Host.Boot();
         Console.WriteLine(Host.Status());
         string line;
@@ -13,5 +14,22 @@ public static class Program
             Console.WriteLine(Host.Status());
         }
         return 0;
+    }
+
+    /// <summary>The community API stand-in on the port of Scenes.ApiRoot, or on a free one if another program holds it.</summary>
+    static CommunityApiServer StartApiServer()
+    {
+        CommunityApiServer server;
+        try
+        {
+            server = new CommunityApiServer(new Uri(Scenes.ApiRoot).Port);
+        }
+        catch (System.Net.HttpListenerException e)
+        {
+            server = new CommunityApiServer(0);
+            UnityEngine.Debug.LogWarningFormat("Port of {0} in use ({1}); community API stand-in on {2}", Scenes.ApiRoot, e.Message, server.Root);
+            Scenes.ApiRoot = server.Root;
+        }
+        return server;
     }
 }

@@ -88,7 +88,19 @@ public static class Scenes
 
         Prefabs.Child(ui, "WorldspaceUI").AddComponent<WorldspaceUIManager>().uiPrefabs = Prefabs.BuildWorldspaceUI();
 
-        new GameObject("APIManager").AddComponent<APIManager>().Root = ApiRoot;
+        // The scene holds the server's root, the sign-in backend and the achievement map before Awake reads them.
+        var apiObject = new GameObject("APIManager");
+        apiObject.SetActive(false);
+        var apiManager = apiObject.AddComponent<APIManager>();
+        apiManager.Root = ApiRoot;
+        apiManager.Backend = new SignInBackend();
+        apiManager.AchievmentFlagMap = new System.Collections.Generic.List<APIManager.AchievmentFlagMapEntry>
+        {
+            new APIManager.AchievmentFlagMapEntry { flag = "GameBeaten", achievmentId = "GAME_BEATEN" },
+            new APIManager.AchievmentFlagMapEntry { flag = "level-01_beaten", achievmentId = "LEVEL_01_BEATEN" },
+            new APIManager.AchievmentFlagMapEntry { flag = "level-02_beaten", achievmentId = "LEVEL_02_BEATEN" },
+        };
+        apiObject.SetActive(true);
         new GameObject("LevelStats").AddComponent<LevelStats>();
 
         // Title screen modules, one per level of the free level select.

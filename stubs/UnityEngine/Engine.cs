@@ -19,6 +19,7 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> s_Messages = new Dictionary<(Type, string), MethodInfo>();
         static readonly MainThreadContext s_Context = new MainThreadContext();
         static int s_Defer;
+        internal static int s_WebRequestsInFlight;
         internal static Scene s_ActiveScene = new Scene("", "");
 
         /// <summary>Registers the code that builds the scene at this build index (what the scene file holds in Unity).</summary>
@@ -103,6 +104,9 @@ namespace UnityEngine
             }
             Compact();
         }
+
+        /// <summary>True while a web request waits for its answer or a callback waits for the frame loop's thread.</summary>
+        public static bool HasPendingWork { get => Volatile.Read(ref s_WebRequestsInFlight) > 0 || s_Context.HasPending; }
 
         /// <summary>The keys held from the next frame on; Input.GetKeyDown/Up see the edges.</summary>
         public static void SetHeldKeys(IEnumerable<KeyCode> keys) { Input.s_Held = new HashSet<KeyCode>(keys); }
@@ -695,6 +699,17 @@ namespace UnityEngine
                     catch (Exception e)
                     {
                         Debug.LogException(e);
+                    }
+                }
+            }
+
+            internal bool HasPending
+            {
+                get
+                {
+                    lock (m_Queue)
+                    {
+                        return m_Queue.Count > 0;
                     }
                 }
             }

@@ -61,6 +61,7 @@ namespace UnityEngine.Networking
                 if (!message.Headers.TryAddWithoutValidation(header.Key, header.Value))
                     message.Content?.Headers.TryAddWithoutValidation(header.Key, header.Value);
             }
+            Interlocked.Increment(ref Engine.s_WebRequestsInFlight);
             Task.Run(async () =>
             {
                 long code = 0;
@@ -98,6 +99,7 @@ namespace UnityEngine.Networking
                     if (downloadHandler != null)
                         downloadHandler.data = data;
                     operation.Complete();
+                    Interlocked.Decrement(ref Engine.s_WebRequestsInFlight);
                 }
                 if (context != null)
                     context.Post(_ => Finish(), null);

@@ -1,0 +1,191 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using UnityEngine;
+using UnityEngine.UI;
+using Vectronom.API;
+using Vectronom.API.Schema;
+using Xunit;
+
+/// <summary>
+/// Boots the game against its own community API stand-in on a free port; the game scene signs in through
+/// its sign-in stand-in.
+/// </summary>
+public class CommunityTests : IDisposable
+{
+    readonly CommunityApiServer server = new CommunityApiServer(0);
+    readonly string apiRoot = Scenes.ApiRoot;
+
+    public CommunityTests()
+    {
+        Scenes.ApiRoot = server.Root;
+        Engine.Reset();
+        Engine.SetPaths(Path.Combine(AppContext.BaseDirectory, "Assets"), Path.Combine(Path.GetTempPath(), "community-tests-" + Guid.NewGuid().ToString("N")));
+        LevelDataHandler.RefreshAll();
+        SaveDataHandler.ClearSaveData();
+        Host.Boot();
+        Host.Execute("Return");
+    }
+
+    public void Dispose()
+    {
+        Scenes.ApiRoot = apiRoot;
+        server.Dispose();
+    }
+
+    static T Run<T>(Task<T> task)
+    {
+        Host.RunUntil(() => task.IsCompleted, 10);
+        return task.Result;
+    }
+
+    static APIState Api => Run(APIManager.Instance.API);
+
+    /// <summary>A level on the server as the game uploads it, from one of its level files.</summary>
+    static int Upload(string levelId)
+    {
+        return Run(Api.CreateLevel(new LevelDef(LevelDataHandler.GetLevelData(levelId)))).id;
+    }
+
+    /// <summary>The labels of the top menu under the named object, as `show` prints them.</summary>
+    static string[] Labels(string name, string label)
+    {
+        return Host.OpenMenus()[0].GetComponentsInChildren<Text>().Where(text => text.name == label && text.transform.parent.name == name).Select(text => text.text).ToArray();
+    }
+
+    /// <summary>The level's exit, as the player reaches it.</summary>
+    static void FinishLevel()
+    {
+        GameManager.Instance.ActiveLevelObjectHandler.GetComponentInChildren<LevelFinishTrigger>().Trigger(null);
+        Host.Execute("wait 3");
+    }
+
+    [Fact]
+    public void SignsInAndUnlocksTheAchievementOfAMappedFlag()
+    {
+        var backend = (SignInBackend)APIManager.Instance.Backend;
+
+        Assert.True(APIManager.Instance.IsAuthenticated);
+        Assert.Equal(backend.Nick, Api.Self.nick);
+
+        SaveDataHandler.saveData.SetFlag("FreeTempoPromptShown");
+        SaveDataHandler.saveData.SetFlag("GameBeaten");
+        Assert.Equal(new[] { "GAME_BEATEN" }, backend.Achievements);
+    }
+
+    [Fact]
+    public void BrowsesRecentLevelsListsAndOwnLevels()
+    {
+        int level = Upload("level-02");
+        var list = Run(Api.GetPlaylist(Run(Api.CreatePlaylist(new PlaylistDef("Favourites"))).id));
+        Run(list.AddLevel(level));
+
+        Host.Execute("click Community Levels");
+        Host.Execute("wait 0.5");
+        Assert.Equal(new[] { "Favourites" }, Labels("PlaylistButton(Clone)", "Name"));
+
+        Host.Execute("click Tab ExploreLevels");
+        Host.Execute("wait 0.5");
+        Assert.Equal(new[] { "Second Steps" }, Labels("PlaylistViewerEntry(Clone)", "Level Name"));
+
+        Host.Execute("click Tab ExploreLists");
+        Host.Execute("wait 0.5");
+        Host.Execute("click ExploreLists/Entries/Content/PlaylistButton(Clone)");
+        Host.Execute("wait 0.5");
+        Assert.Equal(CommunityLevelsMenu.CommunityView.PlaylistView, Menu<CommunityLevelsMenu>.Instance.CurrentView);
+        Assert.Equal(new[] { "Favourites" }, Labels("PlaylistView", "Playlist Name"));
+        Assert.Equal(new[] { "Second Steps" }, Labels("PlaylistViewerEntry(Clone)", "Level Name"));
+
+        Host.Execute("click Tab MyLevels");
+        Host.Execute("wait 0.5");
+        Assert.Equal(new[] { "Second Steps" }, Labels("PlaylistViewerEntry(Clone)", "Level Name"));
+    }
+
+    [Fact]
+    public void PlaysACommunityLevelAndReturnsToTheCommunityMenu()
+    {
+        int level = Upload("level-02");
+        Host.Execute("click Community Levels");
+        Host.Execute("click Tab ExploreLevels");
+        Host.Execute("wait 0.5");
+
+        Host.Execute("click PlaylistViewerEntry(Clone)");
+        Host.Execute("wait 3");
+        Assert.Equal("state=playing level=user-generated-" + level, Host.Status().Substring(0, Host.Status().IndexOf(" frame")));
+        Assert.False(Menu<CommunityLevelsMenu>.IsOpen);
+
+        FinishLevel();
+        Assert.Equal(GameManager.GameState.titlescreen, GameManager.Instance.CurrentState);
+        Assert.EndsWith("menu=CommunityLevelsMenu", Host.Status());
+    }
+
+    [Fact]
+    public void PlaysAPlaylistThroughAndReturnsToTheCommunityMenu()
+    {
+        int first = Upload("level-01"), second = Upload("level-02");
+        var list = Run(Api.GetPlaylist(Run(Api.CreatePlaylist(new PlaylistDef("Both"))).id));
+        Run(list.AddLevel(first));
+        Run(list.AddLevel(second));
+        Host.Execute("click Community Levels");
+        Host.Execute("wait 0.5");
+        Host.Execute("click PlaylistButton(Clone)");
+        Host.Execute("wait 0.5");
+
+        Host.Execute("click Play All");
+        Host.Execute("wait 3");
+        Assert.Equal("user-generated-" + first, GameManager.Instance.ActiveLevelObjectHandler.levelId);
+        FinishLevel();
+        Assert.Equal("user-generated-" + second, GameManager.Instance.ActiveLevelObjectHandler.levelId);
+        Assert.Equal(GameManager.GameState.playing, GameManager.Instance.CurrentState);
+        FinishLevel();
+        Assert.Equal("title", GameManager.Instance.ActiveLevelObjectHandler.levelId);
+        Assert.EndsWith("menu=CommunityLevelsMenu", Host.Status());
+    }
+
+    [Fact]
+    public void CreatesANamedPlaylistAndListsItAsOwn()
+    {
+        Host.Execute("click Community Levels");
+        Host.Execute("wait 0.5");
+
+        Host.Execute("click Create Playlist");
+        Host.Execute("type Road Trip");
+        Host.Execute("click TextInputMenu.OnConfirmPressed");
+        Host.Execute("wait 0.5");
+
+        var created = Run(Api.Self.GetCreatedPlaylists()).playlists.Single();
+        Assert.Equal("Road Trip", created.title);
+        Assert.Equal(new[] { "Road Trip" }, Labels("PlaylistButton(Clone)", "Name"));
+    }
+
+    [Fact]
+    public void FeaturedCarouselLeadsWithRecentlyUploadedLevels()
+    {
+        Upload("level-02");
+        Host.Execute("click Featured Levels");
+        Host.Execute("wait 0.5");
+
+        Assert.Equal(new[] { "Recently Uploaded Levels" }, Labels("Viewer", "Playlist Name"));
+        Assert.Equal(new[] { "Second Steps" }, Labels("PlaylistViewerEntry(Clone)", "Level Name"));
+        Assert.False(Menu<FeaturedLevelsMenu>.Instance.leftTri.interactable);
+        Assert.False(Menu<FeaturedLevelsMenu>.Instance.rightTri.interactable);
+    }
+
+    [Fact]
+    public void AnUnknownLevelIdLeavesTheMenusOpen()
+    {
+        Upload("level-02");
+        Host.Execute("click Community Levels");
+        Host.Execute("click Tab ExploreLevels");
+        Host.Execute("wait 0.5");
+
+        Host.Execute("inspect PlaylistViewerEntry(Clone) PlaylistViewerEntry.Level.id 99");
+        Host.Execute("click PlaylistViewerEntry(Clone)");
+        Host.Execute("wait 1");
+
+        Assert.EndsWith("menu=CommunityLevelsMenu", Host.Status());
+        Assert.Equal(GameManager.GameState.titlescreen, GameManager.Instance.CurrentState);
+        Assert.False(LevelDataHandler.LevelDataDict.ContainsKey("user-generated-99"));
+    }
+}
