@@ -38,9 +38,6 @@ public class LightBadgeBehaviour : MonoBehaviour
     public void UpdateMaterials(LevelSaveData levelData) {
         bool active = levelData.GetBadge(badge);
         bool blink = Blink;
-
-        active = UnityEngine.Random.value > 0.3f;
-        blink = true;
         
         if (active) {
             var materials = new Material[m_originals.Length];
