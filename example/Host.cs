@@ -100,6 +100,9 @@ public static class Host
                 }
                 Engine.Step();
                 break;
+            case "show":
+                Show(string.Join(" ", words.Skip(1)));
+                break;
             default:
                 Press(words.Select(word => Enum.Parse<KeyCode>(word, true)).ToArray());
                 break;
@@ -146,6 +149,36 @@ public static class Host
         foreach (var handler in target.GetComponents<ISubmitHandler>())
         {
             handler.OnSubmit(new BaseEventData(EventSystem.current));
+        }
+    }
+
+    /// <summary>Prints what the named object and its active children show: their texts and materials.</summary>
+    public static void Show(string name)
+    {
+        var target = GameObject.Find(name);
+        if (target == null)
+        {
+            Debug.LogWarningFormat("No object named {0}", name);
+            return;
+        }
+        foreach (var child in target.GetComponentsInChildren<Transform>())
+        {
+            string path = child.name;
+            for (var parent = child.parent; child != target.transform && parent != target.transform; parent = parent.parent)
+            {
+                path = parent.name + "/" + path;
+            }
+            var text = child.GetComponent<Text>();
+            var textMesh = child.GetComponent<TextMesh>();
+            var renderer = child.GetComponent<Renderer>();
+            if (text != null || textMesh != null)
+            {
+                Console.WriteLine("{0}: {1}", path, text != null ? text.text : textMesh.text);
+            }
+            else if (renderer != null)
+            {
+                Console.WriteLine("{0}: {1}", path, string.Join(",", renderer.sharedMaterials.Select(material => material.name)));
+            }
         }
     }
 

@@ -1,5 +1,6 @@
 // The menu prefabs MenuManager instantiates: a Canvas, the menu component and the UI it reads.
 using System.Collections.Generic;
+using System.Linq;
 using Polyglot;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,6 +9,17 @@ using UnityEngine.UI;
 public class PersistentCall : MonoBehaviour
 {
     public string method;
+
+    /// <summary>A toggle's onValueChanged passes its new value to the method.</summary>
+    void Awake()
+    {
+        var toggle = GetComponent<Toggle>();
+        if (toggle != null)
+        {
+            var menu = GetComponentInParent<Menu>();
+            toggle.onValueChanged.AddListener(value => menu.GetType().GetMethod(method).Invoke(menu, new object[] { value }));
+        }
+    }
 }
 
 public static class Menus
@@ -18,7 +30,7 @@ public static class Menus
         {
             MainMenu(), PauseMenu(), OptionsMenu(), ControlsMenu(), ReassignInputMenu(), YesNoMenu(),
             TextInputMenu(), FreeLevelSelectMenu(), Simple<LevelSelectMenu>("LevelSelectMenu"),
-            Simple<LevelSelectByTagMenu>("LevelSelectByTagMenu"), Simple<ComplexMenu>("ComplexMenu"),
+            LevelSelectByTagMenu(), Simple<ComplexMenu>("ComplexMenu"),
             Simple<HowToPlayMenu>("HowToPlayMenu"), Simple<AudioMenu>("AudioMenu"), FestivalResetMenu(),
             FreeTempoModePrompt(), CreditsMenu(), Simple<CreditsMenuSimple>("CreditsMenuSimple"),
             ControllerDetectionPrompt(), Simple<ControllerAssignmentPrompt>("ControllerAssignmentPrompt"),
@@ -183,6 +195,46 @@ public static class Menus
         menu.coverArt = Image(menu.gameObject, "Cover");
         menu.firstSelected = menu.gameObject;
         return menu;
+    }
+
+    static Menu LevelSelectByTagMenu()
+    {
+        var menu = Create<LevelSelectByTagMenu>("LevelSelectByTagMenu");
+        // Bit 0: the "campaign" tag of Data/LevelDataTags.
+        menu.Set("tags", 1);
+        menu.Set("contentRect", Ui(menu.gameObject, "Content").GetComponent<RectTransform>());
+        var entry = ListButton("LevelEntry");
+        Label(entry, "Text");
+        menu.Set("buttonPrefab", entry.GetComponent<Button>());
+        menu.firstSelected = Back(menu.gameObject).gameObject;
+        return menu;
+    }
+
+    /// <summary>The buttons that lead from the title, pause and options menus to the level selects,
+    /// the info menus, a web page and the speedrun; they reference the other menu prefabs.</summary>
+    public static void AddLevelSelectButtons(Menu[] prefabs)
+    {
+        var main = prefabs.OfType<MainMenu>().First().transform.Find("Buttons").gameObject;
+        Button(main, "Songs").gameObject.AddComponent<OpenMenuButton>().Set("menu", prefabs.OfType<FreeLevelSelectMenu>().First());
+        var levels = prefabs.OfType<LevelSelectMenu>().First();
+        Button(main, "Levels").gameObject.AddComponent<OpenMenuButton>().Set("menu", levels);
+        Button(levels.gameObject, "Campaign Levels").gameObject.AddComponent<OpenLevelSelectByTagMenuButton>();
+        var speedrun = Button(levels.gameObject, "Speedrun").gameObject.AddComponent<PlayLevelConnectionSheetButton>();
+        speedrun.Set("connectionSheet", Resources.Load<LevelConnectionSheet>("Data/LevelConnectionSheets/Campaign"));
+        speedrun.StartSpeedrunTimer = true;
+        Button(levels.gameObject, "All My Levels").gameObject.AddComponent<PlayLevelConnectionSheetButton>().Set("generateSheetFromUserLevels", true);
+        Button(main, "How To Play").gameObject.AddComponent<OpenMenuButton>().Set("menu", prefabs.OfType<HowToPlayMenu>().First());
+        Button(main, "Info").gameObject.AddComponent<OpenMenuButton>().Set("menu", prefabs.OfType<ComplexMenu>().First());
+        var credits = Button(main, "Credits").gameObject;
+        credits.AddComponent<OpenMenuButton>().Set("menu", prefabs.OfType<CreditsMenuSimple>().First());
+        credits.AddComponent<SetInteractableWithFlag>().Set("flag", "GameBeaten");
+        Button(main, "Website").gameObject.AddComponent<OpenURLButton>().Set("url", "https://example.com/");
+
+        Button(prefabs.OfType<PauseMenu>().First().buttonGroupParent, "Level Select", "OnLevelSelectPressed");
+
+        var options = prefabs.OfType<OptionsMenu>().First().gameObject;
+        Button(options, "Audio").gameObject.AddComponent<OpenMenuButton>().Set("menu", prefabs.OfType<AudioMenu>().First());
+        Toggle(options, "Speedrunning Overlay").gameObject.AddComponent<PersistentCall>().method = "SetSpeedrunningOverlay";
     }
 
     static Menu FestivalResetMenu()

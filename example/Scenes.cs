@@ -76,6 +76,7 @@ public static class Scenes
         var menuManager = Prefabs.Child(ui, "MenuManager").AddComponent<MenuManager>();
         menuManager.eventSystem = eventSystem;
         menuManager.menuPrefabs = Menus.BuildAll();
+        Menus.AddLevelSelectButtons(menuManager.menuPrefabs);
         menuManager.controllerButtonIconMaps = new ControllerButtonIconMap[0];
 
         var notifications = Prefabs.Child(ui, "Notifications").AddComponent<UserNotificationHandler>();
@@ -89,6 +90,8 @@ public static class Scenes
         Prefabs.Child(ui, "WorldspaceUI").AddComponent<WorldspaceUIManager>().uiPrefabs = Prefabs.BuildWorldspaceUI();
 
         new GameObject("APIManager").AddComponent<APIManager>().Root = ApiRoot;
+        // The scene keeps an empty achievement map; setting a flag looks it up.
+        Singleton<APIManager>.Instance.AchievmentFlagMap = new System.Collections.Generic.List<APIManager.AchievmentFlagMapEntry>();
         new GameObject("LevelStats").AddComponent<LevelStats>();
 
         // Title screen modules, one per level of the free level select.
@@ -103,7 +106,35 @@ public static class Scenes
             highlight.PanelRenderer = panel;
             highlight.enabled = false;
             module.AddComponent<ModuleBehaviour>().levelId = entry.levelId;
+            // A light per badge, lit with the override while the save holds the badge.
+            foreach (LevelSaveData.BadgeType badge in System.Enum.GetValues(typeof(LevelSaveData.BadgeType)))
+            {
+                var light = Prefabs.Child(module, "Badge " + badge).AddComponent<MeshRenderer>();
+                light.sharedMaterials = new[] { new Material((Material)null) { name = "Off" } };
+                var lightBadge = light.gameObject.AddComponent<LightBadgeBehaviour>();
+                lightBadge.badge = badge;
+                lightBadge.overrides = new[] { new Material((Material)null) { name = "Lit", color = Color.white } };
+                lightBadge.curve = AnimationCurve.Linear(0, 0.5f, 1, 1);
+            }
+            var beaten = Prefabs.Child(module, "Beaten");
+            beaten.AddComponent<MeshRenderer>().sharedMaterial = new Material((Material)null) { name = "Lit" };
+            beaten.AddComponent<SetActiveWithFlag>().Set("flag", entry.levelId + "_beaten");
         }
+
+        var progress = new GameObject("Campaign Progress");
+        progress.AddComponent<CampaignProgressBehaviour>().text = progress.AddComponent<TextMesh>();
+
+        // The overlay slides in from the options; the timer in it runs from the speedrun button on.
+        var overlay = Prefabs.Child(ui, "Speedrun Overlay");
+        overlay.AddComponent<RectTransform>();
+        overlay.AddComponent<Text>();
+        overlay.AddComponent<UISlideIn>();
+        overlay.AddComponent<SpeedrunOverlay>();
+        var timer = Prefabs.Child(overlay, "Speedrun Timer");
+        timer.SetActive(false);
+        timer.AddComponent<RectTransform>();
+        timer.AddComponent<Text>();
+        timer.AddComponent<SpeedrunTimer>();
 
         // The level and the player the scene was laid out with; GameManager replaces both.
         new GameObject("Level").AddComponent<LevelObjectHandler>();
