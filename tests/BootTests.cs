@@ -5,13 +5,15 @@ using Xunit;
 
 public class BootTests
 {
-    static void Boot()
+    /// <summary>Boots with fresh folders; beforeBoot runs once they are set, as the save of an earlier run.</summary>
+    internal static void Boot(Action beforeBoot = null)
     {
         Engine.Reset();
         var persistent = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));
         Engine.SetPaths(Path.Combine(AppContext.BaseDirectory, "Assets"), persistent);
         LevelDataHandler.RefreshAll();
         SaveDataHandler.ClearSaveData();
+        beforeBoot?.Invoke();
         Host.Boot();
     }
 
