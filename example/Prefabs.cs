@@ -53,10 +53,12 @@ public static class Prefabs
         {
             case 0:
                 Renderer(block);
+                block.AddComponent<Collider>();
                 block.AddComponent<GroundLevelObject>();
                 break;
             case 2:
                 Renderer(block);
+                block.AddComponent<Collider>();
                 Respawn(block);
                 break;
             case 3:
@@ -64,6 +66,7 @@ public static class Prefabs
                 block.AddComponent<CollectablePickup>();
                 break;
             case 4:
+                block.AddComponent<Collider>();
                 block.AddComponent<LevelFinishTrigger>()
                     .Set("renderer", Renderer(block))
                     .Set("overrideMaterialInHub", Material("Exit Hub"))

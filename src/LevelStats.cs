@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Results of the current level attempt: time, deaths, pickups and beat precision since the level
-/// was loaded or restarted. Finishing a level turns them into the recent stats and badges and
+/// stood assembled or was restarted. Finishing a level turns them into the recent stats and badges and
 /// writes them into the level's save data; loading a level or hub records it as last visited.
 /// </summary>
 public class LevelStats : Singleton<LevelStats>
@@ -26,6 +26,8 @@ public class LevelStats : Singleton<LevelStats>
     {
         GameManager.OnAfterLevelInitialized -= HandleLevelInitialized;
         GameManager.OnAfterLevelInitialized += HandleLevelInitialized;
+        LevelObjectHandler.OnLevelAssembled -= HandleLevelAssembled;
+        LevelObjectHandler.OnLevelAssembled += HandleLevelAssembled;
         LevelFinishTrigger.OnLevelFinishTrigger -= HandleLevelFinish;
         LevelFinishTrigger.OnLevelFinishTrigger += HandleLevelFinish;
         PlayerBehavior.OnPlayerDeath -= HandlePlayerDeath;
@@ -39,6 +41,7 @@ public class LevelStats : Singleton<LevelStats>
     private void OnDisable()
     {
         GameManager.OnAfterLevelInitialized -= HandleLevelInitialized;
+        LevelObjectHandler.OnLevelAssembled -= HandleLevelAssembled;
         LevelFinishTrigger.OnLevelFinishTrigger -= HandleLevelFinish;
         PlayerBehavior.OnPlayerDeath -= HandlePlayerDeath;
         PlayerBehavior.OnPlayerMove -= HandlePlayerMove;
@@ -57,10 +60,18 @@ public class LevelStats : Singleton<LevelStats>
         precisionSum = 0f;
     }
 
+    /// <summary>
+    /// The attempt starts once the level stands; the exit that loads the next level is still
+    /// counted to the last one.
+    /// </summary>
+    private void HandleLevelAssembled(string levelId)
+    {
+        if (levelId == Singleton<GameManager>.Instance.CurrentLevelId)
+            Reset();
+    }
+
     private void HandleLevelInitialized(string prevLevelId, string targetLevelId, Vector3 anchorPoint)
     {
-        Reset();
-
         var type = LevelDataHandler.GetLevelData(targetLevelId).type;
         if (type == LevelData.LevelType.level)
             SaveDataHandler.saveData.lastLevelVisitedId = targetLevelId;

@@ -5,10 +5,10 @@ using Xunit;
 
 public class BootTests
 {
-    static void Boot()
+    internal static void Boot(string persistent = null)
     {
         Engine.Reset();
-        var persistent = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));
+        persistent ??= Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));
         Engine.SetPaths(Path.Combine(AppContext.BaseDirectory, "Assets"), persistent);
         LevelDataHandler.RefreshAll();
         SaveDataHandler.ClearSaveData();
