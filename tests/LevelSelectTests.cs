@@ -12,7 +12,7 @@ public class LevelSelectTests
 {
     static void BootToMainMenu(Action beforeBoot = null)
     {
-        BootTests.Boot(beforeBoot);
+        BootTests.Boot(beforeBoot: beforeBoot);
         // Any key dismisses the controller prompt over the main menu.
         Host.Execute("LeftShift");
     }
