@@ -105,13 +105,17 @@ public static class Host
                 }
                 Engine.Step();
                 break;
-            case "show":
-                Show();
-                break;
             case "type":
-                // Typing into the selected input field.
-                EventSystem.current.currentSelectedGameObject.GetComponent<InputField>().text = string.Join(" ", words.Skip(1));
+                // Types into the selected InputField, replacing its text, as a player does after selecting it.
+                var field = EventSystem.current.currentSelectedGameObject?.GetComponent<InputField>();
+                if (field != null)
+                {
+                    field.text = line.Trim().Substring(words[0].Length).Trim();
+                }
                 Engine.Step();
+                break;
+            case "show":
+                Show(string.Join(" ", words.Skip(1)));
                 break;
             case "inspect":
                 Inspect(words[1], words[2], words.Skip(3).ToArray());
@@ -166,18 +170,33 @@ public static class Host
         }
     }
 
-    /// <summary>Prints the labels of the top menu as the screen shows them, one "path: text" a line.</summary>
-    public static void Show()
+    /// <summary>Prints what the named object and its active children show: their texts and materials.</summary>
+    public static void Show(string name)
     {
-        var top = OpenMenus().FirstOrDefault();
-        foreach (var label in top != null ? top.GetComponentsInChildren<Text>() : new Text[0])
+        var target = GameObject.Find(name);
+        if (target == null)
         {
-            var path = label.name;
-            for (var parent = label.transform.parent; parent != top.transform; parent = parent.parent)
+            Debug.LogWarningFormat("No object named {0}", name);
+            return;
+        }
+        foreach (var child in target.GetComponentsInChildren<Transform>())
+        {
+            string path = child.name;
+            for (var parent = child.parent; child != target.transform && parent != target.transform; parent = parent.parent)
             {
                 path = parent.name + "/" + path;
             }
-            Console.WriteLine("{0}: {1}", path, label.text);
+            var text = child.GetComponent<Text>();
+            var textMesh = child.GetComponent<TextMesh>();
+            var renderer = child.GetComponent<Renderer>();
+            if (text != null || textMesh != null)
+            {
+                Console.WriteLine("{0}: {1}", path, text != null ? text.text : textMesh.text);
+            }
+            else if (renderer != null)
+            {
+                Console.WriteLine("{0}: {1}", path, string.Join(",", renderer.sharedMaterials.Select(material => material.name)));
+            }
         }
     }
 
