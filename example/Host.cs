@@ -100,11 +100,25 @@ public static class Host
                 }
                 Engine.Step();
                 break;
+            case "labels":
+                Console.WriteLine(Labels());
+                break;
             default:
                 Press(words.Select(word => Enum.Parse<KeyCode>(word, true)).ToArray());
                 break;
         }
         return true;
+    }
+
+    /// <summary>The texts shown in the world: each worldspace label and level block with its active texts.</summary>
+    public static string Labels()
+    {
+        var holders = Object.FindObjectsOfType<WorldspaceUI>().Select(label => label.gameObject)
+            .Concat(Object.FindObjectsOfType<LevelObject>().Select(block => block.gameObject));
+        return string.Join(" | ", holders
+            .Select(holder => (holder.name.Replace("(Clone)", ""), holder.GetComponentsInChildren<Text>().Where(text => text.isActiveAndEnabled && !string.IsNullOrEmpty(text.text)).Select(text => text.text).ToArray()))
+            .Where(holder => holder.Item2.Length > 0)
+            .Select(holder => holder.Item1 + ": " + string.Join(", ", holder.Item2)));
     }
 
     /// <summary>A pointer click on the named object, or Menu.Method on an open menu.</summary>

@@ -16,6 +16,17 @@ public static class Prefabs
         (8, "Timeline Toggle", "Triggers", true, 2),
         (14, "Empty Frame", "Hidden", true, 4),
         (44, "Checkpoint", "Gameplay", false, 2),
+        (20, "Set Flag", "Triggers", false, 2),
+        (21, "Camera Size", "Triggers", false, 2),
+        (22, "Dark Mode Size", "Triggers", false, 2),
+        (23, "Music Parameter", "Triggers", false, 2),
+        (24, "One Shot", "Triggers", false, 2),
+        (25, "Badge No Death", "Triggers", false, 1),
+        (26, "Level Name", "Triggers", false, 1),
+        (27, "Level Stats Label", "Triggers", false, 1),
+        (28, "Total Stats Label", "Triggers", false, 1),
+        (29, "Text Label", "Triggers", false, 1),
+        (30, "Credits", "Triggers", false, 1),
     };
 
     public static int[] PlaceableBlockIds => new[] { 0, 2, 3, 4, 6, 7, 8, 44 };
@@ -86,6 +97,49 @@ public static class Prefabs
                 Respawn(block);
                 block.AddComponent<DisableGameObjectOnTrigger>();
                 break;
+            // Trigger blocks stand in the player's cell: no collider, no art.
+            case 20:
+                block.AddComponent<TriggerSetFlag>();
+                break;
+            case 21:
+                block.AddComponent<TriggerCameraSizeChange>();
+                break;
+            case 22:
+                block.AddComponent<TriggerDarkModeSize>();
+                break;
+            case 23:
+                block.AddComponent<TriggerMusicParameterChange>();
+                break;
+            case 24:
+                block.AddComponent<TriggerFmodOneShot>();
+                break;
+            case 25:
+                var badge = block.AddComponent<TriggerBadgeGet>();
+                badge.badge = LevelSaveData.BadgeType.NoDeath;
+                badge.badgeObject = Child(block, "Badge");
+                badge.statObject = Child(block, "Stat");
+                badge.statText = Text(badge.statObject, "Value");
+                badge.badgeAudioEvent = "event:/sfx/badge";
+                badge.statAudioEvent = "event:/sfx/stat";
+                break;
+            case 26:
+                var levelName = block.AddComponent<TriggerLevelName>();
+                levelName.wrapper = Child(block, "Name");
+                levelName.text = Text(levelName.wrapper, "Value");
+                levelName.audioEvent = "event:/sfx/levelname";
+                break;
+            case 27:
+                block.AddComponent<LevelStatsLabelTrigger>().Set("positionOffset", Vector3.up);
+                break;
+            case 28:
+                block.AddComponent<TotalStatsLabelTrigger>().Set("positionOffset", Vector3.up);
+                break;
+            case 29:
+                block.AddComponent<SimpleUILabelTrigger>();
+                break;
+            case 30:
+                block.AddComponent<TriggerCredits>();
+                break;
         }
         return block;
     }
@@ -150,7 +204,11 @@ public static class Prefabs
         single.text = Text(single.gameObject, "Value");
         var simple = Label<SimpleLabel>("SimpleLabel");
         simple.labelText = Text(simple.gameObject, "Label");
-        return new WorldspaceUI[] { exit, value, stats, single, simple };
+        var total = Label<TotalLevelStatsLabel>("TotalLevelStatsLabel");
+        var entry = Engine.NewPrefab("CompletionTimeEntry").AddComponent<CompletionTimeEntry>();
+        entry.Set("levelNameLabel", Text(entry.gameObject, "Level Name")).Set("completionTimeLabel", Text(entry.gameObject, "Completion Time"));
+        total.Set("entryPrefab", entry).Set("labelGroupParent", Child(total.gameObject, "Entries")).Set("levelIds", new[] { "level-01", "level-02" });
+        return new WorldspaceUI[] { exit, value, stats, single, simple, total };
     }
 
     static T Label<T>(string name) where T : WorldspaceUI

@@ -77,6 +77,9 @@ public class LevelStats : Singleton<LevelStats>
             SaveDataHandler.saveData.lastLevelVisitedId = targetLevelId;
         else if (type == LevelData.LevelType.hub)
             SaveDataHandler.saveData.lastHubVisitedId = targetLevelId;
+        else
+            return;
+        SaveDataHandler.EmitChange();
     }
 
     private void HandlePlayerDeath(Vector3 position, string levelId, bool killedByObject, PlayerBehavior playerRef)

@@ -36,12 +36,12 @@ public static class SaveDataHandler
     }
 
     /// <summary>
-    /// Never null; falls back to a new empty SaveData. Nothing shown here loads it from disk.
+    /// Never null; the first read loads the save file, and without one starts a new empty SaveData.
     /// </summary>
     public static SaveData saveData {
         get {
             if (m_saveData == null) {
-                m_saveData = new SaveData();
+                m_saveData = SaveData.Load(SaveDataFilename) ?? new SaveData();
                 return m_saveData;
             }
             return m_saveData;
@@ -64,7 +64,11 @@ public static class SaveDataHandler
         OnChange?.Invoke();
     }
 
+    /// <summary>
+    /// Progress changed: it is written to the save file, then listeners are told.
+    /// </summary>
     public static void EmitChange() {
+        saveData.Save();
         OnChange?.Invoke();
     }
 

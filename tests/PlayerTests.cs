@@ -1,18 +1,47 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Plays level-01 from a new game: moves on the beat, a fall, the exit.
+/// Plays level-01 from a new game: moves on the beat, a fall, a pickup and a checkpoint, the exit,
+/// and the save file across a restart.
 /// </summary>
 public class PlayerTests
 {
-    static void NewGame()
+    static void NewGame(string persistent = null)
     {
-        BootTests.Boot();
+        BootTests.Boot(persistent);
         Host.Execute("click MainMenu.OnNewGamePressed");
-        Host.RunUntil(() => GameManager.Instance.IsPlaying() && GameManager.Instance.ActiveLevelObjectHandler.IsActive && !GameManager.Instance.IsLoadingLevel, 10);
+        WaitForLevel("level-01");
+    }
+
+    /// <summary>Until the level has assembled and the player can move.</summary>
+    static void WaitForLevel(string levelId)
+    {
+        Host.RunUntil(() => GameManager.Instance.CurrentLevelId == levelId && GameManager.Instance.IsPlaying() && !GameManager.Instance.IsLoadingLevel, 10);
         Host.Wait(3);
+    }
+
+    /// <summary>A new run of the program on the same persistent folder: nothing of the save is read yet.</summary>
+    static void Restart(string persistent)
+    {
+        Engine.Reset();
+        typeof(SaveDataHandler).GetField("m_saveData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        Engine.SetPaths(Path.Combine(AppContext.BaseDirectory, "Assets"), persistent);
+        LevelDataHandler.RefreshAll();
+        Host.Boot();
+    }
+
+    static void FinishLevel01()
+    {
+        for (int i = 0; i < 8; i++)
+        {
+            Step("RightArrow");
+        }
+        WaitForLevel("tzone");
     }
 
     static Vector3 Position => PlayerManager.Instance.MainPlayer.transform.position;
@@ -68,20 +97,93 @@ public class PlayerTests
     }
 
     [Fact]
-    public void TheExitLeadsToTheNextLevelAndRecordsTheRun()
+    public void APickupComesBackAfterADeathUnlessACheckpointKeptIt()
     {
         NewGame();
-        for (int i = 0; i < 6; i++)
+        var pickup = GameManager.Instance.ActiveLevelObjectHandler.gameObject.GetComponentsInChildren<CollectablePickup>(true)[0].GetComponent<LevelObject>();
+
+        Step("RightArrow");
+        Step("RightArrow");
+        Step("RightArrow");
+        Assert.False(pickup.ActiveSelf);
+        Step("UpArrow");
+        Host.Wait(1.5f);
+        Assert.True(pickup.ActiveSelf);
+
+        for (int i = 0; i < 4; i++)
         {
             Step("RightArrow");
         }
-        Host.RunUntil(() => GameManager.Instance.CurrentLevelId == "tzone" && GameManager.Instance.IsPlaying(), 10);
+        Step("UpArrow");
+        Host.Wait(1.5f);
+
+        Assert.Equal(new Vector3(4, 1, 0), Position);
+        Assert.False(pickup.ActiveSelf);
+    }
+
+    [Fact]
+    public void TheExitLeadsToTheNextLevelAndRecordsTheRun()
+    {
+        NewGame();
+        FinishLevel01();
 
         Assert.Equal("tzone", GameManager.Instance.ActiveLevelObjectHandler.levelId);
         var record = SaveDataHandler.GetLevelSaveData("level-01");
         Assert.True(record.wasBeaten);
         Assert.Equal(0, record.totalNumberOfDeaths);
-        Assert.InRange(record.completionTime, 3f, 20f);
+        Assert.InRange(record.completionTime, 4f, 20f);
         Assert.Equal("level-01", LevelStats.Instance.LastCompletedLevel);
+    }
+
+    [Fact]
+    public void TheTransitionZoneLabelShowsTheFinishedLevelsTimeAndDeaths()
+    {
+        NewGame();
+        Step("UpArrow");
+        Host.Wait(1.5f);
+        FinishLevel01();
+        Step("RightArrow");
+        Step("RightArrow");
+
+        var label = UnityEngine.Object.FindObjectOfType<LevelStatsLabel>();
+        Assert.Equal("First Steps", label.levelNameValue.text);
+        Assert.Matches("^0:[01][0-9]$", label.completionTimeValue.text);
+        Assert.Equal("1", label.deathsValue.text);
+    }
+
+    [Fact]
+    public void TheCreditsAtTheEndOfTheCampaignReturnToTheTitle()
+    {
+        BootTests.Boot();
+        GameManager.Instance.ContinueGame("finale");
+        WaitForLevel("finale");
+        for (int i = 0; i < 4; i++)
+        {
+            Step("RightArrow");
+        }
+        Assert.True(Menu<CreditsMenu>.IsOpen);
+
+        Host.RunUntil(() => GameManager.Instance.CurrentState == GameManager.GameState.titlescreen, 20);
+        Assert.Equal("title", GameManager.Instance.CurrentLevelId);
+        Assert.True(Menu<MainMenu>.IsOpen);
+        Assert.False(Menu<CreditsMenu>.IsOpen);
+    }
+
+    [Fact]
+    public void ProgressIsReadBackFromTheSaveFileAfterARestartAndContinued()
+    {
+        var persistent = Path.Combine(Path.GetTempPath(), "player-tests-" + Guid.NewGuid().ToString("N"));
+        NewGame(persistent);
+        FinishLevel01();
+        float time = SaveDataHandler.GetLevelSaveData("level-01").completionTime;
+
+        Restart(persistent);
+        Assert.True(SaveDataHandler.GetLevelSaveData("level-01").wasBeaten);
+        Assert.Equal(time, SaveDataHandler.GetLevelSaveData("level-01").completionTime);
+        Host.Execute("click MainMenu.OnContinuePressed");
+        WaitForLevel("level-01");
+
+        Assert.Equal("level-01", GameManager.Instance.ActiveLevelObjectHandler.levelId);
+        Directory.Delete(persistent, true);
     }
 }
