@@ -177,7 +177,15 @@ public static class Prefabs
         player.AddComponent<RewiredPlayerInput>();
         player.AddComponent<PlayerSessionStats>();
         player.AddComponent<EndlessModeScoring>();
-        player.AddComponent<PlayerParticleBehaviour>();
+        player.AddComponent<PlayerParticleBehaviour>().ParticleBehaviours = new[]
+        {
+            new PlayerParticleBehaviour.ParticleBehaviour
+            {
+                hasToState = true,
+                toState = PlayerBehavior.PlayerState.dyingSpike,
+                particleSystems = new[] { Child(player, "Death Particles").AddComponent<ParticleSystem>() },
+            },
+        };
         player.AddComponent<PlayerDarkModeBehaviour>();
         var model = Child(player, "Model");
         model.AddComponent<Animator>();

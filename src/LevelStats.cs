@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -10,7 +11,7 @@ public class LevelStats : Singleton<LevelStats>
 {
     private float startTime;
     private int deaths;
-    private int pickups;
+    private readonly HashSet<int> pickupIds = new HashSet<int>();
     private int moves;
     private float precisionSum;
 
@@ -55,7 +56,7 @@ public class LevelStats : Singleton<LevelStats>
     {
         startTime = Time.time;
         deaths = 0;
-        pickups = 0;
+        pickupIds.Clear();
         moves = 0;
         precisionSum = 0f;
     }
@@ -85,6 +86,12 @@ public class LevelStats : Singleton<LevelStats>
     private void HandlePlayerDeath(Vector3 position, string levelId, bool killedByObject, PlayerBehavior playerRef)
     {
         deaths++;
+        // Pickups the player held without a checkpoint come back into the level.
+        foreach (var pickupId in playerRef.ListOfPickupIds)
+        {
+            if (!playerRef.ListOfCheckedPickupIds.Contains(pickupId))
+                pickupIds.Remove(pickupId);
+        }
     }
 
     private void HandlePlayerMove(PlayerBehavior playerRef, float beatPrecision, float normalizedBeatTiming)
@@ -95,7 +102,7 @@ public class LevelStats : Singleton<LevelStats>
 
     private void HandleCollect(PlayerBehavior playerRef, int pickupId)
     {
-        pickups++;
+        pickupIds.Add(pickupId);
     }
 
     /// <summary>
@@ -107,6 +114,7 @@ public class LevelStats : Singleton<LevelStats>
         if (levelData.type != LevelData.LevelType.level)
             return;
 
+        int pickups = pickupIds.Count;
         float time = Time.time - startTime;
         float precision = moves > 0 ? precisionSum / moves : 0f;
 

@@ -318,7 +318,10 @@ public class PlayerBehavior : MonoBehaviour
     private IEnumerator DieAndRespawn(bool killedByObject)
     {
         State = killedByObject ? PlayerState.dyingSpike : PlayerState.dyingFall;
+        Debug.LogFormat("Player {0} {1} at {2}", PlayerId, state, transform.position);
         OnPlayerDeath?.Invoke(transform.position, LevelDataHandler.CurrentLevelData.id, killedByObject, this);
+        // The pickups held since the last checkpoint are back in the level.
+        ListOfPickupIds.RemoveAll(pickupId => !ListOfCheckedPickupIds.Contains(pickupId));
         yield return new WaitForSeconds(TimePerBeat);
 
         State = PlayerState.DeathWait;

@@ -131,6 +131,7 @@ public class PlayerTests
         var record = SaveDataHandler.GetLevelSaveData("level-01");
         Assert.True(record.wasBeaten);
         Assert.Equal(0, record.totalNumberOfDeaths);
+        Assert.Equal(1, record.maxPickupsCollected);
         Assert.InRange(record.completionTime, 4f, 20f);
         Assert.Equal("level-01", LevelStats.Instance.LastCompletedLevel);
     }
