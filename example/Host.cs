@@ -88,6 +88,11 @@ public static class Host
             case "wait":
                 Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
                 break;
+            case "hold":
+                Engine.SetHeldKeys(words.Skip(2).Select(word => Enum.Parse<KeyCode>(word, true)).ToArray());
+                Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+                Engine.SetHeldKeys(new KeyCode[0]);
+                break;
             case "click":
                 // Menu.Method takes arguments after it; any other name may contain spaces.
                 if (words[1].Contains('.'))

@@ -14,11 +14,12 @@ public static class Prefabs
         (6, "Timeline On", "Triggers", true, 2),
         (7, "Timeline Off", "Triggers", true, 2),
         (8, "Timeline Toggle", "Triggers", true, 2),
+        (9, "Level State Trigger", "Triggers", true, 2),
         (14, "Empty Frame", "Hidden", true, 4),
         (44, "Checkpoint", "Gameplay", false, 2),
     };
 
-    public static int[] PlaceableBlockIds => new[] { 0, 2, 3, 4, 6, 7, 8, 44 };
+    public static int[] PlaceableBlockIds => new[] { 0, 2, 3, 4, 6, 7, 8, 9, 44 };
 
     public static LevelBlocks BuildLevelBlocks()
     {
@@ -77,6 +78,9 @@ public static class Prefabs
                 break;
             case 8:
                 block.AddComponent<TriggerTimelineToggle>();
+                break;
+            case 9:
+                block.AddComponent<LevelStateTrigger>();
                 break;
             case 44:
                 Renderer(block);

@@ -7,8 +7,9 @@ using UnityEngine.Events;
 
 /// <summary>
 /// Plays the music event and is the game's beat clock: the event's timeline position and the music
-/// data's tempo give the beat, sent on the main thread as static beat events. Keeps the music
-/// parameters, the tempo percent and the current track.
+/// data's tempo give the beat, sent on the main thread as static beat events, and the timeline's
+/// markers are sent as marker events. Keeps the music parameters, the tempo percent (the speed the
+/// music plays at) and the current track; click mode clicks on every beat.
 /// </summary>
 public class AudioManager : Singleton<AudioManager>
 {
@@ -51,11 +52,16 @@ public class AudioManager : Singleton<AudioManager>
     private const int SubBeatsPerBeat = 4;
     private const int MinBPMPercent = 50;
     private const int MaxBPMPercent = 200;
+    /// <summary>
+    /// Markers with this name are beat markers; the other markers are named ones.
+    /// </summary>
+    private const string BeatMarkerName = "beat";
 
     [SerializeField, EventRef] private string musicEventRef = "event:/music";
     [SerializeField] private MusicDataContainer musicData;
     [SerializeField] private bool enableSidechain = true;
     [SerializeField] private int tempoStep = 10;
+    [SerializeField, EventRef] private string clickEventRef = "event:/click";
 
     private EventInstance music;
     private string currentMusicEventRef;
@@ -66,12 +72,23 @@ public class AudioManager : Singleton<AudioManager>
     private int restartToBeat = -1;
     private int beatsUntilRestart;
     private readonly TimelineInfo timelineInfo = new TimelineInfo();
+    private EVENT_CALLBACK markerCallback;
+    /// <summary>
+    /// Names of the markers FMOD reported since the last Update.
+    /// </summary>
+    private readonly List<string> passedMarkers = new List<string>();
 
     public int BPMPercent { get; private set; } = 100;
 
     public float Bpm => CurrentMusicEntry.bpm * BPMPercent / 100f;
 
     public float TimePerBeat => 60f / Bpm;
+
+    /// <summary>
+    /// Seconds per beat on the music's own timeline. The tempo percent plays the timeline faster or
+    /// slower, so a tempo change keeps the beat count.
+    /// </summary>
+    private float TimelineTimePerBeat => 60f / CurrentMusicEntry.bpm;
 
     /// <summary>
     /// Progress through the current beat, 0 on the beat to 1 at its end.
@@ -102,6 +119,7 @@ public class AudioManager : Singleton<AudioManager>
 
     private void Awake()
     {
+        markerCallback = HandleTimelineMarker;
         CreateMusicInstance(musicEventRef);
     }
 
@@ -133,7 +151,7 @@ public class AudioManager : Singleton<AudioManager>
     private void Update()
     {
         music.getTimelinePosition(out int positionMs);
-        float beatPosition = positionMs / 1000f / TimePerBeat;
+        float beatPosition = positionMs / 1000f / TimelineTimePerBeat;
         int beatIndex = (int)Math.Floor(beatPosition);
         NormalizedBeatTime = beatPosition - beatIndex;
 
@@ -152,6 +170,7 @@ public class AudioManager : Singleton<AudioManager>
             lastBeatIndex = beatIndex;
             lastSubBeat = 0;
             SendBeat(beatIndex, positionMs, firstBeat);
+            SendMarkers();
             return;
         }
 
@@ -162,6 +181,32 @@ public class AudioManager : Singleton<AudioManager>
             OnSubBeat.Invoke(timelineInfo);
             if (lastSubBeat == SubBeatsPerBeat / 2)
                 OnOffBeat.Invoke(timelineInfo);
+        }
+        SendMarkers();
+    }
+
+    /// <summary>
+    /// FMOD reports markers from its own thread; they are sent from Update.
+    /// </summary>
+    private FMOD.RESULT HandleTimelineMarker(EVENT_CALLBACK_TYPE type, EventInstance instance, TIMELINE_MARKER_PROPERTIES marker)
+    {
+        lock (passedMarkers)
+            passedMarkers.Add(marker.name);
+        return FMOD.RESULT.OK;
+    }
+
+    private void SendMarkers()
+    {
+        lock (passedMarkers)
+        {
+            foreach (string marker in passedMarkers)
+            {
+                if (marker == BeatMarkerName)
+                    OnBeatMarker.Invoke(timelineInfo);
+                else
+                    OnMarker.Invoke(timelineInfo);
+            }
+            passedMarkers.Clear();
         }
     }
 
@@ -181,6 +226,8 @@ public class AudioManager : Singleton<AudioManager>
         if (firstBeat)
             OnFirstBeat.Invoke(timelineInfo);
         OnBeat.Invoke(timelineInfo);
+        if (EnableClickMode)
+            PlayOneShot(clickEventRef, Vector3.zero);
         // The first beat of every bar is accented.
         if ((timelineInfo.currentBeat - 1) % beatsPerBar == 0)
             OnAccent.Invoke(timelineInfo);
@@ -237,7 +284,7 @@ public class AudioManager : Singleton<AudioManager>
 
     private int JumpToBeat(int beat)
     {
-        int positionMs = (int)(beat * TimePerBeat * 1000f);
+        int positionMs = (int)(beat * TimelineTimePerBeat * 1000f);
         music.setTimelinePosition(positionMs);
         lastBeatIndex = -1;
         return positionMs;
@@ -268,23 +315,35 @@ public class AudioManager : Singleton<AudioManager>
 
     public void Faster()
     {
-        BPMPercent = Math.Min(MaxBPMPercent, BPMPercent + tempoStep);
+        SetBPMPercent(BPMPercent + tempoStep);
     }
 
     public void Slower()
     {
-        BPMPercent = Math.Max(MinBPMPercent, BPMPercent - tempoStep);
+        SetBPMPercent(BPMPercent - tempoStep);
     }
 
     public void ResetTempo()
     {
-        BPMPercent = 100;
+        SetBPMPercent(100);
+    }
+
+    /// <summary>
+    /// The music plays at the tempo percent; its timeline, and so the beat count, runs on from where
+    /// it is.
+    /// </summary>
+    private void SetBPMPercent(int percent)
+    {
+        BPMPercent = Math.Max(MinBPMPercent, Math.Min(MaxBPMPercent, percent));
+        music.setPitch(BPMPercent / 100f);
     }
 
     private void CreateMusicInstance(string eventRef)
     {
         currentMusicEventRef = eventRef;
         music = RuntimeManager.CreateInstance(eventRef);
+        music.setPitch(BPMPercent / 100f);
+        music.setCallback(markerCallback, EVENT_CALLBACK_TYPE.TIMELINE_MARKER);
         foreach (var parameter in parameters)
             music.setParameterValue(parameter.Key, parameter.Value);
     }

@@ -994,7 +994,8 @@ public class LevelObjectHandler : MonoBehaviour
     #endregion
 
     public void Beat(AudioManager.TimelineInfo timelineInfo) {
-        if (stepFrameOnBeat) {
+        // A level that steps on beat markers steps there instead, but still sends its beat events.
+        if (stepFrameOnBeat && !stepFrameOnBeatMarker) {
             // With an overridden track the frame just steps; otherwise it is recomputed from the
             // music position to avoid drift.
             if (Singleton<AudioManager>.Instance.OverrideTrackId) {

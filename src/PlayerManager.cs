@@ -84,7 +84,7 @@ public class PlayerManager : Singleton<PlayerManager> {
     }
 
     public bool FreeTempoModeIsOn{
-        get => false;
+        get => PlayerPrefs.GetInt("GameplayFreeTempoMode", 0) == 1;
     }
 #endregion
 
