@@ -88,6 +88,11 @@ public static class Host
             case "wait":
                 Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
                 break;
+            case "hold":
+                Engine.SetHeldKeys(words.Skip(2).Select(word => Enum.Parse<KeyCode>(word, true)).ToArray());
+                Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+                Engine.SetHeldKeys(new KeyCode[0]);
+                break;
             case "click":
                 // Menu.Method takes arguments after it; any other name may contain spaces.
                 if (words[1].Contains('.'))
@@ -100,25 +105,14 @@ public static class Host
                 }
                 Engine.Step();
                 break;
-            case "labels":
-                Console.WriteLine(Labels());
+            case "show":
+                Show(string.Join(" ", words.Skip(1)));
                 break;
             default:
                 Press(words.Select(word => Enum.Parse<KeyCode>(word, true)).ToArray());
                 break;
         }
         return true;
-    }
-
-    /// <summary>The texts shown in the world: each worldspace label and level block with its active texts.</summary>
-    public static string Labels()
-    {
-        var holders = Object.FindObjectsOfType<WorldspaceUI>().Select(label => label.gameObject)
-            .Concat(Object.FindObjectsOfType<LevelObject>().Select(block => block.gameObject));
-        return string.Join(" | ", holders
-            .Select(holder => (holder.name.Replace("(Clone)", ""), holder.GetComponentsInChildren<Text>().Where(text => text.isActiveAndEnabled && !string.IsNullOrEmpty(text.text)).Select(text => text.text).ToArray()))
-            .Where(holder => holder.Item2.Length > 0)
-            .Select(holder => holder.Item1 + ": " + string.Join(", ", holder.Item2)));
     }
 
     /// <summary>A pointer click on the named object, or Menu.Method on an open menu.</summary>
@@ -160,6 +154,36 @@ public static class Host
         foreach (var handler in target.GetComponents<ISubmitHandler>())
         {
             handler.OnSubmit(new BaseEventData(EventSystem.current));
+        }
+    }
+
+    /// <summary>Prints what the named object and its active children show: their texts and materials.</summary>
+    public static void Show(string name)
+    {
+        var target = GameObject.Find(name);
+        if (target == null)
+        {
+            Debug.LogWarningFormat("No object named {0}", name);
+            return;
+        }
+        foreach (var child in target.GetComponentsInChildren<Transform>())
+        {
+            string path = child.name;
+            for (var parent = child.parent; child != target.transform && parent != target.transform; parent = parent.parent)
+            {
+                path = parent.name + "/" + path;
+            }
+            var text = child.GetComponent<Text>();
+            var textMesh = child.GetComponent<TextMesh>();
+            var renderer = child.GetComponent<Renderer>();
+            if (text != null || textMesh != null)
+            {
+                Console.WriteLine("{0}: {1}", path, text != null ? text.text : textMesh.text);
+            }
+            else if (renderer != null)
+            {
+                Console.WriteLine("{0}: {1}", path, string.Join(",", renderer.sharedMaterials.Select(material => material.name)));
+            }
         }
     }
 

@@ -14,6 +14,7 @@ public static class Prefabs
         (6, "Timeline On", "Triggers", true, 2),
         (7, "Timeline Off", "Triggers", true, 2),
         (8, "Timeline Toggle", "Triggers", true, 2),
+        (9, "Level State Trigger", "Triggers", true, 2),
         (14, "Empty Frame", "Hidden", true, 4),
         (44, "Checkpoint", "Gameplay", false, 2),
         (20, "Set Flag", "Triggers", false, 2),
@@ -29,7 +30,7 @@ public static class Prefabs
         (30, "Credits", "Triggers", false, 1),
     };
 
-    public static int[] PlaceableBlockIds => new[] { 0, 2, 3, 4, 6, 7, 8, 44 };
+    public static int[] PlaceableBlockIds => new[] { 0, 2, 3, 4, 6, 7, 8, 9, 44 };
 
     public static LevelBlocks BuildLevelBlocks()
     {
@@ -91,6 +92,9 @@ public static class Prefabs
                 break;
             case 8:
                 block.AddComponent<TriggerTimelineToggle>();
+                break;
+            case 9:
+                block.AddComponent<LevelStateTrigger>();
                 break;
             case 44:
                 Renderer(block);
