@@ -158,7 +158,7 @@ public class PlayerTests
         BootTests.Boot();
         GameManager.Instance.ContinueGame("finale");
         WaitForLevel("finale");
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < 5; i++)
         {
             Step("RightArrow");
         }
