@@ -100,11 +100,74 @@ public static class Host
                 }
                 Engine.Step();
                 break;
+            case "joystick":
+                Joystick(words.Skip(1).ToArray());
+                break;
+            case "swipe":
+                var points = words.Skip(1).Select(word => float.Parse(word, CultureInfo.InvariantCulture)).ToArray();
+                Swipe(new Vector2(points[0], points[1]), new Vector2(points[2], points[3]));
+                break;
+            case "show":
+                Console.WriteLine(Show());
+                break;
             default:
                 Press(words.Select(word => Enum.Parse<KeyCode>(word, true)).ToArray());
                 break;
         }
         return true;
+    }
+
+    /// <summary>joystick connect | joystick disconnect &lt;id&gt; | joystick &lt;id&gt; &lt;Button&gt; [&lt;Button&gt;…] (held for one frame).</summary>
+    static void Joystick(string[] args)
+    {
+        switch (args[0])
+        {
+            case "connect":
+                Debug.LogFormat("Joystick {0} connected", Rewired.JoystickDevices.Connect().id);
+                break;
+            case "disconnect":
+                Rewired.JoystickDevices.Disconnect(int.Parse(args[1]));
+                break;
+            default:
+                int id = int.Parse(args[0]);
+                Rewired.JoystickDevices.SetHeldButtons(id, args.Skip(1));
+                Engine.Step();
+                Rewired.JoystickDevices.SetHeldButtons(id, new string[0]);
+                break;
+        }
+        Engine.Step();
+    }
+
+    /// <summary>A finger put down at from, moved to to and lifted, a frame each.</summary>
+    public static void Swipe(Vector2 from, Vector2 to)
+    {
+        foreach (var touch in new[] { (TouchPhase.Began, from), (TouchPhase.Moved, to), (TouchPhase.Ended, to) })
+        {
+            Engine.SetTouches(new Touch { phase = touch.Item1, position = touch.Item2 });
+            Engine.Step();
+        }
+        Engine.SetTouches();
+        Engine.Step();
+    }
+
+    /// <summary>What the top menu shows: its active texts in order, the selected one marked with &gt;, a toggle's
+    /// state as [x] or [ ], a slider's value after =.</summary>
+    public static string Show()
+    {
+        var top = OpenMenus().FirstOrDefault();
+        if (top == null)
+        {
+            return "(no menu)";
+        }
+        var selected = EventSystem.current.currentSelectedGameObject;
+        return string.Join(" | ", top.GetComponentsInChildren<Text>().Where(text => text.enabled && !string.IsNullOrEmpty(text.text)).Select(text =>
+        {
+            var widget = text.GetComponentInParent<Selectable>();
+            var toggle = widget as Toggle;
+            var slider = widget as Slider;
+            return (widget != null && widget.gameObject == selected ? ">" : "") + (toggle != null ? (toggle.isOn ? "[x] " : "[ ] ") : "")
+                + text.text + (slider != null ? string.Format(CultureInfo.InvariantCulture, " = {0:0.##}", slider.value) : "");
+        }));
     }
 
     /// <summary>A pointer click on the named object, or Menu.Method on an open menu.</summary>
@@ -136,11 +199,6 @@ public static class Host
                 return;
             }
             button.OnPointerClick(new PointerEventData(EventSystem.current));
-            var call = target.GetComponent<PersistentCall>();
-            if (call != null)
-            {
-                Call(call.GetComponentInParent<Menu>(), call.method, args);
-            }
             return;
         }
         foreach (var handler in target.GetComponents<ISubmitHandler>())
@@ -149,7 +207,7 @@ public static class Host
         }
     }
 
-    static void Call(object target, string method, string[] args)
+    public static void Call(object target, string method, string[] args)
     {
         var info = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy)
             .First(candidate => candidate.Name == method && candidate.GetParameters().Length == args.Length);

@@ -4,24 +4,36 @@ using Polyglot;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>A button's persistent onClick call in the prefab: a method of its parent menu.</summary>
+/// <summary>A widget's persistent event call in the prefab or scene, as the inspector sets it: a method of the
+/// target (by default the parent menu), on a button's click with its fixed argument, on a toggle's change with the new value.</summary>
 public class PersistentCall : MonoBehaviour
 {
     public string method;
+    public string argument;
+    public Component target;
+
+    void Awake()
+    {
+        GetComponent<Button>()?.onClick.AddListener(() => Host.Call(Target, method, argument != null ? new[] { argument } : new string[0]));
+        GetComponent<Toggle>()?.onValueChanged.AddListener(value => Host.Call(Target, method, new[] { value.ToString() }));
+    }
+
+    Component Target => target != null ? target : GetComponentInParent<Menu>();
 }
 
 public static class Menus
 {
     public static Menu[] BuildAll()
     {
+        var audioMenu = AudioMenu();
         return new Menu[]
         {
-            MainMenu(), PauseMenu(), OptionsMenu(), ControlsMenu(), ReassignInputMenu(), YesNoMenu(),
+            MainMenu(), PauseMenu(), OptionsMenu(audioMenu), ControlsMenu(), ReassignInputMenu(), YesNoMenu(),
             TextInputMenu(), FreeLevelSelectMenu(), Simple<LevelSelectMenu>("LevelSelectMenu"),
             Simple<LevelSelectByTagMenu>("LevelSelectByTagMenu"), Simple<ComplexMenu>("ComplexMenu"),
-            Simple<HowToPlayMenu>("HowToPlayMenu"), Simple<AudioMenu>("AudioMenu"), FestivalResetMenu(),
+            Simple<HowToPlayMenu>("HowToPlayMenu"), audioMenu, FestivalResetMenu(),
             FreeTempoModePrompt(), CreditsMenu(), Simple<CreditsMenuSimple>("CreditsMenuSimple"),
-            ControllerDetectionPrompt(), Simple<ControllerAssignmentPrompt>("ControllerAssignmentPrompt"),
+            ControllerDetectionPrompt(), ControllerAssignmentPrompt(),
             Simple<SpinnerMenu>("SpinnerMenu"), GifRecorderUI(), CommunityMenu(), FeaturedLevelsMenu(),
             LevelEditorUI(), Simple<LevelEditorMenu>("LevelEditorMenu"),
             Simple<LevelEditorToolbarMenu>("LevelEditorToolbarMenu"), ColorSchemeSelectorMenu(),
@@ -44,11 +56,60 @@ public static class Menus
         return menu;
     }
 
+    /// <summary>Each child sits one row below the one before, so navigation by position goes down the list.</summary>
     static GameObject Ui(GameObject parent, string name)
     {
         var child = Prefabs.Child(parent, name);
         child.AddComponent<RectTransform>();
+        child.transform.localPosition = new Vector3(0, -30 * child.transform.GetSiblingIndex(), 0);
         return child;
+    }
+
+    /// <summary>The first text of the widget shows the localized text of the key.</summary>
+    static T Localize<T>(T widget, string key) where T : Component
+    {
+        widget.GetComponentInChildren<Text>().gameObject.AddComponent<LocalizedText>().Set("key", key);
+        return widget;
+    }
+
+    /// <summary>A button whose parent menu call takes the inspector's fixed argument.</summary>
+    static Button Button(GameObject parent, string name, string method, object argument)
+    {
+        var button = Button(parent, name, method);
+        button.GetComponent<PersistentCall>().argument = argument.ToString();
+        return button;
+    }
+
+    static T PlayerPref<T>(T widget, string entry, float defaultValue, PlayerPrefsInput.InputType type) where T : Component
+    {
+        widget.gameObject.AddComponent<PlayerPrefsInput>().Set("playerPrefsEntry", entry).Set("defaultValue", defaultValue).Set("type", type);
+        return widget;
+    }
+
+    static SelectableSlider Slider(GameObject parent, string name, float min, float max)
+    {
+        var slider = Ui(parent, name).AddComponent<SelectableSlider>();
+        Label(slider.gameObject, "Label", name);
+        slider.handleRect = Image(slider.gameObject, "Handle").GetComponent<RectTransform>();
+        slider.minValue = min;
+        slider.maxValue = max;
+        return slider;
+    }
+
+    /// <summary>Its options are localization keys; the caption and the list items show their texts.</summary>
+    static LocalizedDropdown Dropdown(GameObject parent, string name, params string[] keys)
+    {
+        var dropdown = Ui(parent, name).AddComponent<LocalizedDropdown>();
+        dropdown.captionText = Label(dropdown.gameObject, "Label");
+        dropdown.captionText.gameObject.AddComponent<LocalizedText>();
+        var template = Ui(dropdown.gameObject, "Template");
+        Label(Ui(template, "Item").AddComponent<Toggle>().gameObject, "Item Label").gameObject.AddComponent<LocalizedText>();
+        dropdown.template = template.GetComponent<RectTransform>();
+        foreach (var key in keys)
+        {
+            dropdown.options.Add(new Dropdown.OptionData(key));
+        }
+        return dropdown;
     }
 
     static Text Label(GameObject parent, string name, string text = "")
@@ -104,45 +165,90 @@ public static class Menus
         var menu = Create<PauseMenu>("PauseMenu");
         var buttons = Ui(menu.gameObject, "Buttons");
         menu.buttonGroupParent = buttons;
-        menu.firstSelected = Button(buttons, "Resume", "OnResumePressed").gameObject;
-        menu.btnRestartLevel = Button(buttons, "Restart Level", "OnRestartLevelPressed");
-        menu.btnExitLevel = Button(buttons, "Exit Level", "OnExitLevelPressed");
+        menu.firstSelected = Localize(Button(buttons, "Resume", "OnResumePressed"), "MENU_RESUME").gameObject;
+        menu.btnRestartLevel = Localize(Button(buttons, "Restart Level", "OnRestartLevelPressed"), "MENU_RESTART_LEVEL");
+        menu.btnExitLevel = Localize(Button(buttons, "Exit Level", "OnExitLevelPressed"), "MENU_EXIT_LEVEL");
         menu.toggleMultiplayerLabel = Button(buttons, "Multiplayer", "OnToggleMultiplayerPressed").GetComponentInChildren<Text>();
-        Button(buttons, "Options", "OnOptionsPressed");
-        Button(buttons, "Controls", "OnControlsPressed");
-        menu.btnBackToLevelSelect = Button(buttons, "Back To Level Select", "OnBackToLevelSelect");
-        menu.btnBackToMainMenu = Button(buttons, "Quit To Main Menu", "OnQuitToMainMenuPressed");
+        Localize(Button(buttons, "Options", "OnOptionsPressed"), "MENU_OPTIONS");
+        Localize(Button(buttons, "Controls", "OnControlsPressed"), "MENU_CONTROLS");
+        Localize(Button(buttons, "Level Select", "OnLevelSelectPressed"), "MENU_LEVEL_SELECT");
+        menu.btnBackToLevelSelect = Localize(Button(buttons, "Back To Level Select", "OnBackToLevelSelect"), "MENU_BACK_TO_LEVEL_SELECT");
+        menu.btnBackToMainMenu = Localize(Button(buttons, "Quit To Main Menu", "OnQuitToMainMenuPressed"), "MENU_QUIT_TO_MAIN_MENU");
         menu.watermarkText = Label(menu.gameObject, "Watermark");
         return menu;
     }
 
-    static Menu OptionsMenu()
+    /// <summary>Video settings, language, accessibility and the way to the audio settings.</summary>
+    static Menu OptionsMenu(Menu audioMenu)
     {
         var menu = Create<OptionsMenu>("OptionsMenu");
         menu.resolutionText = Label(menu.gameObject, "Resolution");
         menu.prevResolutionButton = Button(menu.gameObject, "Previous Resolution");
         menu.nextResolutionButton = Button(menu.gameObject, "Next Resolution");
-        menu.fullscreenToggle = Toggle(menu.gameObject, "Fullscreen");
-        menu.antiAliasingToggle = Toggle(menu.gameObject, "Anti Aliasing");
-        menu.clickmodeToggle = Toggle(menu.gameObject, "Click Mode");
-        menu.enableGifBufferToggle = Toggle(menu.gameObject, "Gif Buffer");
+        menu.fullscreenToggle = Localize(Toggle(menu.gameObject, "Fullscreen"), "MENU_FULLSCREEN");
+        menu.antiAliasingToggle = Localize(Toggle(menu.gameObject, "Anti Aliasing"), "MENU_ANTIALIASING");
+        menu.clickmodeToggle = Localize(Toggle(menu.gameObject, "Click Mode"), "MENU_CLICKMODE");
+        menu.clickmodeToggle.gameObject.AddComponent<PersistentCall>().method = "SetClickMode";
+        menu.enableGifBufferToggle = Localize(Toggle(menu.gameObject, "Gif Buffer"), "MENU_GIFBUFFER");
+        Localize(Toggle(menu.gameObject, "Speedrun Overlay"), "MENU_SPEEDRUN_OVERLAY").gameObject.AddComponent<PersistentCall>().method = "SetSpeedrunningOverlay";
         menu.firstSelected = menu.fullscreenToggle.gameObject;
-        Button(menu.gameObject, "Apply", "OnApplyChangesPressed");
-        Back(menu.gameObject);
+        Localize(Button(menu.gameObject, "Apply", "OnApplyChangesPressed"), "MENU_APPLY");
+        PlayerPref(Dropdown(menu.gameObject, "Language", "LANGUAGE_ENGLISH", "LANGUAGE_FRENCH", "LANGUAGE_SPANISH", "LANGUAGE_GERMAN",
+            "LANGUAGE_ITALIAN", "LANGUAGE_PORTUGUESE", "LANGUAGE_RUSSIAN", "LANGUAGE_POLISH", "LANGUAGE_JAPANESE", "LANGUAGE_KOREAN",
+            "LANGUAGE_CHINESESIMPLIFIED", "LANGUAGE_CHINESETRADITIONAL"), "Polyglot.SelectedLanguage", 0, PlayerPrefsInput.InputType.Dropdown);
+        PlayerPref(Dropdown(menu.gameObject, "Colour Filter", "MENU_A11Y_PALETTE_NONE", "MENU_A11Y_PALETTE_DEUTERANOPIA", "MENU_A11Y_PALETTE_PROTANOPIA",
+            "MENU_A11Y_PALETTE_TRITANOPIA", "MENU_A11Y_PALETTE_GRAYSCALE"), "a11y_overridepalette", 0, PlayerPrefsInput.InputType.Dropdown);
+        PlayerPref(Localize(Toggle(menu.gameObject, "Static Background"), "MENU_A11Y_STATICBG"), "a11y_staticbg", 0, PlayerPrefsInput.InputType.Checkbox);
+        PlayerPref(Localize(Slider(menu.gameObject, "Input Margin", 1, 2), "MENU_A11Y_INPUTMARGIN"), "a11y_inputmargin", 1, PlayerPrefsInput.InputType.Slider);
+        var fixedSpeed = Ui(menu.gameObject, "Fixed Player Speed").AddComponent<WarningToggle>();
+        fixedSpeed.WarningPopupID = "MENU_OPTION_FIXEDPLAYERSPEED_WARNING";
+        Localize(Label(fixedSpeed.gameObject, "Label"), "MENU_OPTION_FIXEDPLAYERSPEED");
+        PlayerPref(fixedSpeed, "FixedPlayerSpeed", 0, PlayerPrefsInput.InputType.Checkbox);
+        Localize(Button(menu.gameObject, "Audio"), "MENU_AUDIO").gameObject.AddComponent<OpenMenuButton>().Set("menu", audioMenu);
+        Localize(Back(menu.gameObject), "MENU_BACK");
         return menu;
     }
 
+    /// <summary>Volume sliders kept in PlayerPrefs and sent to the music's parameters, with a sound on each change.</summary>
+    static Menu AudioMenu()
+    {
+        var menu = Simple<AudioMenu>("AudioMenu");
+        var bgm = menu.gameObject.AddComponent<PlayAudioUIMenu>();
+        bgm.bgmEventRef = "event:/menu";
+        foreach (var (name, key, entry, parameter) in new[] { ("Music Volume", "MENU_MUSIC_VOLUME", "AudioMusicVolume", "music_volume"), ("Sfx Volume", "MENU_SFX_VOLUME", "AudioSfxVolume", "sfx_volume") })
+        {
+            var slider = Localize(Slider(menu.gameObject, name, 0, 1), key);
+            slider.gameObject.AddComponent<SliderToFmodParameter>().Set("parameterName", parameter);
+            slider.gameObject.AddComponent<PlayAudioOnSliderValueChange>().Set("eventRef", "event:/ui/slider");
+            PlayerPref(slider, entry, 1, PlayerPrefsInput.InputType.Slider);
+        }
+        menu.firstSelected = menu.GetComponentInChildren<Slider>().gameObject;
+        return menu;
+    }
+
+    /// <summary>Per player: the assigned joystick's name, assigning a controller, remapping its directions, learning MIDI notes.</summary>
     static Menu ControlsMenu()
     {
         var menu = Create<ControlsMenu>("ControlsMenu");
-        menu.firstSelected = Back(menu.gameObject).gameObject;
+        for (int player = 0; player < 4; player++)
+        {
+            var controller = Label(menu.gameObject, "Controller " + (player + 1));
+            controller.gameObject.AddComponent<ShowIfJoystickAssigned>().Set("playerId", player).Set("behaviours", new Behaviour[] { controller });
+            Localize(Button(menu.gameObject, "Assign Controller " + (player + 1), "AssignController", player), "MENU_ASSIGN_CONTROLLER");
+            Localize(Button(menu.gameObject, "Remap " + (player + 1), "OpenReassignInputPrompt", player), "MENU_REMAP")
+                .gameObject.AddComponent<InteractableIfJoystickAssigned>().Set("playerId", player);
+            Localize(Button(menu.gameObject, "Learn MIDI " + (player + 1), "LearnMidi", player), "MENU_LEARN_MIDI");
+        }
+        menu.firstSelected = Localize(Back(menu.gameObject), "MENU_BACK").gameObject;
         return menu;
     }
 
     static Menu ReassignInputMenu()
     {
         var menu = Create<ReassignInputMenu>("ReassignInputMenu");
+        Localize(Label(menu.gameObject, "Title"), "MENU_REMAP_PRESS");
         menu.Set("textComponent", Label(menu.gameObject, "Prompt"));
+        menu.firstSelected = menu.gameObject;
         return menu;
     }
 
@@ -151,8 +257,8 @@ public static class Menus
         var menu = Create<YesNoMenu>("YesNoMenu");
         var question = Label(menu.gameObject, "Question");
         menu.localizedText = question.gameObject.AddComponent<LocalizedText>();
-        menu.confirmButton = Button(menu.gameObject, "Yes", "OnYesPressed").gameObject;
-        menu.cancelButton = Button(menu.gameObject, "No", "OnNoPressed").gameObject;
+        menu.confirmButton = Localize(Button(menu.gameObject, "Yes", "OnYesPressed"), "MENU_YES").gameObject;
+        menu.cancelButton = Localize(Button(menu.gameObject, "No", "OnNoPressed"), "MENU_NO").gameObject;
         menu.firstSelected = menu.confirmButton;
         return menu;
     }
@@ -212,8 +318,15 @@ public static class Menus
     static Menu ControllerDetectionPrompt()
     {
         var menu = Create<ControllerDetectionPrompt>("ControllerDetectionPrompt");
-        Label(menu.gameObject, "Prompt", "Press any button");
+        Localize(Label(menu.gameObject, "Prompt", "Press any button"), "MENU_PRESS_ANY_BUTTON");
         menu.alphaMenuUnderneath = 0.5f;
+        return menu;
+    }
+
+    static Menu ControllerAssignmentPrompt()
+    {
+        var menu = Simple<ControllerAssignmentPrompt>("ControllerAssignmentPrompt");
+        Localize(Label(menu.gameObject, "Prompt", "Press a button on the controller"), "MENU_PRESS_CONTROLLER_BUTTON");
         return menu;
     }
 

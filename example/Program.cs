@@ -12,6 +12,8 @@ public static class Program
         {
             Console.WriteLine(Host.Status());
         }
+        // The player writes PlayerPrefs to disk when it quits.
+        UnityEngine.PlayerPrefs.Save();
         return 0;
     }
 }

@@ -88,6 +88,14 @@ public static class Scenes
 
         Prefabs.Child(ui, "WorldspaceUI").AddComponent<WorldspaceUIManager>().uiPrefabs = Prefabs.BuildWorldspaceUI();
 
+        ui.AddComponent<SetLanguageOnStart>();
+        var overlay = Prefabs.Child(ui, "Speedrun Overlay");
+        overlay.AddComponent<RectTransform>();
+        overlay.AddComponent<Text>();
+        overlay.AddComponent<UISlideIn>();
+        overlay.AddComponent<SpeedrunOverlay>();
+        BuildTouchUI(ui, menuManager);
+
         new GameObject("APIManager").AddComponent<APIManager>().Root = ApiRoot;
         new GameObject("LevelStats").AddComponent<LevelStats>();
 
@@ -110,6 +118,35 @@ public static class Scenes
         var player = new GameObject("Player");
         player.tag = "Player";
         player.transform.position = Vector3.up;
+    }
+
+    /// <summary>Swipes feed the touch controller; the on-screen menu button sits in the landscape or portrait layout.</summary>
+    static void BuildTouchUI(GameObject ui, MenuManager menuManager)
+    {
+        var touch = new GameObject("Touch Input");
+        touch.AddComponent<PlayerTouchInput>();
+        touch.AddComponent<CustomTouchController>();
+
+        var layouts = Prefabs.Child(ui, "Touch UI");
+        layouts.AddComponent<RectTransform>();
+        var orientation = layouts.AddComponent<OrientationSwitch>();
+        orientation.LandscapeParent = Prefabs.Child(layouts, "Landscape").AddComponent<RectTransform>();
+        orientation.PortraitParent = Prefabs.Child(layouts, "Portrait").AddComponent<RectTransform>();
+        var button = Prefabs.Child(orientation.LandscapeParent.gameObject, "Mobile Menu Button");
+        button.AddComponent<RectTransform>();
+        button.AddComponent<Image>();
+        button.AddComponent<Button>();
+        // Blank sprites: no art, only their names tell the icons apart.
+        button.AddComponent<MobileMenuButton>()
+            .Set("imagePlay", new Sprite { name = "Play" })
+            .Set("imagePause", new Sprite { name = "Pause" })
+            .Set("imageBack", new Sprite { name = "Back" });
+        var call = button.AddComponent<PersistentCall>();
+        call.method = "CancelPressed";
+        call.target = menuManager;
+        var reparenter = button.AddComponent<OrientationReparenter>();
+        reparenter.LandscapeParent = orientation.LandscapeParent;
+        reparenter.PortraitParent = orientation.PortraitParent;
     }
 
     static RuntimeLevelEditorConfig BuildEditorConfig()

@@ -116,12 +116,23 @@ public class AudioManager : Singleton<AudioManager>
         GameManager.OnLevelLoadingStarted += HandleLevelLoadingStarted;
         LevelObjectHandler.OnLevelAssembled -= HandleLevelAssembled;
         LevelObjectHandler.OnLevelAssembled += HandleLevelAssembled;
+        GameManager.OnGameStateChange -= HandleGameStateChange;
+        GameManager.OnGameStateChange += HandleGameStateChange;
     }
 
     private void OnDisable()
     {
         GameManager.OnLevelLoadingStarted -= HandleLevelLoadingStarted;
         LevelObjectHandler.OnLevelAssembled -= HandleLevelAssembled;
+        GameManager.OnGameStateChange -= HandleGameStateChange;
+    }
+
+    /// <summary>
+    /// The paused game pauses the music and with it the beat; any other state lets it run.
+    /// </summary>
+    private void HandleGameStateChange(GameManager.GameState prevState, GameManager.GameState currentState)
+    {
+        music.setPaused(currentState == GameManager.GameState.paused);
     }
 
     private void OnDestroy()

@@ -82,11 +82,18 @@ public class OptionsMenu : Menu<OptionsMenu>
     {
         base.OnAfterInitialized(false);
 
+        // Called on every open of the same instance, so each listener is removed before it is added.
         if (prevResolutionButton != null)
+        {
+            prevResolutionButton.onClick.RemoveListener(OnPrevResolutionPressed);
             prevResolutionButton.onClick.AddListener(OnPrevResolutionPressed);
+        }
 
         if (nextResolutionButton != null)
+        {
+            nextResolutionButton.onClick.RemoveListener(OnNextResolutionPressed);
             nextResolutionButton.onClick.AddListener(OnNextResolutionPressed);
+        }
     }
 
     void OnEnable()

@@ -18,14 +18,20 @@ namespace Rewired
             {
                 var actionId = ReInput.mapping.GetAction(binding.action).id;
                 foreach (var key in binding.positive)
-                    elementMaps.Add(new ActionElementMap(this, actionId, Pole.Positive, false, (int)Enum.Parse<KeyCode>(key)));
+                    elementMaps.Add(new ActionElementMap(this, actionId, Pole.Positive, false, Button(key)));
                 foreach (var key in binding.negative)
-                    elementMaps.Add(new ActionElementMap(this, actionId, Pole.Negative, false, (int)Enum.Parse<KeyCode>(key)));
+                    elementMaps.Add(new ActionElementMap(this, actionId, Pole.Negative, false, Button(key)));
                 if (binding.axis.HasValue)
                     elementMaps.Add(new ActionElementMap(this, actionId, Pole.Positive, true, binding.axis.Value));
                 if (binding.button.HasValue)
                     elementMaps.Add(new ActionElementMap(this, actionId, Pole.Positive, false, binding.button.Value));
             }
+        }
+
+        /// <summary>A keyboard button is its KeyCode; another controller's is found by its name.</summary>
+        private int Button(string name)
+        {
+            return controller is Keyboard ? (int)Enum.Parse<KeyCode>(name) : Array.IndexOf(controller.buttonNames, name);
         }
 
         public Controller controller { get; }

@@ -1,15 +1,20 @@
-// Stand-in for Rewired.Joystick: no joystick is attached on this machine, so none is ever created.
+// Stand-in for Rewired.Joystick: a gamepad with buttons only, plugged in and pressed by the host through JoystickDevices.
 namespace Rewired
 {
     public class Joystick : Rewired.ControllerWithAxes
     {
-        internal Joystick(int id, string name, string[] axisNames, string[] buttonNames)
-            : base(ControllerType.Joystick, id, name, axisNames, buttonNames)
+        internal static readonly string[] ButtonNames = { "A", "B", "X", "Y", "Back", "Start", "DPadUp", "DPadDown", "DPadLeft", "DPadRight" };
+
+        internal readonly bool[] held = new bool[ButtonNames.Length];
+
+        internal Joystick(int id, string name)
+            : base(ControllerType.Joystick, id, name, new string[0], ButtonNames)
         {
         }
 
         internal override void ReadInput()
         {
+            System.Array.Copy(held, buttons, buttons.Length);
         }
     }
 }

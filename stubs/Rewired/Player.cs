@@ -132,6 +132,7 @@ namespace Rewired
                         break;
                     case Joystick joystick:
                         joysticks.Add(joystick);
+                        maps.Load(joystick, data.joystickMaps, userData.joystickMaps);
                         break;
                     case CustomController customController:
                         customControllers.Add(customController);

@@ -119,7 +119,7 @@ namespace Rewired
                 CustomControllers = customControllers.AsReadOnly();
             }
 
-            /// <summary>The keyboard, the joysticks (none on this machine) and the custom controllers.</summary>
+            /// <summary>The keyboard, the joysticks the host has plugged in and the custom controllers.</summary>
             public IList<Controller> Controllers { get; }
             public IList<CustomController> CustomControllers { get; }
 
@@ -146,6 +146,36 @@ namespace Rewired
             public CustomController GetFirstCustomControllerWithTag(string tag)
             {
                 return customControllers.Find(c => c.tag == tag);
+            }
+
+            internal Joystick GetJoystick(int id)
+            {
+                return (Joystick)controllers.Find(c => c is Joystick && c.id == id);
+            }
+
+            internal Joystick Connect()
+            {
+                int id = 0;
+                while (GetJoystick(id) != null)
+                    id++;
+                var joystick = new Joystick(id, "Gamepad " + (id + 1));
+                controllers.Add(joystick);
+                ControllerConnectedEvent?.Invoke(new ControllerStatusChangedEventArgs(joystick));
+                return joystick;
+            }
+
+            internal bool Disconnect(int id)
+            {
+                var joystick = GetJoystick(id);
+                if (joystick == null)
+                    return false;
+                var args = new ControllerStatusChangedEventArgs(joystick);
+                ControllerPreDisconnectEvent?.Invoke(args);
+                foreach (var player in playerHelper.AllPlayers)
+                    player.controllers.RemoveController(joystick);
+                controllers.Remove(joystick);
+                ControllerDisconnectedEvent?.Invoke(args);
+                return true;
             }
 
             public bool IsControllerAssignedToPlayer(ControllerType controllerType, int controllerId, int playerId)

@@ -16,6 +16,7 @@ namespace Rewired
         public List<CustomControllerData> customControllers { get; set; } = new List<CustomControllerData>();
         public List<MapData> keyboardMaps { get; set; } = new List<MapData>();
         public List<MapData> customControllerMaps { get; set; } = new List<MapData>();
+        public List<MapData> joystickMaps { get; set; } = new List<MapData>();
         public List<PlayerData> players { get; set; } = new List<PlayerData>();
 
         internal static UserData Load()
@@ -72,7 +73,7 @@ namespace Rewired
             public List<BindingData> bindings { get; set; } = new List<BindingData>();
         }
 
-        /// <summary>Keyboard: KeyCode names per pole. Custom controller: an axis or a button index.</summary>
+        /// <summary>Keyboard: KeyCode names per pole. Joystick: button names per pole. Custom controller: an axis or a button index.</summary>
         internal sealed class BindingData
         {
             public string action { get; set; }
@@ -89,6 +90,7 @@ namespace Rewired
             public bool keyboard { get; set; }
             public List<MapRef> keyboardMaps { get; set; } = new List<MapRef>();
             public List<MapRef> customControllerMaps { get; set; } = new List<MapRef>();
+            public List<MapRef> joystickMaps { get; set; } = new List<MapRef>();
             public List<StartController> customControllers { get; set; } = new List<StartController>();
         }
 

@@ -107,6 +107,9 @@ namespace UnityEngine
         /// <summary>The keys held from the next frame on; Input.GetKeyDown/Up see the edges.</summary>
         public static void SetHeldKeys(IEnumerable<KeyCode> keys) { Input.s_Held = new HashSet<KeyCode>(keys); }
 
+        /// <summary>The touches on the screen from the next frame on, each with its phase and position.</summary>
+        public static void SetTouches(params Touch[] touches) { Input.s_Touches = touches; }
+
         /// <summary>Application.dataPath (the Assets folder) and Application.persistentDataPath.</summary>
         public static void SetPaths(string dataPath, string persistentDataPath)
         {

@@ -101,7 +101,7 @@ namespace UnityEngine
                 {
                     if (data.AttributeType == typeof(RequireComponent) && data.ConstructorArguments.Count == 1
                         && data.ConstructorArguments[0].Value is Type required && !required.IsAbstract && !required.IsInterface
-                        && GetComponentOfType(required) == null)
+                        && !required.IsAssignableFrom(componentType) && GetComponentOfType(required) == null)
                     {
                         AddComponent(required);
                     }

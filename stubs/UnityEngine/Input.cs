@@ -31,14 +31,18 @@ namespace UnityEngine
 
         internal static void ResetKeys()
         {
+            s_Touches = new Touch[0];
             s_Held.Clear();
             s_Current.Clear();
             s_Previous.Clear();
         }
 
         public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static int touchCount { get { return 0; } }
-        public static Touch[] touches { get { return new Touch[0]; } }
+        // The fingers on the screen this frame, set by the host.
+        internal static Touch[] s_Touches = new Touch[0];
+
+        public static int touchCount { get { return s_Touches.Length; } }
+        public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
 
         static (KeyCode[] negative, KeyCode[] positive) Axis(string name)
         {
@@ -85,6 +89,13 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }
-        public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+        public static Touch GetTouch(int index)
+        {
+            if (index < 0 || index >= s_Touches.Length)
+            {
+                throw new ArgumentException("Index out of bounds.");
+            }
+            return s_Touches[index];
+        }
     }
 }
