@@ -65,12 +65,13 @@ public static class Host
         }
     }
 
-    /// <summary>Holds these keys for one frame, then releases them.</summary>
+    /// <summary>Holds these keys for one frame, then releases them for one, so that the next press is a new one.</summary>
     public static void Press(params KeyCode[] keys)
     {
         Engine.SetHeldKeys(keys);
         Engine.Step();
         Engine.SetHeldKeys(new KeyCode[0]);
+        Engine.Step();
     }
 
     /// <summary>Runs one command line; false on quit.</summary>

@@ -132,7 +132,9 @@ public static class Scenes
         var orientation = layouts.AddComponent<OrientationSwitch>();
         orientation.LandscapeParent = Prefabs.Child(layouts, "Landscape").AddComponent<RectTransform>();
         orientation.PortraitParent = Prefabs.Child(layouts, "Portrait").AddComponent<RectTransform>();
-        var button = Prefabs.Child(orientation.LandscapeParent.gameObject, "Mobile Menu Button");
+        var landscapeSlot = Prefabs.Child(layouts, "Menu Button Landscape").AddComponent<RectTransform>();
+        var portraitSlot = Prefabs.Child(layouts, "Menu Button Portrait").AddComponent<RectTransform>();
+        var button = Prefabs.Child(landscapeSlot.gameObject, "Mobile Menu Button");
         button.AddComponent<RectTransform>();
         button.AddComponent<Image>();
         button.AddComponent<Button>();
@@ -145,8 +147,8 @@ public static class Scenes
         call.method = "CancelPressed";
         call.target = menuManager;
         var reparenter = button.AddComponent<OrientationReparenter>();
-        reparenter.LandscapeParent = orientation.LandscapeParent;
-        reparenter.PortraitParent = orientation.PortraitParent;
+        reparenter.LandscapeParent = landscapeSlot;
+        reparenter.PortraitParent = portraitSlot;
     }
 
     static RuntimeLevelEditorConfig BuildEditorConfig()

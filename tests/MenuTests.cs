@@ -1,0 +1,298 @@
+using System;
+using System.IO;
+using System.Linq;
+using Polyglot;
+using Rewired;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The pause, options and controls menus, played through the host as a player does.</summary>
+public class MenuTests : IDisposable
+{
+    readonly string persistent = Path.Combine(Path.GetTempPath(), "menu-tests-" + Guid.NewGuid().ToString("N"));
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        if (Directory.Exists(persistent))
+        {
+            Directory.Delete(persistent, true);
+        }
+    }
+
+    void Boot()
+    {
+        Engine.Reset();
+        Engine.SetPaths(Path.Combine(AppContext.BaseDirectory, "Assets"), persistent);
+        LevelDataHandler.RefreshAll();
+        SaveDataHandler.ClearSaveData();
+        Host.Boot();
+        Host.Execute("Return");
+    }
+
+    void Play()
+    {
+        Boot();
+        Host.Execute("click MainMenu.OnNewGamePressed");
+        Host.RunUntil(() => GameManager.Instance.IsPlaying(), 10);
+        Host.Execute("wait 2");
+    }
+
+    static Menu Top => Host.OpenMenus().First();
+
+    static T Find<T>(string name) where T : Component
+    {
+        return GameObject.Find(name).GetComponent<T>();
+    }
+
+    [Fact]
+    public void EscapePausesTheGameAndTheBeatUntilEscapeAgain()
+    {
+        Play();
+        int beats = 0;
+        AudioManager.OnBeat.AddListener(_ => beats++);
+
+        Host.Execute("Escape");
+        Host.Execute("wait 2");
+
+        Assert.IsType<PauseMenu>(Top);
+        Assert.Equal(GameManager.GameState.paused, GameManager.Instance.CurrentState);
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal(0, beats);
+
+        Host.Execute("Escape");
+        Host.Execute("wait 2");
+
+        Assert.Empty(Host.OpenMenus());
+        Assert.True(GameManager.Instance.IsPlaying());
+        Assert.True(beats >= 3);
+    }
+
+    [Fact]
+    public void PauseMenuTogglesMultiplayerExitsToTheHubAndQuitsOnlyAfterYes()
+    {
+        Play();
+        SaveDataHandler.saveData.lastHubVisitedId = "tzone";
+        Host.Execute("Escape");
+
+        Host.Execute("click Multiplayer");
+        Assert.Equal(2, PlayerManager.Instance.PlayerCount);
+        Assert.Equal("SINGLEPLAYER", Find<Button>("Multiplayer").GetComponentInChildren<Text>().text);
+        Host.Execute("click Multiplayer");
+        Assert.Equal(1, PlayerManager.Instance.PlayerCount);
+
+        Host.Execute("click Quit To Main Menu");
+        Host.Execute("click No");
+        Assert.IsType<PauseMenu>(Top);
+        Assert.Equal("level-01", GameManager.Instance.CurrentLevelId);
+
+        Host.Execute("click Exit Level");
+        Host.RunUntil(() => GameManager.Instance.IsPlaying(), 10);
+        Assert.Equal("tzone", GameManager.Instance.CurrentLevelId);
+        Assert.Empty(Host.OpenMenus());
+
+        Host.Execute("Escape");
+        Host.Execute("click Quit To Main Menu");
+        Host.Execute("click Yes");
+        Host.RunUntil(() => GameManager.Instance.CurrentState == GameManager.GameState.titlescreen, 10);
+        Assert.Equal("title", GameManager.Instance.CurrentLevelId);
+        Assert.IsType<MainMenu>(Top);
+    }
+
+    [Fact]
+    public void VideoSettingsAreSavedOnYesAndRevertedWhenTheConfirmTimesOut()
+    {
+        Play();
+        Host.Execute("Escape");
+        Host.Execute("click Options");
+
+        Host.Execute("click Anti Aliasing");
+        Host.Execute("click Next Resolution");
+        Host.Execute("click Apply");
+        Assert.Equal(1280, Screen.width);
+        Host.Execute("wait 6");
+        Assert.IsType<OptionsMenu>(Top);
+        Assert.Equal(1920, Screen.width);
+        Assert.False(Find<Toggle>("Anti Aliasing").isOn);
+
+        Host.Execute("click Anti Aliasing");
+        Host.Execute("click Apply");
+        Host.Execute("click Yes");
+        var saved = File.ReadAllText(Path.Combine(persistent, "PlayerPrefs.json"));
+        Assert.Contains("\"antiAliasing\":1", saved);
+        Assert.True(Camera.main.GetComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>().profile.antialiasing.enabled);
+    }
+
+    [Fact]
+    public void VolumeSliderKeepsItsValueAndSetsTheMusicParameter()
+    {
+        Play();
+        Host.Execute("Escape");
+        Host.Execute("click Options");
+        Host.Execute("click Audio");
+
+        Host.Execute("LeftArrow");
+        Host.Execute("LeftArrow");
+
+        Assert.Equal(0.8f, PlayerPrefs.GetFloat("AudioMusicVolume"), 3);
+        ((FMOD.Studio.EventInstance)AudioManager.Instance.Get("music")).getParameterValue("music_volume", out float value, out _);
+        Assert.Equal(0.8f, value, 3);
+    }
+
+    [Fact]
+    public void ColourFilterOverridesThePalette()
+    {
+        Play();
+        Host.Execute("Escape");
+        Host.Execute("click Options");
+
+        Host.Execute("click Colour Filter");
+        Host.Execute("click Item 4: MENU_A11Y_PALETTE_GRAYSCALE");
+
+        Assert.Equal(4, PlayerPrefs.GetInt("a11y_overridepalette"));
+        Assert.Equal("a11y_Grayscale", PaletteBehaviour.Instance.A11yOverridePalette.name);
+    }
+
+    [Fact]
+    public void ChosenLanguageShowsTheMenusInItAfterARestart()
+    {
+        Play();
+        Host.Execute("Escape");
+        Host.Execute("click Options");
+        Host.Execute("click Language");
+        Host.Execute("click Item 3: LANGUAGE_GERMAN");
+        PlayerPrefs.Save();
+
+        Play();
+        Host.Execute("Escape");
+
+        Assert.Equal(Language.German, Localization.Instance.SelectedLanguage);
+        Assert.Equal("Fortsetzen", Find<Button>("Resume").GetComponentInChildren<Text>().text);
+    }
+
+    [Fact]
+    public void RemappedJoystickButtonsReplaceTheOldOnes()
+    {
+        Play();
+        Host.Execute("joystick connect");
+        Host.Execute("Escape");
+        Host.Execute("click Controls");
+        Host.Execute("click Remap 1");
+        // Left, right, down, up: the two horizontal buttons swap, and so do the vertical ones.
+        foreach (var button in new[] { "DPadRight", "DPadLeft", "DPadUp", "DPadDown" })
+        {
+            Host.Execute("wait 0.5");
+            Assert.IsType<ReassignInputMenu>(Top);
+            Host.Execute("joystick 0 " + button);
+        }
+        Host.Execute("wait 0.5");
+        Assert.IsType<ControlsMenu>(Top);
+        Host.Execute("Escape");
+        Host.Execute("Escape");
+        Host.Execute("wait 0.1");
+
+        var player = ReInput.players.GetPlayer(0);
+        JoystickDevices.SetHeldButtons(0, new[] { "DPadRight" });
+        Engine.Step();
+        Assert.Equal(-1, player.GetAxisRaw("Move Horizontal"));
+        JoystickDevices.SetHeldButtons(0, new[] { "DPadDown" });
+        Engine.Step();
+        Assert.Equal(1, player.GetAxisRaw("Move Lateral"));
+    }
+
+    [Fact]
+    public void SecondJoystickJoinsAsASecondPlayerAndLeavesWhenUnplugged()
+    {
+        Play();
+        Host.Execute("joystick connect");
+        Host.Execute("joystick connect");
+
+        Host.Execute("joystick 1 DPadUp");
+        Assert.Equal(2, PlayerManager.Instance.PlayerCount);
+        Assert.NotNull(PlayerManager.Instance.GetPlayerById(1));
+
+        Host.Execute("joystick disconnect 1");
+        Assert.Equal(1, PlayerManager.Instance.PlayerCount);
+    }
+
+    [Fact]
+    public void ControlsMenuAssignsAJoystickToTheChosenPlayer()
+    {
+        Play();
+        Host.Execute("joystick connect");
+        Host.Execute("Escape");
+        Host.Execute("click Controls");
+        Assert.Equal("Gamepad 1", Find<Text>("Controller 1").text);
+        Assert.False(Find<Button>("Remap 2").interactable);
+
+        Host.Execute("click Assign Controller 2");
+        Assert.IsType<ControllerAssignmentPrompt>(Top);
+        Host.Execute("joystick 0 A");
+
+        Assert.IsType<ControlsMenu>(Top);
+        Assert.True(ReInput.controllers.IsControllerAssignedToPlayer(ControllerType.Joystick, 0, 1));
+        Assert.False(ReInput.controllers.IsControllerAssignedToPlayer(ControllerType.Joystick, 0, 0));
+        Assert.True(Find<Text>("Controller 2").enabled);
+        Assert.False(Find<Text>("Controller 1").enabled);
+        Assert.True(Find<Button>("Remap 2").interactable);
+        Assert.False(Find<Button>("Remap 1").interactable);
+    }
+
+    [Fact]
+    public void SwipeFeedsTheTouchControllerOnce()
+    {
+        Play();
+        var player = ReInput.players.GetPlayer(0);
+        float moved = 0;
+        Action<Touch> frame = touch =>
+        {
+            Engine.SetTouches(touch);
+            Engine.Step();
+            moved += player.GetAxisRaw("Move Horizontal");
+        };
+
+        // Right on the screen, turned by the isometric angle, stays right.
+        frame(new Touch { phase = TouchPhase.Began, position = new Vector2(100, 100) });
+        frame(new Touch { phase = TouchPhase.Moved, position = new Vector2(300, 100) });
+        frame(new Touch { phase = TouchPhase.Ended, position = new Vector2(300, 100) });
+        Engine.SetTouches();
+        Engine.Step();
+
+        Assert.Equal(1, moved);
+        Assert.Equal(0, player.GetAxisRaw("Move Horizontal"));
+    }
+
+    [Fact]
+    public void MobileMenuButtonPausesAndFollowsTheOrientation()
+    {
+        Play();
+        var button = Find<MobileMenuButton>("Mobile Menu Button");
+        Assert.Equal("Menu Button Landscape", button.transform.parent.name);
+
+        Host.Execute("click Mobile Menu Button");
+        Assert.IsType<PauseMenu>(Top);
+        Assert.Equal("Play", button.GetComponent<Image>().sprite.name);
+
+        Screen.SetResolution(1080, 1920, true);
+        Engine.Step();
+        Assert.Equal("Menu Button Portrait", button.transform.parent.name);
+        Assert.Null(GameObject.Find("Landscape"));
+        Assert.NotNull(GameObject.Find("Portrait"));
+    }
+
+    [Fact]
+    public void NotificationShowsItsLocalizedTextThenGoes()
+    {
+        Play();
+        var notifications = UserNotificationHandler.Instance;
+
+        notifications.Display("loading level", 0.5f);
+        Host.Execute("wait 0.1");
+        Assert.Equal("Loading level...", notifications.text.GetComponent<Text>().text);
+        Assert.False(notifications.IsEmpty);
+
+        Host.Execute("wait 2");
+        Assert.True(notifications.IsEmpty);
+    }
+}
