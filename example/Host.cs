@@ -65,13 +65,17 @@ public static class Host
         }
     }
 
-    /// <summary>Holds these keys for one frame, then releases them for one, so that the next press is a new one.</summary>
+    /// <summary>Holds these keys for one frame, then releases them. A key still down from the frame before is
+    /// let up for a frame first, so that pressing it again is a new press.</summary>
     public static void Press(params KeyCode[] keys)
     {
+        if (keys.Any(Input.GetKey))
+        {
+            Engine.Step();
+        }
         Engine.SetHeldKeys(keys);
         Engine.Step();
         Engine.SetHeldKeys(new KeyCode[0]);
-        Engine.Step();
     }
 
     /// <summary>Runs one command line; false on quit.</summary>
@@ -242,8 +246,15 @@ public static class Host
             game != null ? game.CurrentState.ToString() : "none",
             level != null ? level.levelId : "none",
             level != null ? level.CurrentFrame : -1,
-            player != null ? Format(player.transform.position) : "none",
+            player != null ? Format(player.transform.position) + OtherPlayers(player.GetComponent<PlayerBehavior>()) : "none",
             top != null ? top.GetType().Name : "none");
+    }
+
+    /// <summary>";id:x,y,z" for every player besides the main one.</summary>
+    static string OtherPlayers(PlayerBehavior main)
+    {
+        return string.Concat(PlayerManager.Instance.GetAllPlayers().Where(other => other != main)
+            .Select(other => string.Format(CultureInfo.InvariantCulture, ";{0}:{1}", other.PlayerId, Format(other.transform.position))));
     }
 
     static string Format(Vector3 v)

@@ -21,25 +21,25 @@ public class MenuTests : IDisposable
         }
     }
 
-    void Boot()
-    {
-        Engine.Reset();
-        Engine.SetPaths(Path.Combine(AppContext.BaseDirectory, "Assets"), persistent);
-        LevelDataHandler.RefreshAll();
-        SaveDataHandler.ClearSaveData();
-        Host.Boot();
-        Host.Execute("Return");
-    }
-
     void Play()
     {
-        Boot();
+        BootTests.Boot(persistent);
+        Host.Execute("Return");
         Host.Execute("click MainMenu.OnNewGamePressed");
         Host.RunUntil(() => GameManager.Instance.IsPlaying(), 10);
         Host.Execute("wait 2");
     }
 
     static Menu Top => Host.OpenMenus().First();
+
+    static Vector3 Position(int player = 0) => PlayerManager.Instance.GetPlayerById(player).transform.position;
+
+    /// <summary>A press, then a beat and more for the move it makes.</summary>
+    static void Move(string command)
+    {
+        Host.Execute(command);
+        Host.Execute("wait 1");
+    }
 
     static T Find<T>(string name) where T : Component
     {
@@ -70,9 +70,17 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void PauseMenuTogglesMultiplayerExitsToTheHubAndQuitsOnlyAfterYes()
+    public void PauseMenuRestartsTogglesMultiplayerExitsToTheHubAndQuitsOnlyAfterYes()
     {
         Play();
+        var start = Position();
+        Move("RightArrow");
+        Assert.Equal(start + Vector3.right, Position());
+        Host.Execute("Escape");
+        Host.Execute("click Restart Level");
+        Host.Execute("wait 2");
+        Assert.Equal(start, Position());
+
         SaveDataHandler.saveData.lastHubVisitedId = "tzone";
         Host.Execute("Escape");
 
@@ -190,27 +198,29 @@ public class MenuTests : IDisposable
         Assert.IsType<ControlsMenu>(Top);
         Host.Execute("Escape");
         Host.Execute("Escape");
-        Host.Execute("wait 0.1");
+        Move("RightArrow");
+        var start = Position();
 
-        var player = ReInput.players.GetPlayer(0);
-        JoystickDevices.SetHeldButtons(0, new[] { "DPadRight" });
-        Engine.Step();
-        Assert.Equal(-1, player.GetAxisRaw("Move Horizontal"));
-        JoystickDevices.SetHeldButtons(0, new[] { "DPadDown" });
-        Engine.Step();
-        Assert.Equal(1, player.GetAxisRaw("Move Lateral"));
+        Move("joystick 0 DPadRight");
+        Assert.Equal(start + Vector3.left, Position());
+        Move("joystick 0 DPadLeft");
+        Move("joystick 0 DPadLeft");
+        Assert.Equal(start + Vector3.right, Position());
     }
 
     [Fact]
-    public void SecondJoystickJoinsAsASecondPlayerAndLeavesWhenUnplugged()
+    public void SecondJoystickJoinsAsASecondPlayerMovesItAndLeavesWhenUnplugged()
     {
         Play();
         Host.Execute("joystick connect");
         Host.Execute("joystick connect");
 
-        Host.Execute("joystick 1 DPadUp");
+        Move("joystick 1 DPadUp");
         Assert.Equal(2, PlayerManager.Instance.PlayerCount);
-        Assert.NotNull(PlayerManager.Instance.GetPlayerById(1));
+        var start = Position(1);
+        Move("joystick 1 DPadRight");
+        Assert.Equal(start + Vector3.right, Position(1));
+        Assert.Equal(start, Position(0));
 
         Host.Execute("joystick disconnect 1");
         Assert.Equal(1, PlayerManager.Instance.PlayerCount);
@@ -240,27 +250,16 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void SwipeFeedsTheTouchControllerOnce()
+    public void SwipeMovesThePlayerOneCell()
     {
         Play();
-        var player = ReInput.players.GetPlayer(0);
-        float moved = 0;
-        Action<Touch> frame = touch =>
-        {
-            Engine.SetTouches(touch);
-            Engine.Step();
-            moved += player.GetAxisRaw("Move Horizontal");
-        };
+        var start = Position();
 
         // Right on the screen, turned by the isometric angle, stays right.
-        frame(new Touch { phase = TouchPhase.Began, position = new Vector2(100, 100) });
-        frame(new Touch { phase = TouchPhase.Moved, position = new Vector2(300, 100) });
-        frame(new Touch { phase = TouchPhase.Ended, position = new Vector2(300, 100) });
-        Engine.SetTouches();
-        Engine.Step();
-
-        Assert.Equal(1, moved);
-        Assert.Equal(0, player.GetAxisRaw("Move Horizontal"));
+        Move("swipe 100 100 300 100");
+        Assert.Equal(start + Vector3.right, Position());
+        Move("swipe 300 100 100 100");
+        Assert.Equal(start, Position());
     }
 
     [Fact]
