@@ -196,6 +196,12 @@ public static class Host
             Debug.LogWarningFormat("No object named {0}", name);
             return;
         }
+        // A pointer press selects what it presses, as the input module does.
+        var selectable = target.GetComponent<Selectable>();
+        if (selectable != null && selectable.IsInteractable())
+        {
+            EventSystem.current.SetSelectedGameObject(target);
+        }
         var button = target.GetComponent<Button>();
         if (button != null)
         {

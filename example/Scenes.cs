@@ -89,7 +89,7 @@ public static class Scenes
         Prefabs.Child(ui, "WorldspaceUI").AddComponent<WorldspaceUIManager>().uiPrefabs = Prefabs.BuildWorldspaceUI();
 
         ui.AddComponent<SetLanguageOnStart>();
-        var overlay = Prefabs.Child(ui, "Speedrun Overlay");
+        var overlay = Prefabs.Child(ui, "SpeedrunOverlay");
         overlay.AddComponent<RectTransform>();
         overlay.AddComponent<Text>();
         overlay.AddComponent<UISlideIn>();
