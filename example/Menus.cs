@@ -133,7 +133,7 @@ public static class Menus
 
     static Button Back(GameObject parent)
     {
-        var button = Button(parent, "Back");
+        var button = Localize(Button(parent, "Back"), "MENU_BACK");
         button.gameObject.AddComponent<CloseParentMenuButton>();
         return button;
     }
@@ -205,7 +205,7 @@ public static class Menus
         Localize(Label(fixedSpeed.gameObject, "Label"), "MENU_OPTION_FIXEDPLAYERSPEED");
         PlayerPref(fixedSpeed, "FixedPlayerSpeed", 0, PlayerPrefsInput.InputType.Checkbox);
         Localize(Button(menu.gameObject, "Audio"), "MENU_AUDIO").gameObject.AddComponent<OpenMenuButton>().Set("menu", audioMenu);
-        Localize(Back(menu.gameObject), "MENU_BACK");
+        Back(menu.gameObject);
         return menu;
     }
 
@@ -239,7 +239,7 @@ public static class Menus
                 .gameObject.AddComponent<InteractableIfJoystickAssigned>().Set("playerId", player);
             Localize(Button(menu.gameObject, "Learn MIDI " + (player + 1), "LearnMidi", player), "MENU_LEARN_MIDI");
         }
-        menu.firstSelected = Localize(Back(menu.gameObject), "MENU_BACK").gameObject;
+        menu.firstSelected = Back(menu.gameObject).gameObject;
         return menu;
     }
 
