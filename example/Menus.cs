@@ -1,5 +1,6 @@
 // The menu prefabs MenuManager instantiates: a Canvas, the menu component and the UI it reads.
 using System.Collections.Generic;
+using System.Linq;
 using Polyglot;
 using UnityEngine;
 using UnityEngine.UI;
@@ -30,7 +31,7 @@ public static class Menus
         {
             MainMenu(), PauseMenu(), OptionsMenu(audioMenu), ControlsMenu(), ReassignInputMenu(), YesNoMenu(),
             TextInputMenu(), FreeLevelSelectMenu(), Simple<LevelSelectMenu>("LevelSelectMenu"),
-            Simple<LevelSelectByTagMenu>("LevelSelectByTagMenu"), Simple<ComplexMenu>("ComplexMenu"),
+            LevelSelectByTagMenu(), Simple<ComplexMenu>("ComplexMenu"),
             Simple<HowToPlayMenu>("HowToPlayMenu"), audioMenu, FestivalResetMenu(),
             FreeTempoModePrompt(), CreditsMenu(), Simple<CreditsMenuSimple>("CreditsMenuSimple"),
             ControllerDetectionPrompt(), ControllerAssignmentPrompt(),
@@ -190,7 +191,7 @@ public static class Menus
         menu.clickmodeToggle = Localize(Toggle(menu.gameObject, "Click Mode"), "MENU_CLICKMODE");
         menu.clickmodeToggle.gameObject.AddComponent<PersistentCall>().method = "SetClickMode";
         menu.enableGifBufferToggle = Localize(Toggle(menu.gameObject, "Gif Buffer"), "MENU_GIFBUFFER");
-        Localize(Toggle(menu.gameObject, "Speedrun Overlay"), "MENU_SPEEDRUN_OVERLAY").gameObject.AddComponent<PersistentCall>().method = "SetSpeedrunningOverlay";
+        Localize(Toggle(menu.gameObject, "Speedrunning Overlay"), "MENU_SPEEDRUN_OVERLAY").gameObject.AddComponent<PersistentCall>().method = "SetSpeedrunningOverlay";
         menu.firstSelected = menu.fullscreenToggle.gameObject;
         Localize(Button(menu.gameObject, "Apply", "OnApplyChangesPressed"), "MENU_APPLY");
         PlayerPref(Dropdown(menu.gameObject, "Language", "LANGUAGE_ENGLISH", "LANGUAGE_FRENCH", "LANGUAGE_SPANISH", "LANGUAGE_GERMAN",
@@ -289,6 +290,40 @@ public static class Menus
         menu.coverArt = Image(menu.gameObject, "Cover");
         menu.firstSelected = menu.gameObject;
         return menu;
+    }
+
+    static Menu LevelSelectByTagMenu()
+    {
+        var menu = Create<LevelSelectByTagMenu>("LevelSelectByTagMenu");
+        // Bit 0: the "campaign" tag of Data/LevelDataTags.
+        menu.Set("tags", 1);
+        menu.Set("contentRect", Ui(menu.gameObject, "Content").GetComponent<RectTransform>());
+        var entry = ListButton("LevelEntry");
+        Label(entry, "Text");
+        menu.Set("buttonPrefab", entry.GetComponent<Button>());
+        menu.firstSelected = Back(menu.gameObject).gameObject;
+        return menu;
+    }
+
+    /// <summary>The buttons that lead from the title menu to the level selects, the info menus, a web page
+    /// and the speedrun; they reference the other menu prefabs.</summary>
+    public static void AddLevelSelectButtons(Menu[] prefabs)
+    {
+        var main = prefabs.OfType<MainMenu>().First().transform.Find("Buttons").gameObject;
+        Button(main, "Songs").gameObject.AddComponent<OpenMenuButton>().Set("menu", prefabs.OfType<FreeLevelSelectMenu>().First());
+        var levels = prefabs.OfType<LevelSelectMenu>().First();
+        Button(main, "Levels").gameObject.AddComponent<OpenMenuButton>().Set("menu", levels);
+        Button(levels.gameObject, "Campaign Levels").gameObject.AddComponent<OpenLevelSelectByTagMenuButton>();
+        var speedrun = Button(levels.gameObject, "Speedrun").gameObject.AddComponent<PlayLevelConnectionSheetButton>();
+        speedrun.Set("connectionSheet", Resources.Load<LevelConnectionSheet>("Data/LevelConnectionSheets/Campaign"));
+        speedrun.StartSpeedrunTimer = true;
+        Button(levels.gameObject, "All My Levels").gameObject.AddComponent<PlayLevelConnectionSheetButton>().Set("generateSheetFromUserLevels", true);
+        Button(main, "How To Play").gameObject.AddComponent<OpenMenuButton>().Set("menu", prefabs.OfType<HowToPlayMenu>().First());
+        Button(main, "Info").gameObject.AddComponent<OpenMenuButton>().Set("menu", prefabs.OfType<ComplexMenu>().First());
+        var credits = Button(main, "Credits").gameObject;
+        credits.AddComponent<OpenMenuButton>().Set("menu", prefabs.OfType<CreditsMenuSimple>().First());
+        credits.AddComponent<SetInteractableWithFlag>().Set("flag", "GameBeaten");
+        Button(main, "Website").gameObject.AddComponent<OpenURLButton>().Set("url", "https://example.com/");
     }
 
     static Menu FestivalResetMenu()
