@@ -100,6 +100,15 @@ public static class Host
                 }
                 Engine.Step();
                 break;
+            case "type":
+                // Types into the selected InputField, replacing its text, as a player does after selecting it.
+                var field = EventSystem.current.currentSelectedGameObject?.GetComponent<InputField>();
+                if (field != null)
+                {
+                    field.text = line.Trim().Substring(words[0].Length).Trim();
+                }
+                Engine.Step();
+                break;
             default:
                 Press(words.Select(word => Enum.Parse<KeyCode>(word, true)).ToArray());
                 break;
@@ -123,6 +132,16 @@ public static class Host
             return;
         }
         var target = GameObject.Find(name);
+        if (target == null)
+        {
+            // A list's rows are clones of one prefab: find the button by the label it shows; the
+            // pointer going down on it selects it first.
+            target = Object.FindObjectsOfType<Text>().FirstOrDefault(label => label.text == name)?.GetComponentInParent<Button>()?.gameObject;
+            if (target != null)
+            {
+                EventSystem.current.SetSelectedGameObject(target);
+            }
+        }
         if (target == null)
         {
             Debug.LogWarningFormat("No object named {0}", name);
@@ -185,6 +204,22 @@ public static class Host
             level != null ? level.CurrentFrame : -1,
             player != null ? Format(player.transform.position) : "none",
             top != null ? top.GetType().Name : "none");
+    }
+
+    /// <summary>What the level editor shows: its cursor, selection and labels; null while no editor is open.</summary>
+    public static string EditorStatus()
+    {
+        var editor = GameManager.Instance != null ? GameManager.Instance.LevelEditorRef : null;
+        if (editor == null || !Menu<LevelEditorUI>.IsOpen)
+        {
+            return null;
+        }
+        var level = editor.GetComponent<LevelObjectHandler>();
+        var labels = Menu<LevelEditorUI>.Instance.GetComponentsInChildren<LevelEditorUIElement>()
+            .Select(element => element.GetComponent<Text>()).Where(text => text != null).Select(text => text.text);
+        return string.Format(CultureInfo.InvariantCulture, "editor cursor={0} timeline={1} frame={2}/{3} blocks={4} status={5} labels={6}",
+            Format(editor.CurrentCursorPosition), editor.CurrentTimeline, editor.CurrentFrame, editor.CurrentTimelineLength,
+            level.gameObject.GetComponentsInChildren<LevelObject>(true).Length, level.levelData.status, string.Join("|", labels));
     }
 
     static string Format(Vector3 v)

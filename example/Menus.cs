@@ -23,9 +23,8 @@ public static class Menus
             FreeTempoModePrompt(), CreditsMenu(), Simple<CreditsMenuSimple>("CreditsMenuSimple"),
             ControllerDetectionPrompt(), Simple<ControllerAssignmentPrompt>("ControllerAssignmentPrompt"),
             Simple<SpinnerMenu>("SpinnerMenu"), GifRecorderUI(), CommunityMenu(), FeaturedLevelsMenu(),
-            LevelEditorUI(), Simple<LevelEditorMenu>("LevelEditorMenu"),
-            Simple<LevelEditorToolbarMenu>("LevelEditorToolbarMenu"), ColorSchemeSelectorMenu(),
-            TimelineLengthMenu(), MusicSelectionMenu(), LevelEditorLevelSelectMenu(),
+            LevelEditorUI(), LevelEditorMenu(), LevelEditorToolbarMenu(out var colorSchemes, out var timelineLengths, out var musicTracks),
+            colorSchemes, timelineLengths, musicTracks, LevelEditorLevelSelectMenu(),
         };
     }
 
@@ -96,6 +95,7 @@ public static class Menus
         var buttons = Ui(menu.gameObject, "Buttons");
         menu.firstSelected = Button(buttons, "Continue", "OnContinuePressed").gameObject;
         Button(buttons, "New Game", "OnNewGamePressed");
+        Button(buttons, "Level Editor").gameObject.AddComponent<LevelEditorButton>().Set("newLevelTemplateId", Scenes.EditorTemplateLevel);
         return menu;
     }
 
@@ -309,6 +309,33 @@ public static class Menus
         for (int i = 0; i < 9; i++)
         {
             Toggle(frames, "Frame " + i).gameObject.AddComponent<LevelEditorUICurrentFrameToggle>();
+        }
+        return menu;
+    }
+
+    static Menu LevelEditorMenu()
+    {
+        var menu = Create<LevelEditorMenu>("LevelEditorMenu");
+        menu.firstSelected = Back(menu.gameObject).gameObject;
+        Button(menu.gameObject, "Save Level").gameObject.AddComponent<LevelEditorSaveLevelButton>();
+        Button(menu.gameObject, "Load Level").gameObject.AddComponent<LevelEditorOpenLoadLevelMenuButton>();
+        Button(menu.gameObject, "New Level").gameObject.AddComponent<CreateNewLevelButton>().Set("closeAfterAction", true);
+        Button(menu.gameObject, "Upload Level").gameObject.AddComponent<LevelEditorUploadLevelButton>();
+        Button(menu.gameObject, "Quit Editor").gameObject.AddComponent<QuitToMainMenuButton>();
+        return menu;
+    }
+
+    /// <summary>The toolbar opens the level editor's pickers, which it builds too; it stays open, dimmed, under them.</summary>
+    static Menu LevelEditorToolbarMenu(out Menu colorSchemes, out Menu timelineLengths, out Menu musicTracks)
+    {
+        var menu = Simple<LevelEditorToolbarMenu>("LevelEditorToolbarMenu");
+        menu.gameObject.AddComponent<CanvasGroup>();
+        colorSchemes = ColorSchemeSelectorMenu();
+        timelineLengths = TimelineLengthMenu();
+        musicTracks = MusicSelectionMenu();
+        foreach (var picker in new[] { colorSchemes, timelineLengths, musicTracks })
+        {
+            Button(menu.gameObject, picker.name).gameObject.AddComponent<OpenMenuButton>().Set("menu", picker);
         }
         return menu;
     }

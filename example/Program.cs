@@ -11,6 +11,10 @@ public static class Program
         while ((line = Console.ReadLine()) != null && Host.Execute(line))
         {
             Console.WriteLine(Host.Status());
+            if (Host.EditorStatus() != null)
+            {
+                Console.WriteLine(Host.EditorStatus());
+            }
         }
         return 0;
     }

@@ -9,6 +9,7 @@ public static class Scenes
 {
     public const string GameScenePath = "Assets/Scenes/Game.unity";
     public const string MasterBank = "Master";
+    public const string EditorTemplateLevel = "editor-template";
 
     /// <summary>The community API stand-in the game scene points APIManager at.</summary>
     public static string ApiRoot = "http://127.0.0.1:8780/";
@@ -115,7 +116,7 @@ public static class Scenes
     static RuntimeLevelEditorConfig BuildEditorConfig()
     {
         var config = ScriptableObject.CreateInstance<RuntimeLevelEditorConfig>();
-        config.Set("templateLevel", "level-01");
+        config.Set("templateLevel", EditorTemplateLevel);
         config.Set("placeableBlockIds", Prefabs.PlaceableBlockIds);
         config.Set("levelEditorBounds", new Bounds { center = Vector3.zero, size = new Vector3(32, 16, 32) });
         config.Set("lockedTimelineIds", new int[0]);
