@@ -250,8 +250,9 @@ public static class Host
         var level = editor.GetComponent<LevelObjectHandler>();
         var labels = Menu<LevelEditorUI>.Instance.GetComponentsInChildren<LevelEditorUIElement>()
             .Select(element => element.GetComponent<Text>()).Where(text => text != null).Select(text => text.text);
-        return string.Format(CultureInfo.InvariantCulture, "editor cursor={0} timeline={1} frame={2}/{3} blocks={4} status={5} labels={6}",
-            Format(editor.CurrentCursorPosition), editor.CurrentTimeline, editor.CurrentFrame, editor.CurrentTimelineLength,
+        var frames = level.TimelinesDict.Values.Select(timeline => timeline.transform.childCount);
+        return string.Format(CultureInfo.InvariantCulture, "editor cursor={0} timeline={1} frame={2}/{3} frames={4} blocks={5} status={6} labels={7}",
+            Format(editor.CurrentCursorPosition), editor.CurrentTimeline, editor.CurrentFrame, editor.CurrentTimelineLength, string.Join(",", frames),
             level.gameObject.GetComponentsInChildren<LevelObject>(true).Length, level.levelData.status, string.Join("|", labels));
     }
 

@@ -112,7 +112,9 @@ public static class Prefabs
 
     public static LevelObjectHandler BuildLevelParent()
     {
-        return Engine.NewPrefab("Level").AddComponent<LevelObjectHandler>();
+        var level = Engine.NewPrefab("Level").AddComponent<LevelObjectHandler>();
+        level.gameObject.AddComponent<TwitchLevelEditor>();
+        return level;
     }
 
     public static PlayerBehavior BuildPlayer()

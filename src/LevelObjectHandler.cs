@@ -583,6 +583,7 @@ public class LevelObjectHandler : MonoBehaviour
         levelData = _levelData;
         stepFrameOnBeat = levelData.stepFrameOnBeat;
         stepFrameOnBeatMarker = levelData.stepFrameOnBeatMarker;
+        timelineLength = levelData.timelineLength;
         gameObject.name = "Level_" + levelId;
     }
 
