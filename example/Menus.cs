@@ -362,6 +362,14 @@ public static class Menus
         {
             Toggle(frames, "Frame " + i).gameObject.AddComponent<LevelEditorUICurrentFrameToggle>();
         }
+        // The frames a timeline length would give, shown while its menu is open.
+        var preview = Ui(menu.gameObject, "Preview Frames");
+        preview.AddComponent<Canvas>().enabled = false;
+        preview.AddComponent<ShowIfTimelineLengthMenuOpen>();
+        for (int i = 0; i < 9; i++)
+        {
+            Toggle(preview, "Frame " + i).gameObject.AddComponent<LevelEditorUICurrentFrameToggle>().Set("isPreviewTimeline", true);
+        }
         return menu;
     }
 

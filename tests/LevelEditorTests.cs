@@ -163,7 +163,10 @@ public class LevelEditorTests : IDisposable
         Run("Space", "click LevelEditorMusicSelectionMenu");
         Run("click Drift (3/4 @ 100 BPM)");
         Assert.True(Menu<LevelEditorTimelineLengthMenu>.IsOpen);
+        var preview = Menu<LevelEditorUI>.Instance.GetComponentsInChildren<Canvas>().Single(canvas => canvas.GetComponent<ShowIfTimelineLengthMenuOpen>() != null);
+        Assert.True(preview.enabled);
         Run("click 6");
+        Assert.False(preview.enabled);
 
         Assert.Equal(1, Level.levelData.GetMusicLevelIndex());
         Assert.Equal(6, Level.levelData.timelineLength);
