@@ -117,6 +117,15 @@ public static class Host
                 var points = words.Skip(1).Select(word => float.Parse(word, CultureInfo.InvariantCulture)).ToArray();
                 Swipe(new Vector2(points[0], points[1]), new Vector2(points[2], points[3]));
                 break;
+            case "type":
+                // Types into the selected InputField, replacing its text, as a player does after selecting it.
+                var field = EventSystem.current.currentSelectedGameObject?.GetComponent<InputField>();
+                if (field != null)
+                {
+                    field.text = line.Trim().Substring(words[0].Length).Trim();
+                }
+                Engine.Step();
+                break;
             case "show":
                 if (words.Length == 1)
                 {
@@ -205,6 +214,17 @@ public static class Host
         var target = GameObject.Find(name);
         if (target == null)
         {
+            // A list's rows are clones of one prefab: find the button by the label it shows; the
+            // pointer going down on it selects it first.
+            target = Object.FindObjectsOfType<Text>().Where(label => label.text == name)
+                .Select(label => label.GetComponentInParent<Button>()).FirstOrDefault(button => button != null)?.gameObject;
+            if (target != null)
+            {
+                EventSystem.current.SetSelectedGameObject(target);
+            }
+        }
+        if (target == null)
+        {
             Debug.LogWarningFormat("No object named {0}", name);
             return;
         }
@@ -213,6 +233,11 @@ public static class Host
         if (selectable != null && selectable.IsInteractable())
         {
             EventSystem.current.SetSelectedGameObject(target);
+        }
+        // A click on a text field only selects it for typing.
+        if (target.GetComponent<InputField>() != null)
+        {
+            return;
         }
         var button = target.GetComponent<Button>();
         if (button != null)
@@ -303,6 +328,23 @@ public static class Host
     {
         return string.Concat(PlayerManager.Instance.GetAllPlayers().Where(other => other != main)
             .Select(other => string.Format(CultureInfo.InvariantCulture, ";{0}:{1}", other.PlayerId, Format(other.transform.position))));
+    }
+
+    /// <summary>What the level editor shows: its cursor, selection and labels; null while no editor is open.</summary>
+    public static string EditorStatus()
+    {
+        var editor = GameManager.Instance != null ? GameManager.Instance.LevelEditorRef : null;
+        if (editor == null || !Menu<LevelEditorUI>.IsOpen)
+        {
+            return null;
+        }
+        var level = editor.GetComponent<LevelObjectHandler>();
+        var labels = Menu<LevelEditorUI>.Instance.GetComponentsInChildren<LevelEditorUIElement>()
+            .Select(element => element.GetComponent<Text>()).Where(text => text != null).Select(text => text.text);
+        var frames = level.TimelinesDict.Values.Select(timeline => timeline.transform.childCount);
+        return string.Format(CultureInfo.InvariantCulture, "editor cursor={0} timeline={1} frame={2}/{3} frames={4} blocks={5} status={6} labels={7}",
+            Format(editor.CurrentCursorPosition), editor.CurrentTimeline, editor.CurrentFrame, editor.CurrentTimelineLength, string.Join(",", frames),
+            level.gameObject.GetComponentsInChildren<LevelObject>(true).Length, level.levelData.status, string.Join("|", labels));
     }
 
     static string Format(Vector3 v)
