@@ -5,46 +5,40 @@ using Polyglot;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>A button's persistent onClick call in the prefab: a method of its parent menu.</summary>
+/// <summary>A widget's persistent event call in the prefab or scene, as the inspector sets it: a method of the
+/// target (by default the parent menu), on a button's click with its fixed argument, on a toggle's change with the new value.</summary>
 public class PersistentCall : MonoBehaviour
 {
     public string method;
-    /// <summary>The component whose method it calls, when that is not the parent menu.</summary>
+    public string argument;
     public Component target;
 
-    /// <summary>A toggle's onValueChanged passes its new value to the method.</summary>
     void Awake()
     {
-        var toggle = GetComponent<Toggle>();
-        if (toggle != null)
-        {
-            var menu = GetComponentInParent<Menu>();
-            toggle.onValueChanged.AddListener(value => menu.GetType().GetMethod(method).Invoke(menu, new object[] { value }));
-        }
+        GetComponent<Button>()?.onClick.AddListener(() => Host.Call(Target, method, argument != null ? new[] { argument } : new string[0]));
+        GetComponent<Toggle>()?.onValueChanged.AddListener(value => Host.Call(Target, method, new[] { value.ToString() }));
     }
+
+    Component Target => target != null ? target : GetComponentInParent<Menu>();
 }
 
 public static class Menus
 {
     public static Menu[] BuildAll()
     {
-        var menus = new Menu[]
+        var audioMenu = AudioMenu();
+        return new Menu[]
         {
-            MainMenu(), PauseMenu(), OptionsMenu(), ControlsMenu(), ReassignInputMenu(), YesNoMenu(),
+            MainMenu(), PauseMenu(), OptionsMenu(audioMenu), ControlsMenu(), ReassignInputMenu(), YesNoMenu(),
             TextInputMenu(), FreeLevelSelectMenu(), Simple<LevelSelectMenu>("LevelSelectMenu"),
             LevelSelectByTagMenu(), Simple<ComplexMenu>("ComplexMenu"),
-            Simple<HowToPlayMenu>("HowToPlayMenu"), Simple<AudioMenu>("AudioMenu"), FestivalResetMenu(),
+            Simple<HowToPlayMenu>("HowToPlayMenu"), audioMenu, FestivalResetMenu(),
             FreeTempoModePrompt(), CreditsMenu(), Simple<CreditsMenuSimple>("CreditsMenuSimple"),
-            ControllerDetectionPrompt(), Simple<ControllerAssignmentPrompt>("ControllerAssignmentPrompt"),
+            ControllerDetectionPrompt(), ControllerAssignmentPrompt(),
             Simple<SpinnerMenu>("SpinnerMenu"), GifRecorderUI(), CommunityMenu(), FeaturedLevelsMenu(),
-            LevelEditorUI(), Simple<LevelEditorMenu>("LevelEditorMenu"),
-            Simple<LevelEditorToolbarMenu>("LevelEditorToolbarMenu"), ColorSchemeSelectorMenu(),
-            TimelineLengthMenu(), MusicSelectionMenu(), LevelEditorLevelSelectMenu(),
+            LevelEditorUI(), LevelEditorMenu(), LevelEditorToolbarMenu(out var colorSchemes, out var timelineLengths, out var musicTracks),
+            colorSchemes, timelineLengths, musicTracks, LevelEditorLevelSelectMenu(),
         };
-        var mainMenuButtons = menus.OfType<MainMenu>().First().transform.Find("Buttons").gameObject;
-        Button(mainMenuButtons, "Community Levels").gameObject.AddComponent<OpenMenuButton>().Set("menu", menus.OfType<CommunityLevelsMenu>().First());
-        Button(mainMenuButtons, "Featured Levels").gameObject.AddComponent<OpenMenuButton>().Set("menu", menus.OfType<FeaturedLevelsMenu>().First());
-        return menus;
     }
 
     static T Create<T>(string name) where T : Menu
@@ -62,11 +56,60 @@ public static class Menus
         return menu;
     }
 
+    /// <summary>Each child sits one row below the one before, so navigation by position goes down the list.</summary>
     static GameObject Ui(GameObject parent, string name)
     {
         var child = Prefabs.Child(parent, name);
         child.AddComponent<RectTransform>();
+        child.transform.localPosition = new Vector3(0, -30 * child.transform.GetSiblingIndex(), 0);
         return child;
+    }
+
+    /// <summary>The first text of the widget shows the localized text of the key.</summary>
+    static T Localize<T>(T widget, string key) where T : Component
+    {
+        widget.GetComponentInChildren<Text>().gameObject.AddComponent<LocalizedText>().Set("key", key);
+        return widget;
+    }
+
+    /// <summary>A button whose parent menu call takes the inspector's fixed argument.</summary>
+    static Button Button(GameObject parent, string name, string method, object argument)
+    {
+        var button = Button(parent, name, method);
+        button.GetComponent<PersistentCall>().argument = argument.ToString();
+        return button;
+    }
+
+    static T PlayerPref<T>(T widget, string entry, float defaultValue, PlayerPrefsInput.InputType type) where T : Component
+    {
+        widget.gameObject.AddComponent<PlayerPrefsInput>().Set("playerPrefsEntry", entry).Set("defaultValue", defaultValue).Set("type", type);
+        return widget;
+    }
+
+    static SelectableSlider Slider(GameObject parent, string name, float min, float max)
+    {
+        var slider = Ui(parent, name).AddComponent<SelectableSlider>();
+        Label(slider.gameObject, "Label", name);
+        slider.handleRect = Image(slider.gameObject, "Handle").GetComponent<RectTransform>();
+        slider.minValue = min;
+        slider.maxValue = max;
+        return slider;
+    }
+
+    /// <summary>Its options are localization keys; the caption and the list items show their texts.</summary>
+    static LocalizedDropdown Dropdown(GameObject parent, string name, params string[] keys)
+    {
+        var dropdown = Ui(parent, name).AddComponent<LocalizedDropdown>();
+        dropdown.captionText = Label(dropdown.gameObject, "Label");
+        dropdown.captionText.gameObject.AddComponent<LocalizedText>();
+        var template = Ui(dropdown.gameObject, "Template");
+        Label(Ui(template, "Item").AddComponent<Toggle>().gameObject, "Item Label").gameObject.AddComponent<LocalizedText>();
+        dropdown.template = template.GetComponent<RectTransform>();
+        foreach (var key in keys)
+        {
+            dropdown.options.Add(new Dropdown.OptionData(key));
+        }
+        return dropdown;
     }
 
     static Text Label(GameObject parent, string name, string text = "")
@@ -90,7 +133,7 @@ public static class Menus
 
     static Button Back(GameObject parent)
     {
-        var button = Button(parent, "Back");
+        var button = Localize(Button(parent, "Back"), "MENU_BACK");
         button.gameObject.AddComponent<CloseParentMenuButton>();
         return button;
     }
@@ -114,6 +157,7 @@ public static class Menus
         var buttons = Ui(menu.gameObject, "Buttons");
         menu.firstSelected = Button(buttons, "Continue", "OnContinuePressed").gameObject;
         Button(buttons, "New Game", "OnNewGamePressed");
+        Button(buttons, "Level Editor").gameObject.AddComponent<LevelEditorButton>().Set("newLevelTemplateId", Scenes.EditorTemplateLevel);
         return menu;
     }
 
@@ -122,37 +166,80 @@ public static class Menus
         var menu = Create<PauseMenu>("PauseMenu");
         var buttons = Ui(menu.gameObject, "Buttons");
         menu.buttonGroupParent = buttons;
-        menu.firstSelected = Button(buttons, "Resume", "OnResumePressed").gameObject;
-        menu.btnRestartLevel = Button(buttons, "Restart Level", "OnRestartLevelPressed");
-        menu.btnExitLevel = Button(buttons, "Exit Level", "OnExitLevelPressed");
+        menu.firstSelected = Localize(Button(buttons, "Resume", "OnResumePressed"), "MENU_RESUME").gameObject;
+        menu.btnRestartLevel = Localize(Button(buttons, "Restart Level", "OnRestartLevelPressed"), "MENU_RESTART_LEVEL");
+        menu.btnExitLevel = Localize(Button(buttons, "Exit Level", "OnExitLevelPressed"), "MENU_EXIT_LEVEL");
         menu.toggleMultiplayerLabel = Button(buttons, "Multiplayer", "OnToggleMultiplayerPressed").GetComponentInChildren<Text>();
-        Button(buttons, "Options", "OnOptionsPressed");
-        Button(buttons, "Controls", "OnControlsPressed");
-        menu.btnBackToLevelSelect = Button(buttons, "Back To Level Select", "OnBackToLevelSelect");
-        menu.btnBackToMainMenu = Button(buttons, "Quit To Main Menu", "OnQuitToMainMenuPressed");
+        Localize(Button(buttons, "Options", "OnOptionsPressed"), "MENU_OPTIONS");
+        Localize(Button(buttons, "Controls", "OnControlsPressed"), "MENU_CONTROLS");
+        Localize(Button(buttons, "Level Select", "OnLevelSelectPressed"), "MENU_LEVEL_SELECT");
+        menu.btnBackToLevelSelect = Localize(Button(buttons, "Back To Level Select", "OnBackToLevelSelect"), "MENU_BACK_TO_LEVEL_SELECT");
+        menu.btnBackToMainMenu = Localize(Button(buttons, "Quit To Main Menu", "OnQuitToMainMenuPressed"), "MENU_QUIT_TO_MAIN_MENU");
         menu.watermarkText = Label(menu.gameObject, "Watermark");
         return menu;
     }
 
-    static Menu OptionsMenu()
+    /// <summary>Video settings, language, accessibility and the way to the audio settings.</summary>
+    static Menu OptionsMenu(Menu audioMenu)
     {
         var menu = Create<OptionsMenu>("OptionsMenu");
         menu.resolutionText = Label(menu.gameObject, "Resolution");
         menu.prevResolutionButton = Button(menu.gameObject, "Previous Resolution");
         menu.nextResolutionButton = Button(menu.gameObject, "Next Resolution");
-        menu.fullscreenToggle = Toggle(menu.gameObject, "Fullscreen");
-        menu.antiAliasingToggle = Toggle(menu.gameObject, "Anti Aliasing");
-        menu.clickmodeToggle = Toggle(menu.gameObject, "Click Mode");
-        menu.enableGifBufferToggle = Toggle(menu.gameObject, "Gif Buffer");
+        menu.fullscreenToggle = Localize(Toggle(menu.gameObject, "Fullscreen"), "MENU_FULLSCREEN");
+        menu.antiAliasingToggle = Localize(Toggle(menu.gameObject, "Anti Aliasing"), "MENU_ANTIALIASING");
+        menu.clickmodeToggle = Localize(Toggle(menu.gameObject, "Click Mode"), "MENU_CLICKMODE");
+        menu.clickmodeToggle.gameObject.AddComponent<PersistentCall>().method = "SetClickMode";
+        menu.enableGifBufferToggle = Localize(Toggle(menu.gameObject, "Gif Buffer"), "MENU_GIFBUFFER");
+        Localize(Toggle(menu.gameObject, "Speedrunning Overlay"), "MENU_SPEEDRUN_OVERLAY").gameObject.AddComponent<PersistentCall>().method = "SetSpeedrunningOverlay";
         menu.firstSelected = menu.fullscreenToggle.gameObject;
-        Button(menu.gameObject, "Apply", "OnApplyChangesPressed");
+        Localize(Button(menu.gameObject, "Apply", "OnApplyChangesPressed"), "MENU_APPLY");
+        PlayerPref(Dropdown(menu.gameObject, "Language", "LANGUAGE_ENGLISH", "LANGUAGE_FRENCH", "LANGUAGE_SPANISH", "LANGUAGE_GERMAN",
+            "LANGUAGE_ITALIAN", "LANGUAGE_PORTUGUESE", "LANGUAGE_RUSSIAN", "LANGUAGE_POLISH", "LANGUAGE_JAPANESE", "LANGUAGE_KOREAN",
+            "LANGUAGE_CHINESESIMPLIFIED", "LANGUAGE_CHINESETRADITIONAL"), "Polyglot.SelectedLanguage", 0, PlayerPrefsInput.InputType.Dropdown);
+        PlayerPref(Dropdown(menu.gameObject, "Colour Filter", "MENU_A11Y_PALETTE_NONE", "MENU_A11Y_PALETTE_DEUTERANOPIA", "MENU_A11Y_PALETTE_PROTANOPIA",
+            "MENU_A11Y_PALETTE_TRITANOPIA", "MENU_A11Y_PALETTE_GRAYSCALE"), "a11y_overridepalette", 0, PlayerPrefsInput.InputType.Dropdown);
+        PlayerPref(Localize(Toggle(menu.gameObject, "Static Background"), "MENU_A11Y_STATICBG"), "a11y_staticbg", 0, PlayerPrefsInput.InputType.Checkbox);
+        PlayerPref(Localize(Slider(menu.gameObject, "Input Margin", 1, 2), "MENU_A11Y_INPUTMARGIN"), "a11y_inputmargin", 1, PlayerPrefsInput.InputType.Slider);
+        var fixedSpeed = Ui(menu.gameObject, "Fixed Player Speed").AddComponent<WarningToggle>();
+        fixedSpeed.WarningPopupID = "MENU_OPTION_FIXEDPLAYERSPEED_WARNING";
+        Localize(Label(fixedSpeed.gameObject, "Label"), "MENU_OPTION_FIXEDPLAYERSPEED");
+        PlayerPref(fixedSpeed, "FixedPlayerSpeed", 0, PlayerPrefsInput.InputType.Checkbox);
+        Localize(Button(menu.gameObject, "Audio"), "MENU_AUDIO").gameObject.AddComponent<OpenMenuButton>().Set("menu", audioMenu);
         Back(menu.gameObject);
         return menu;
     }
 
+    /// <summary>Volume sliders kept in PlayerPrefs and sent to the music's parameters, with a sound on each change.</summary>
+    static Menu AudioMenu()
+    {
+        var menu = Simple<AudioMenu>("AudioMenu");
+        var bgm = menu.gameObject.AddComponent<PlayAudioUIMenu>();
+        bgm.bgmEventRef = "event:/menu";
+        foreach (var (name, key, entry, parameter) in new[] { ("Music Volume", "MENU_MUSIC_VOLUME", "AudioMusicVolume", "music_volume"), ("Sfx Volume", "MENU_SFX_VOLUME", "AudioSfxVolume", "sfx_volume") })
+        {
+            var slider = Localize(Slider(menu.gameObject, name, 0, 1), key);
+            slider.gameObject.AddComponent<SliderToFmodParameter>().Set("parameterName", parameter);
+            slider.gameObject.AddComponent<PlayAudioOnSliderValueChange>().Set("eventRef", "event:/ui/slider");
+            PlayerPref(slider, entry, 1, PlayerPrefsInput.InputType.Slider);
+        }
+        menu.firstSelected = menu.GetComponentInChildren<Slider>().gameObject;
+        return menu;
+    }
+
+    /// <summary>Per player: the assigned joystick's name, assigning a controller, remapping its directions, learning MIDI notes.</summary>
     static Menu ControlsMenu()
     {
         var menu = Create<ControlsMenu>("ControlsMenu");
+        for (int player = 0; player < 4; player++)
+        {
+            var controller = Label(menu.gameObject, "Controller " + (player + 1));
+            controller.gameObject.AddComponent<ShowIfJoystickAssigned>().Set("playerId", player).Set("behaviours", new Behaviour[] { controller });
+            Localize(Button(menu.gameObject, "Assign Controller " + (player + 1), "AssignController", player), "MENU_ASSIGN_CONTROLLER");
+            Localize(Button(menu.gameObject, "Remap " + (player + 1), "OpenReassignInputPrompt", player), "MENU_REMAP")
+                .gameObject.AddComponent<InteractableIfJoystickAssigned>().Set("playerId", player);
+            Localize(Button(menu.gameObject, "Learn MIDI " + (player + 1), "LearnMidi", player), "MENU_LEARN_MIDI");
+        }
         menu.firstSelected = Back(menu.gameObject).gameObject;
         return menu;
     }
@@ -160,7 +247,9 @@ public static class Menus
     static Menu ReassignInputMenu()
     {
         var menu = Create<ReassignInputMenu>("ReassignInputMenu");
+        Localize(Label(menu.gameObject, "Title"), "MENU_REMAP_PRESS");
         menu.Set("textComponent", Label(menu.gameObject, "Prompt"));
+        menu.firstSelected = menu.gameObject;
         return menu;
     }
 
@@ -169,8 +258,8 @@ public static class Menus
         var menu = Create<YesNoMenu>("YesNoMenu");
         var question = Label(menu.gameObject, "Question");
         menu.localizedText = question.gameObject.AddComponent<LocalizedText>();
-        menu.confirmButton = Button(menu.gameObject, "Yes", "OnYesPressed").gameObject;
-        menu.cancelButton = Button(menu.gameObject, "No", "OnNoPressed").gameObject;
+        menu.confirmButton = Localize(Button(menu.gameObject, "Yes", "OnYesPressed"), "MENU_YES").gameObject;
+        menu.cancelButton = Localize(Button(menu.gameObject, "No", "OnNoPressed"), "MENU_NO").gameObject;
         menu.firstSelected = menu.confirmButton;
         return menu;
     }
@@ -216,8 +305,8 @@ public static class Menus
         return menu;
     }
 
-    /// <summary>The buttons that lead from the title, pause and options menus to the level selects,
-    /// the info menus, a web page and the speedrun; they reference the other menu prefabs.</summary>
+    /// <summary>The buttons that lead from the title menu to the level selects, the info menus, a web page
+    /// and the speedrun; they reference the other menu prefabs.</summary>
     public static void AddLevelSelectButtons(Menu[] prefabs)
     {
         var main = prefabs.OfType<MainMenu>().First().transform.Find("Buttons").gameObject;
@@ -235,12 +324,14 @@ public static class Menus
         credits.AddComponent<OpenMenuButton>().Set("menu", prefabs.OfType<CreditsMenuSimple>().First());
         credits.AddComponent<SetInteractableWithFlag>().Set("flag", "GameBeaten");
         Button(main, "Website").gameObject.AddComponent<OpenURLButton>().Set("url", "https://example.com/");
+    }
 
-        Button(prefabs.OfType<PauseMenu>().First().buttonGroupParent, "Level Select", "OnLevelSelectPressed");
-
-        var options = prefabs.OfType<OptionsMenu>().First().gameObject;
-        Button(options, "Audio").gameObject.AddComponent<OpenMenuButton>().Set("menu", prefabs.OfType<AudioMenu>().First());
-        Toggle(options, "Speedrunning Overlay").gameObject.AddComponent<PersistentCall>().method = "SetSpeedrunningOverlay";
+    /// <summary>The title menu's buttons to the community levels and the featured levels carousel.</summary>
+    public static void AddCommunityButtons(Menu[] prefabs)
+    {
+        var main = prefabs.OfType<MainMenu>().First().transform.Find("Buttons").gameObject;
+        Button(main, "Community Levels").gameObject.AddComponent<OpenMenuButton>().Set("menu", prefabs.OfType<CommunityLevelsMenu>().First());
+        Button(main, "Featured Levels").gameObject.AddComponent<OpenMenuButton>().Set("menu", prefabs.OfType<FeaturedLevelsMenu>().First());
     }
 
     static Menu FestivalResetMenu()
@@ -270,8 +361,15 @@ public static class Menus
     static Menu ControllerDetectionPrompt()
     {
         var menu = Create<ControllerDetectionPrompt>("ControllerDetectionPrompt");
-        Label(menu.gameObject, "Prompt", "Press any button");
+        Localize(Label(menu.gameObject, "Prompt", "Press any button"), "MENU_PRESS_ANY_BUTTON");
         menu.alphaMenuUnderneath = 0.5f;
+        return menu;
+    }
+
+    static Menu ControllerAssignmentPrompt()
+    {
+        var menu = Simple<ControllerAssignmentPrompt>("ControllerAssignmentPrompt");
+        Localize(Label(menu.gameObject, "Prompt", "Press a button on the controller"), "MENU_PRESS_CONTROLLER_BUTTON");
         return menu;
     }
 
@@ -398,6 +496,41 @@ public static class Menus
         for (int i = 0; i < 9; i++)
         {
             Toggle(frames, "Frame " + i).gameObject.AddComponent<LevelEditorUICurrentFrameToggle>();
+        }
+        // The frames a timeline length would give, shown while its menu is open.
+        var preview = Ui(menu.gameObject, "Preview Frames");
+        preview.AddComponent<Canvas>().enabled = false;
+        preview.AddComponent<ShowIfTimelineLengthMenuOpen>();
+        for (int i = 0; i < 9; i++)
+        {
+            Toggle(preview, "Frame " + i).gameObject.AddComponent<LevelEditorUICurrentFrameToggle>().Set("isPreviewTimeline", true);
+        }
+        return menu;
+    }
+
+    static Menu LevelEditorMenu()
+    {
+        var menu = Create<LevelEditorMenu>("LevelEditorMenu");
+        menu.firstSelected = Back(menu.gameObject).gameObject;
+        Button(menu.gameObject, "Save Level").gameObject.AddComponent<LevelEditorSaveLevelButton>();
+        Button(menu.gameObject, "Load Level").gameObject.AddComponent<LevelEditorOpenLoadLevelMenuButton>();
+        Button(menu.gameObject, "New Level").gameObject.AddComponent<CreateNewLevelButton>().Set("closeAfterAction", true);
+        Button(menu.gameObject, "Upload Level").gameObject.AddComponent<LevelEditorUploadLevelButton>();
+        Button(menu.gameObject, "Quit Editor").gameObject.AddComponent<QuitToMainMenuButton>();
+        return menu;
+    }
+
+    /// <summary>The toolbar opens the level editor's pickers, which it builds too; it stays open, dimmed, under them.</summary>
+    static Menu LevelEditorToolbarMenu(out Menu colorSchemes, out Menu timelineLengths, out Menu musicTracks)
+    {
+        var menu = Simple<LevelEditorToolbarMenu>("LevelEditorToolbarMenu");
+        menu.gameObject.AddComponent<CanvasGroup>();
+        colorSchemes = ColorSchemeSelectorMenu();
+        timelineLengths = TimelineLengthMenu();
+        musicTracks = MusicSelectionMenu();
+        foreach (var picker in new[] { colorSchemes, timelineLengths, musicTracks })
+        {
+            Button(menu.gameObject, picker.name).gameObject.AddComponent<OpenMenuButton>().Set("menu", picker);
         }
         return menu;
     }

@@ -9,6 +9,7 @@ public static class Scenes
 {
     public const string GameScenePath = "Assets/Scenes/Game.unity";
     public const string MasterBank = "Master";
+    public const string EditorTemplateLevel = "editor-template";
 
     /// <summary>The community API stand-in the game scene points APIManager at.</summary>
     public static string ApiRoot = "http://127.0.0.1:8780/";
@@ -77,6 +78,7 @@ public static class Scenes
         menuManager.eventSystem = eventSystem;
         menuManager.menuPrefabs = Menus.BuildAll();
         Menus.AddLevelSelectButtons(menuManager.menuPrefabs);
+        Menus.AddCommunityButtons(menuManager.menuPrefabs);
         menuManager.controllerButtonIconMaps = new ControllerButtonIconMap[0];
 
         var notifications = Prefabs.Child(ui, "Notifications").AddComponent<UserNotificationHandler>();
@@ -88,6 +90,9 @@ public static class Scenes
         notifications.saving.gameObject.SetActive(false);
 
         Prefabs.Child(ui, "WorldspaceUI").AddComponent<WorldspaceUIManager>().uiPrefabs = Prefabs.BuildWorldspaceUI();
+
+        ui.AddComponent<SetLanguageOnStart>();
+        BuildTouchUI(ui, menuManager);
 
         // The scene holds the server's root, the sign-in backend and the achievement map before Awake reads them.
         var apiObject = new GameObject("APIManager");
@@ -153,10 +158,41 @@ public static class Scenes
         player.transform.position = Vector3.up;
     }
 
+    /// <summary>Swipes feed the touch controller; the on-screen menu button sits in the landscape or portrait layout.</summary>
+    static void BuildTouchUI(GameObject ui, MenuManager menuManager)
+    {
+        var touch = new GameObject("Touch Input");
+        touch.AddComponent<PlayerTouchInput>();
+        touch.AddComponent<CustomTouchController>();
+
+        var layouts = Prefabs.Child(ui, "Touch UI");
+        layouts.AddComponent<RectTransform>();
+        var orientation = layouts.AddComponent<OrientationSwitch>();
+        orientation.LandscapeParent = Prefabs.Child(layouts, "Landscape").AddComponent<RectTransform>();
+        orientation.PortraitParent = Prefabs.Child(layouts, "Portrait").AddComponent<RectTransform>();
+        var landscapeSlot = Prefabs.Child(layouts, "Menu Button Landscape").AddComponent<RectTransform>();
+        var portraitSlot = Prefabs.Child(layouts, "Menu Button Portrait").AddComponent<RectTransform>();
+        var button = Prefabs.Child(landscapeSlot.gameObject, "Mobile Menu Button");
+        button.AddComponent<RectTransform>();
+        button.AddComponent<Image>();
+        button.AddComponent<Button>();
+        // Blank sprites: no art, only their names tell the icons apart.
+        button.AddComponent<MobileMenuButton>()
+            .Set("imagePlay", new Sprite { name = "Play" })
+            .Set("imagePause", new Sprite { name = "Pause" })
+            .Set("imageBack", new Sprite { name = "Back" });
+        var call = button.AddComponent<PersistentCall>();
+        call.method = "CancelPressed";
+        call.target = menuManager;
+        var reparenter = button.AddComponent<OrientationReparenter>();
+        reparenter.LandscapeParent = landscapeSlot;
+        reparenter.PortraitParent = portraitSlot;
+    }
+
     static RuntimeLevelEditorConfig BuildEditorConfig()
     {
         var config = ScriptableObject.CreateInstance<RuntimeLevelEditorConfig>();
-        config.Set("templateLevel", "level-01");
+        config.Set("templateLevel", EditorTemplateLevel);
         config.Set("placeableBlockIds", Prefabs.PlaceableBlockIds);
         config.Set("levelEditorBounds", new Bounds { center = Vector3.zero, size = new Vector3(32, 16, 32) });
         config.Set("lockedTimelineIds", new int[0]);
