@@ -952,7 +952,8 @@ public class LevelObjectHandler : MonoBehaviour
         // timeline then wraps by its own frame count.
         int frame = (CurrentFrame + frameOffset) % MaxFrameCount;
         foreach (var timelineFramePair in timelinesFramesObjectsDict) {
-            if (levelData.useStateSystem && onlyActiveTimelines && !CurrentLevelState.activeTimelineIds.Contains(timelineFramePair.Key))
+            // Untimed objects (-1) sit on the level itself and are there in every state.
+            if (levelData.useStateSystem && onlyActiveTimelines && timelineFramePair.Key >= 0 && !CurrentLevelState.activeTimelineIds.Contains(timelineFramePair.Key))
                 continue;
             if (timelineFramePair.Value.TryGetValue(frame % timelineFramePair.Value.Count, out var frameObjects)) {
                 foreach (var levelObj in frameObjects) {

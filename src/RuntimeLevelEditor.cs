@@ -1277,7 +1277,7 @@ public class RuntimeLevelEditor : MonoBehaviour
         {
             login.Result.CreateLevel(new LevelDef(levelObjectHandler.levelData)).Then(r =>
             {
-                if (r.IsCompleted)
+                if (!r.IsFaulted)
                 {
                     Singleton<UserNotificationHandler>.Instance.Display("Uploaded Successfully!", 1f);
                     Debug.LogFormat("Level \"{0}\" successfully uploaded", levelObjectHandler.levelData.name);

@@ -30,6 +30,12 @@ public class CommunityTests : IDisposable
 
     public void Dispose()
     {
+        // The editor drops its handlers of the static events while the game is still there.
+        if (GameManager.Instance != null && GameManager.Instance.LevelEditorRef != null)
+        {
+            GameManager.Instance.CloseLevelEditor();
+            Engine.Step();
+        }
         Scenes.ApiRoot = apiRoot;
         server.Dispose();
     }
@@ -59,6 +65,60 @@ public class CommunityTests : IDisposable
     {
         GameManager.Instance.ActiveLevelObjectHandler.GetComponentInChildren<LevelFinishTrigger>().Trigger(null);
         Host.Execute("wait 3");
+    }
+
+    /// <summary>A level made in the editor, saved under the name, play-tested to its exit and uploaded.</summary>
+    static void UploadFromTheEditor(string name)
+    {
+        Host.Execute("click Level Editor");
+        Host.RunUntil(() => GameManager.Instance.IsEditing() && GameManager.Instance.LevelEditorRef != null, 10);
+        foreach (var command in new[] { "Escape", "click Save Level", "type " + name, "click Confirm", "Escape", "Tab" })
+        {
+            Host.Execute(command);
+            Host.Wait(0.1f);
+        }
+        for (int i = 0; i < 4; i++)
+        {
+            Host.RunUntil(() => AudioManager.Instance.NormalizedBeatTime >= 0.05f && AudioManager.Instance.NormalizedBeatTime < 0.3f, 2);
+            Host.Execute("RightArrow");
+            Host.Wait(0.5f);
+        }
+        Host.RunUntil(() => GameManager.Instance.IsEditing(), 5);
+        Host.Execute("Escape");
+        Host.Execute("click Upload Level");
+        Host.Execute("wait 1");
+    }
+
+    [Fact]
+    public void UploadsAPlayTestedLevelFromTheEditor()
+    {
+        UploadFromTheEditor("Hop Skip");
+
+        var recent = Run(Api.GetRecentLevels()).levels.Single();
+        Assert.Equal("Hop Skip", recent.title);
+        Assert.Equal(Api.Self.nick, recent.creator.nick);
+        Assert.NotEmpty(Run(recent.Get()).level.serializedLevelObjects);
+        Assert.False(Menu<SpinnerMenu>.IsOpen);
+    }
+
+    [Fact]
+    public void AFailedUploadIsNotReportedAsUploaded()
+    {
+        var log = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            server.Dispose();
+            UploadFromTheEditor("Hop Skip");
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+
+        Assert.DoesNotContain("successfully uploaded", log.ToString());
+        Assert.False(Menu<SpinnerMenu>.IsOpen);
     }
 
     [Fact]
@@ -103,9 +163,10 @@ public class CommunityTests : IDisposable
     }
 
     [Fact]
-    public void PlaysACommunityLevelAndReturnsToTheCommunityMenu()
+    public void PlaysACommunityLevelToItsExitAndReturnsToTheCommunityMenu()
     {
-        int level = Upload("level-02");
+        // The editor's levels keep their static blocks untimed, on the level itself.
+        int level = Upload(Scenes.EditorTemplateLevel);
         Host.Execute("click Community Levels");
         Host.Execute("click Tab ExploreLevels");
         Host.Execute("wait 0.5");
@@ -115,7 +176,13 @@ public class CommunityTests : IDisposable
         Assert.Equal("state=playing level=user-generated-" + level, Host.Status().Substring(0, Host.Status().IndexOf(" frame")));
         Assert.False(Menu<CommunityLevelsMenu>.IsOpen);
 
-        FinishLevel();
+        for (int i = 0; i < 4; i++)
+        {
+            Host.RunUntil(() => AudioManager.Instance.NormalizedBeatTime >= 0.05f && AudioManager.Instance.NormalizedBeatTime < 0.3f, 2);
+            Host.Execute("RightArrow");
+            Host.Wait(0.5f);
+        }
+        Host.Execute("wait 3");
         Assert.Equal(GameManager.GameState.titlescreen, GameManager.Instance.CurrentState);
         Assert.EndsWith("menu=CommunityLevelsMenu", Host.Status());
     }
