@@ -116,12 +116,15 @@ public class AudioManager : Singleton<AudioManager>
         GameManager.OnLevelLoadingStarted += HandleLevelLoadingStarted;
         LevelObjectHandler.OnLevelAssembled -= HandleLevelAssembled;
         LevelObjectHandler.OnLevelAssembled += HandleLevelAssembled;
+        TwitchClient.OnTwitchCommand -= HandleTwitchCommand;
+        TwitchClient.OnTwitchCommand += HandleTwitchCommand;
     }
 
     private void OnDisable()
     {
         GameManager.OnLevelLoadingStarted -= HandleLevelLoadingStarted;
         LevelObjectHandler.OnLevelAssembled -= HandleLevelAssembled;
+        TwitchClient.OnTwitchCommand -= HandleTwitchCommand;
     }
 
     private void OnDestroy()
@@ -279,6 +282,15 @@ public class AudioManager : Singleton<AudioManager>
     public void ResetTempo()
     {
         BPMPercent = 100;
+    }
+
+    /// <summary>
+    /// Chat's !faster and !slower change the tempo by the signed step they carry.
+    /// </summary>
+    private void HandleTwitchCommand(TwitchClient.TwitchCommand command, string value, string username)
+    {
+        if (command == TwitchClient.TwitchCommand.Bpm)
+            BPMPercent = Math.Clamp(BPMPercent + int.Parse(value), MinBPMPercent, MaxBPMPercent);
     }
 
     private void CreateMusicInstance(string eventRef)

@@ -50,6 +50,7 @@ public class LevelStatsLabel : WorldspaceUI<LevelStatsLabel>
         // example, 0.876 becomes "87%".
         label.beatPrecisionValue.text = (int)(levelSaveData.beatPrecisionAverage * 100) + "%";
         label.deathsValue.text = string.Format("{0}", levelSaveData.totalNumberOfDeaths);
+        Singleton<SessionTracker>.Instance?.RequestHighscore(levelId, label.UpdateHighscoreLabel);
 
         return label;
     }
