@@ -100,6 +100,29 @@ public static class Host
                 }
                 Engine.Step();
                 break;
+            case "chat":
+                // A chat line from a named user, posted in the chat client's channel.
+                TwitchLib.Client.TwitchClient.PostChatMessage((string)Object.FindObjectOfType<TwitchClient>().Get("channelName"), words[1], string.Join(" ", words.Skip(2)));
+                Engine.Step();
+                break;
+            case "midi":
+                // midi note|off|knob <channel 1-16> <note or knob> [velocity or value, 0..1]
+                var channel = (MidiJack.MidiChannel)(int.Parse(words[2]) - 1);
+                float value = words.Length > 4 ? float.Parse(words[4], CultureInfo.InvariantCulture) : 1f;
+                if (words[1] == "note")
+                {
+                    MidiJack.MidiMaster.InjectNoteOn(channel, int.Parse(words[3]), value);
+                }
+                else if (words[1] == "off")
+                {
+                    MidiJack.MidiMaster.InjectNoteOff(channel, int.Parse(words[3]));
+                }
+                else
+                {
+                    MidiJack.MidiMaster.InjectKnob(channel, int.Parse(words[3]), value);
+                }
+                Engine.Step();
+                break;
             default:
                 Press(words.Select(word => Enum.Parse<KeyCode>(word, true)).ToArray());
                 break;

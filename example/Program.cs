@@ -5,6 +5,12 @@ public static class Program
 {
     public static int Main(string[] args)
     {
+        // The integrations' settings: the stats server stand-in runs in the host on GAME_STATS_PORT (0: a free
+        // port); GAME_UDP_PORT and GAME_SERIAL_PORT name a UDP listener and a pseudo-terminal on this machine.
+        var stats = new StatsServer(int.Parse(Environment.GetEnvironmentVariable("GAME_STATS_PORT") ?? "0"));
+        Scenes.StatsRoot = stats.Root;
+        Scenes.UdpPort = int.Parse(Environment.GetEnvironmentVariable("GAME_UDP_PORT") ?? "0");
+        Scenes.SerialPortName = Environment.GetEnvironmentVariable("GAME_SERIAL_PORT");
         Host.Boot();
         Console.WriteLine(Host.Status());
         string line;

@@ -13,6 +13,16 @@ public static class Scenes
     /// <summary>The community API stand-in the game scene points APIManager at.</summary>
     public static string ApiRoot = "http://127.0.0.1:8780/";
 
+    /// <summary>The stats server stand-in SessionTracker reports to.</summary>
+    public static string StatsRoot = "http://127.0.0.1:8790/";
+
+    /// <summary>The port on 127.0.0.1 that UDPBroadcast sends to; 0 leaves Broadcast off.</summary>
+    public static int UdpPort;
+
+    /// <summary>The serial port ArduinoLighting opens, the game's end of a pseudo-terminal pair; none leaves it
+    /// without a port.</summary>
+    public static string SerialPortName;
+
     public static void Register()
     {
         Engine.RegisterScene(0, "Preloader", "Assets/Scenes/Preloader.unity", BuildPreloader);
@@ -90,6 +100,29 @@ public static class Scenes
 
         new GameObject("APIManager").AddComponent<APIManager>().Root = ApiRoot;
         new GameObject("LevelStats").AddComponent<LevelStats>();
+
+        // Integrations: Discord presence, chat, analytics, MIDI, and the serial lights and UDP broadcast
+        // that read the palette beside them.
+        var integrations = new GameObject("Integrations");
+        integrations.AddComponent<DiscordSDKController>();
+        integrations.AddComponent<TwitchClient>();
+        integrations.AddComponent<IsometricAnalytics>();
+        var tracker = integrations.AddComponent<SessionTracker>();
+        tracker.beginSessionUrl = StatsRoot + "beginSession";
+        tracker.logEventUrl = StatsRoot + "logEvent";
+        tracker.getHighscoreUrl = StatsRoot + "getHighscore";
+        var midi = new GameObject("MIDI");
+        midi.AddComponent<MIDICustomController>();
+        var midiPalette = midi.AddComponent<MIDIPaletteController>();
+        midiPalette.Channel = MidiJack.MidiChannel.Ch1;
+        midiPalette.InvertedChannel = MidiJack.MidiChannel.Ch2;
+        midiPalette.enabled = false;
+        var palette = GameObject.Find("Palette");
+        palette.AddComponent<ArduinoLighting>().PortName = SerialPortName;
+        var udp = palette.AddComponent<UDPBroadcast>();
+        udp.Broadcast = UdpPort != 0;
+        udp.IP = "127.0.0.1";
+        udp.Port = UdpPort;
 
         // Title screen modules, one per level of the free level select.
         var rack = new GameObject("Eurorack Big");
