@@ -5,7 +5,7 @@ using Xunit;
 
 public class BootTests
 {
-    static void Boot()
+    internal static void Boot()
     {
         Engine.Reset();
         var persistent = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));

@@ -1,0 +1,215 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Ports;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
+using MidiJack;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The integrations as the game scene holds them: each test points a setting at this machine, boots
+/// through the host and reads what came out on the other end.
+/// </summary>
+public class IntegrationTests : IDisposable
+{
+    readonly string statsRoot = Scenes.StatsRoot;
+
+    public void Dispose()
+    {
+        Scenes.StatsRoot = statsRoot;
+        Scenes.UdpPort = 0;
+        Scenes.SerialPortName = null;
+    }
+
+    static void NewGame()
+    {
+        Host.Execute("Return");
+        Host.Execute("click MainMenu.OnNewGamePressed");
+        bool assembled = false;
+        LevelObjectHandler.LevelAssembleEvent onAssembled = levelId => assembled |= levelId == "level-01";
+        LevelObjectHandler.OnLevelAssembled += onAssembled;
+        Host.RunUntil(() => assembled, 10);
+        LevelObjectHandler.OnLevelAssembled -= onAssembled;
+    }
+
+    [Fact]
+    public void DiscordActivityNamesTheLevelBeingPlayed()
+    {
+        BootTests.Boot();
+        NewGame();
+        Host.Wait(0.1f);
+        var activity = (Discord.Activity)UnityEngine.Object.FindObjectOfType<DiscordSDKController>().Get("activity");
+        Assert.Equal("Level: " + LevelDataHandler.GetLevelData("level-01").name, activity.Details);
+        Assert.True(activity.Timestamps.Start > 0);
+    }
+
+    [Fact]
+    public void SerialLightsWriteTheBackgroundColourToTheDevice()
+    {
+        string game = Environment.GetEnvironmentVariable("GAME_SERIAL_PORT");
+        string deviceEnd = Environment.GetEnvironmentVariable("GAME_SERIAL_DEVICE");
+        Process socat = null;
+        if (game == null || deviceEnd == null)
+        {
+            // No pair from .ci/run: make one, as the README's start steps do.
+            string folder = Directory.CreateTempSubdirectory("serial-").FullName;
+            game = Path.Combine(folder, "game");
+            deviceEnd = Path.Combine(folder, "device");
+            socat = Process.Start("socat", $"pty,raw,echo=0,link={game} pty,raw,echo=0,link={deviceEnd}");
+            Host.RunUntil(() => File.Exists(game) && File.Exists(deviceEnd), 5);
+        }
+        try
+        {
+            using var device = new SerialPort(deviceEnd, 115200);
+            device.Open();
+            device.DiscardInBuffer();
+            Scenes.SerialPortName = game;
+            BootTests.Boot();
+            Host.Wait(2);
+
+            // SLIP frames end in 0xC0: 'M' on each beat, 'B' r g b when the colour changes. They pass
+            // through socat, so they are read until the last colour sent has come.
+            var palette = PaletteBehaviour.Instance.basePalette.currentBackgroundColor;
+            var colour = new[] { (byte)'B', (byte)(palette.x * 255), (byte)(palette.y * 255), (byte)(palette.z * 255) };
+            var received = new System.Collections.Generic.List<byte>();
+            var clock = Stopwatch.StartNew();
+            while (!Frames(received.ToArray()).Any(frame => frame.SequenceEqual(colour)) && clock.Elapsed.TotalSeconds < 5)
+            {
+                System.Threading.Thread.Sleep(20);
+                while (device.BytesToRead > 0)
+                    received.Add((byte)device.ReadByte());
+            }
+
+            var frames = Frames(received.ToArray());
+            Assert.Contains(frames, frame => frame.SequenceEqual(new[] { (byte)'M' }));
+            Assert.Equal(colour, frames.Last(frame => frame[0] == 'B'));
+        }
+        finally
+        {
+            Engine.Reset();
+            socat?.Kill();
+        }
+    }
+
+    static byte[][] Frames(byte[] data)
+    {
+        var frames = new System.Collections.Generic.List<byte[]>();
+        var frame = new System.Collections.Generic.List<byte>();
+        for (int i = 0; i < data.Length; i++)
+        {
+            if (data[i] == 0xC0)
+            {
+                frames.Add(frame.ToArray());
+                frame.Clear();
+            }
+            else if (data[i] == 0xDB)
+            {
+                frame.Add(data[++i] == 0xDC ? (byte)0xC0 : (byte)0xDB);
+            }
+            else
+            {
+                frame.Add(data[i]);
+            }
+        }
+        return frames.ToArray();
+    }
+
+    [Fact]
+    public void UdpBroadcastSendsThePlayerAndBackgroundColours()
+    {
+        using var listener = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+        listener.Client.ReceiveTimeout = 5000;
+        Scenes.UdpPort = ((IPEndPoint)listener.Client.LocalEndPoint).Port;
+        BootTests.Boot();
+        Host.Wait(0.1f);
+
+        var from = new IPEndPoint(IPAddress.Any, 0);
+        string packet = Encoding.ASCII.GetString(listener.Receive(ref from));
+        var players = PaletteBehaviour.Instance.basePalette.playersMixed;
+        Assert.StartsWith($"COLORS;{players.r},{players.g},{players.b};", packet);
+        Assert.Equal(3, packet.Split(';')[2].Split(',').Length);
+    }
+
+    [Fact]
+    public void SessionIsLoggedAtTheStatsServerAndTheStatsLabelShowsItsHighscore()
+    {
+        using var server = new StatsServer(0);
+        Scenes.StatsRoot = server.Root;
+        BootTests.Boot();
+        NewGame();
+        Host.RunUntil(() => server.Requests.Any(request => request.Contains("EventType=PlayerName")), 10);
+
+        Assert.StartsWith("/beginSession?Platform=", server.Requests[0]);
+        Assert.Contains("SessionID=1&", server.Requests[1]);
+        // An earlier session finished level-01 in 75 seconds, slower than this save's 90: the label shows 1:15.
+        using (var client = new HttpClient())
+        {
+            foreach (var (type, time) in new[] { ("LevelStart", "10:00:00.000"), ("LevelFinish", "10:01:15.000") })
+                client.GetStringAsync($"{server.Root}logEvent?SessionID=7&Timestamp=2024-01-01%20{time}&LevelID=level-01&EventType={type}").Wait();
+        }
+        SaveDataHandler.GetLevelSaveData("level-01").completionTime = 90;
+        var label = LevelStatsLabel.Show("level-01", GameManager.Instance.transform, Vector3.zero);
+        Host.RunUntil(() => label.bestTimeValue.text != "1:30", 10);
+
+        Assert.Equal("1:15", label.bestTimeValue.text);
+        Assert.Contains("/getHighscore?levelid=level-01", server.Requests);
+    }
+
+    [Fact]
+    public void LearnedMidiNotesDropInAndSteerTheirPlayer()
+    {
+        BootTests.Boot();
+        NewGame();
+        ControlsMenu.Show();
+        Host.Execute("click ControlsMenu.LearnMidi 1");
+        foreach (int note in new[] { 60, 62, 64, 65 })
+        {
+            Host.Execute($"midi note 1 {note}");
+            Host.Execute($"midi off 1 {note}");
+        }
+
+        Host.Execute("midi note 1 65");
+
+        Assert.Equal(2, PlayerManager.Instance.PlayerCount);
+        Assert.Equal(1f, Rewired.ReInput.players.GetPlayer(1).GetAxisRaw("Move Horizontal"));
+        Assert.Equal(0f, Rewired.ReInput.players.GetPlayer(1).GetAxisRaw("Move Lateral"));
+    }
+
+    [Fact]
+    public void MidiKnobsEditTheMidiPalette()
+    {
+        BootTests.Boot();
+        Host.Execute("M C");
+        Host.Execute("midi knob 1 3 1");
+        Host.Execute("midi knob 2 0 0.5");
+
+        var palette = PaletteBehaviour.Instance;
+        Assert.Equal("MIDI", palette.A11yOverridePalette.name);
+        Assert.Equal(1f, palette.A11yOverridePalette.background.baseColor.r);
+        Assert.Equal(0.5f, palette.A11yOverrideInvertedPalette.ground.r);
+
+        Host.Execute("M C");
+        Assert.Null(palette.A11yOverridePalette);
+    }
+
+    [Fact]
+    public void SaveKeyWritesTheGifBufferWhileTheMenuShowsProgress()
+    {
+        BootTests.Boot();
+        Host.Wait(1);
+
+        Host.Execute("F12");
+        Assert.True(Menu<GifRecorderUI>.IsOpen);
+        Host.RunUntil(() => !Menu<GifRecorderUI>.IsOpen, 10);
+
+        var gif = File.ReadAllBytes(Directory.GetFiles(Application.persistentDataPath, "*.gif").Single());
+        Assert.Equal("GIF89a", Encoding.ASCII.GetString(gif, 0, 6));
+        Assert.Equal(0x3B, gif[^1]);
+        Assert.Equal(Moments.RecorderState.Recording, Camera.main.GetComponent<Moments.Recorder>().State);
+    }
+}
