@@ -49,6 +49,34 @@ public class IntegrationTests : IDisposable
     }
 
     [Fact]
+    public void ChatViewersJoinChangeTheTempoAndAreKickedWhenIdle()
+    {
+        BootTests.Boot();
+        NewGame();
+        var replies = new StringWriter();
+        var stdout = Console.Out;
+        Console.SetOut(replies);
+        try
+        {
+            Host.Execute("chat viewer !join");
+            Assert.True(PlayerManager.Instance.HasJoined("viewer"));
+            Assert.Equal(2, PlayerManager.Instance.PlayerCount);
+
+            Host.Execute("chat viewer !faster");
+            Assert.Equal(104, AudioManager.Instance.BPMPercent);
+
+            Host.Wait(16);
+        }
+        finally
+        {
+            Console.SetOut(stdout);
+        }
+        Assert.False(PlayerManager.Instance.HasJoined("viewer"));
+        Assert.Equal(1, PlayerManager.Instance.PlayerCount);
+        Assert.Contains("Twitch> examplechannel: @viewer got kicked from the game due to inactivity.", replies.ToString());
+    }
+
+    [Fact]
     public void SerialLightsWriteTheBackgroundColourToTheDevice()
     {
         string game = Environment.GetEnvironmentVariable("GAME_SERIAL_PORT");
