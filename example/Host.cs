@@ -88,6 +88,11 @@ public static class Host
             case "wait":
                 Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
                 break;
+            case "hold":
+                Engine.SetHeldKeys(words.Skip(2).Select(word => Enum.Parse<KeyCode>(word, true)).ToArray());
+                Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+                Engine.SetHeldKeys(new KeyCode[0]);
+                break;
             case "click":
                 // Menu.Method takes arguments after it; any other name may contain spaces.
                 if (words[1].Contains('.'))
@@ -122,6 +127,9 @@ public static class Host
                     MidiJack.MidiMaster.InjectKnob(channel, int.Parse(words[3]), value);
                 }
                 Engine.Step();
+                break;
+            case "show":
+                Show(string.Join(" ", words.Skip(1)));
                 break;
             default:
                 Press(words.Select(word => Enum.Parse<KeyCode>(word, true)).ToArray());
@@ -169,6 +177,36 @@ public static class Host
         foreach (var handler in target.GetComponents<ISubmitHandler>())
         {
             handler.OnSubmit(new BaseEventData(EventSystem.current));
+        }
+    }
+
+    /// <summary>Prints what the named object and its active children show: their texts and materials.</summary>
+    public static void Show(string name)
+    {
+        var target = GameObject.Find(name);
+        if (target == null)
+        {
+            Debug.LogWarningFormat("No object named {0}", name);
+            return;
+        }
+        foreach (var child in target.GetComponentsInChildren<Transform>())
+        {
+            string path = child.name;
+            for (var parent = child.parent; child != target.transform && parent != target.transform; parent = parent.parent)
+            {
+                path = parent.name + "/" + path;
+            }
+            var text = child.GetComponent<Text>();
+            var textMesh = child.GetComponent<TextMesh>();
+            var renderer = child.GetComponent<Renderer>();
+            if (text != null || textMesh != null)
+            {
+                Console.WriteLine("{0}: {1}", path, text != null ? text.text : textMesh.text);
+            }
+            else if (renderer != null)
+            {
+                Console.WriteLine("{0}: {1}", path, string.Join(",", renderer.sharedMaterials.Select(material => material.name)));
+            }
         }
     }
 
