@@ -240,11 +240,14 @@ public static class Host
         var level = game?.ActiveLevelObjectHandler;
         var player = game?.MainPlayerRef;
         var top = OpenMenus().FirstOrDefault();
+        // The main player first, then each other player who joined.
+        var others = Object.FindObjectOfType<PlayerManager>()?.GetAllPlayers().Where(other => other.gameObject != player)
+            .Select(other => ";" + Format(other.transform.position));
         return string.Format(CultureInfo.InvariantCulture, "state={0} level={1} frame={2} player={3} menu={4}",
             game != null ? game.CurrentState.ToString() : "none",
             level != null ? level.levelId : "none",
             level != null ? level.CurrentFrame : -1,
-            player != null ? Format(player.transform.position) : "none",
+            player != null ? Format(player.transform.position) + string.Concat(others) : "none",
             top != null ? top.GetType().Name : "none");
     }
 

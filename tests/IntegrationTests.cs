@@ -49,7 +49,7 @@ public class IntegrationTests : IDisposable
     }
 
     [Fact]
-    public void ChatViewersJoinChangeTheTempoAndAreKickedWhenIdle()
+    public void ChatViewersJoinMoveChangeTheTempoAndAreKickedWhenIdle()
     {
         BootTests.Boot();
         NewGame();
@@ -61,6 +61,12 @@ public class IntegrationTests : IDisposable
             Host.Execute("chat viewer !join");
             Assert.True(PlayerManager.Instance.HasJoined("viewer"));
             Assert.Equal(2, PlayerManager.Instance.PlayerCount);
+
+            // One queued move a beat.
+            Host.Execute("chat viewer !move r r");
+            Host.Wait(2);
+            var viewer = PlayerManager.Instance.GetAllPlayers().Single(player => player.GetComponent<TwitchController>() != null);
+            Assert.Equal(new Vector3(2, 1, 0), viewer.transform.position);
 
             Host.Execute("chat viewer !faster");
             Assert.Equal(104, AudioManager.Instance.BPMPercent);
