@@ -17,6 +17,7 @@ public static class Prefabs
         (9, "Level State Trigger", "Triggers", true, 2),
         (14, "Empty Frame", "Hidden", true, 4),
         (44, "Checkpoint", "Gameplay", false, 2),
+        (65, "Endless Connector", "Endless", true, 8),
     };
 
     public static int[] PlaceableBlockIds => new[] { 0, 2, 3, 4, 6, 7, 8, 9, 44 };
@@ -89,6 +90,11 @@ public static class Prefabs
                 Renderer(block);
                 Respawn(block);
                 block.AddComponent<DisableGameObjectOnTrigger>();
+                break;
+            case 65:
+                Renderer(block);
+                block.AddComponent<Collider>();
+                block.AddComponent<EndlessModeConnectorTrigger>();
                 break;
         }
         return block;

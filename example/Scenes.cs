@@ -97,6 +97,11 @@ public static class Scenes
         notifications.saving = Prefabs.Child(notifications.gameObject, "Saving").AddComponent<RectTransform>();
         notifications.saving.gameObject.SetActive(false);
 
+        var endlessScore = Prefabs.Child(ui, "Endless Score");
+        endlessScore.AddComponent<RectTransform>();
+        endlessScore.AddComponent<Text>();
+        endlessScore.AddComponent<EndlessModeScoreUI>().Set("showSeed", true);
+
         Prefabs.Child(ui, "WorldspaceUI").AddComponent<WorldspaceUIManager>().uiPrefabs = Prefabs.BuildWorldspaceUI();
 
         new GameObject("APIManager").AddComponent<APIManager>().Root = ApiRoot;

@@ -286,11 +286,15 @@ public class PlayerBehavior : MonoBehaviour
     }
 
     /// <summary>
-    /// The block shown at a world position in the active levels, or null.
+    /// The block shown at a world position in the active levels, or null. Endless mode shows
+    /// several segments and moves their timelines, so there a block is also found where it stands.
     /// </summary>
     private GameObject GetBlock(Vector3 position)
     {
         var block = Singleton<GameManager>.Instance.GetGameObjectAtPosition(position);
+        var level = Singleton<GameManager>.Instance.ActiveLevelObjectHandler;
+        if ((block == null || !block.activeInHierarchy) && level != null && level.EndlessModeInitialized)
+            block = level.AllLevelObjects.Find(levelObject => levelObject.gameObject.activeInHierarchy && levelObject.transform.position == position)?.gameObject;
         return block != null && block.activeInHierarchy ? block : null;
     }
 

@@ -29,12 +29,43 @@ public class IntegrationTests : IDisposable
     static void NewGame()
     {
         Host.Execute("Return");
-        Host.Execute("click MainMenu.OnNewGamePressed");
+        Play("level-01", "click MainMenu.OnNewGamePressed");
+    }
+
+    /// <summary>Runs the command, then frames until the level it loads has assembled.</summary>
+    static void Play(string levelId, string command)
+    {
         bool assembled = false;
-        LevelObjectHandler.LevelAssembleEvent onAssembled = levelId => assembled |= levelId == "level-01";
+        LevelObjectHandler.LevelAssembleEvent onAssembled = assembledId => assembled |= assembledId == levelId;
         LevelObjectHandler.OnLevelAssembled += onAssembled;
+        Host.Execute(command);
         Host.RunUntil(() => assembled, 10);
         LevelObjectHandler.OnLevelAssembled -= onAssembled;
+    }
+
+    [Fact]
+    public void EndlessModeChainsSegmentsAsThePlayerWalksAndScoresPickups()
+    {
+        BootTests.Boot();
+        Host.Execute("Return");
+        // The endless level is the songs' third.
+        Host.Execute("click Songs");
+        Host.Execute("RightArrow");
+        Host.Execute("wait 0.5");
+        Host.Execute("RightArrow");
+        Play("endless", "Return");
+
+        // The start ends at x 3; a segment, x 4 to 8, has its pickup at 6; the next segment begins at 9.
+        for (int step = 0; step < 10; step++)
+        {
+            Host.RunUntil(() => AudioManager.Instance.NormalizedBeatTime >= 0.05f && AudioManager.Instance.NormalizedBeatTime < 0.3f, 2);
+            Host.Execute("RightArrow");
+            Host.Execute("wait 0.3");
+        }
+
+        // 10 for the pickup, 5 for each of the four on-beat moves after it.
+        Assert.Equal(new Vector3(10, 1, 0), PlayerManager.Instance.MainPlayer.transform.position);
+        Assert.Matches(@"^\(Seed: \d+\) Score: 30 $", GameObject.Find("Endless Score").GetComponent<UnityEngine.UI.Text>().text);
     }
 
     [Fact]
