@@ -12,8 +12,8 @@ using System.Threading.Tasks;
 
 /// <summary>
 /// Answers beginSession with a new session id, records logEvent, and answers getHighscore with the
-/// shortest LevelStart-to-LevelFinish time, in whole seconds, that a session logged for the level.
-/// Prints each request it gets.
+/// shortest LevelStart-to-LevelFinish time, in whole seconds, that a session logged for the level
+/// (not found while there is none). Prints each request it gets.
 /// </summary>
 public sealed class StatsServer : IDisposable
 {
@@ -100,7 +100,10 @@ public sealed class StatsServer : IDisposable
                     else if (logged["EventType"] == "LevelFinish" && starts.Remove(logged["SessionID"], out DateTime start))
                         times.Add((int)(time - start).TotalSeconds);
                 }
-                return JsonSerializer.Serialize(new Dictionary<string, object> { ["levelId"] = levelId, ["time"] = times.Count > 0 ? times.Min() : 0 });
+                // A level no session has finished has no highscore: not found.
+                if (times.Count == 0)
+                    return null;
+                return JsonSerializer.Serialize(new Dictionary<string, object> { ["levelId"] = levelId, ["time"] = times.Min() });
             default:
                 return null;
         }
