@@ -65,9 +65,14 @@ public static class Host
         }
     }
 
-    /// <summary>Holds these keys for one frame, then releases them.</summary>
+    /// <summary>Holds these keys for one frame, then releases them. A key still down from the frame before is
+    /// let up for a frame first, so that pressing it again is a new press.</summary>
     public static void Press(params KeyCode[] keys)
     {
+        if (keys.Any(Input.GetKey))
+        {
+            Engine.Step();
+        }
         Engine.SetHeldKeys(keys);
         Engine.Step();
         Engine.SetHeldKeys(new KeyCode[0]);
@@ -128,14 +133,90 @@ public static class Host
                 }
                 Engine.Step();
                 break;
+            case "joystick":
+                Joystick(words.Skip(1).ToArray());
+                break;
+            case "swipe":
+                var points = words.Skip(1).Select(word => float.Parse(word, CultureInfo.InvariantCulture)).ToArray();
+                Swipe(new Vector2(points[0], points[1]), new Vector2(points[2], points[3]));
+                break;
+            case "type":
+                // Types into the selected InputField, replacing its text, as a player does after selecting it.
+                var field = EventSystem.current.currentSelectedGameObject?.GetComponent<InputField>();
+                if (field != null)
+                {
+                    field.text = line.Trim().Substring(words[0].Length).Trim();
+                }
+                Engine.Step();
+                break;
             case "show":
-                Show(string.Join(" ", words.Skip(1)));
+                if (words.Length == 1)
+                {
+                    Console.WriteLine(Show());
+                }
+                else
+                {
+                    Show(string.Join(" ", words.Skip(1)));
+                }
                 break;
             default:
                 Press(words.Select(word => Enum.Parse<KeyCode>(word, true)).ToArray());
                 break;
         }
         return true;
+    }
+
+    /// <summary>joystick connect | joystick disconnect &lt;id&gt; | joystick &lt;id&gt; &lt;Button&gt; [&lt;Button&gt;…] (held for one frame).</summary>
+    static void Joystick(string[] args)
+    {
+        switch (args[0])
+        {
+            case "connect":
+                Debug.LogFormat("Joystick {0} connected", Rewired.JoystickDevices.Connect().id);
+                break;
+            case "disconnect":
+                Rewired.JoystickDevices.Disconnect(int.Parse(args[1]));
+                break;
+            default:
+                int id = int.Parse(args[0]);
+                Rewired.JoystickDevices.SetHeldButtons(id, args.Skip(1));
+                Engine.Step();
+                Rewired.JoystickDevices.SetHeldButtons(id, new string[0]);
+                break;
+        }
+        Engine.Step();
+    }
+
+    /// <summary>A finger put down at from, moved to to and lifted, a frame each.</summary>
+    public static void Swipe(Vector2 from, Vector2 to)
+    {
+        foreach (var touch in new[] { (TouchPhase.Began, from), (TouchPhase.Moved, to), (TouchPhase.Ended, to) })
+        {
+            Engine.SetTouches(new Touch { phase = touch.Item1, position = touch.Item2 });
+            Engine.Step();
+        }
+        Engine.SetTouches();
+        Engine.Step();
+    }
+
+    /// <summary>What the top menu shows: its active texts in order, the selected one marked with &gt;, a toggle's
+    /// state as [x] or [ ], a slider's value after =.</summary>
+    public static string Show()
+    {
+        var top = OpenMenus().FirstOrDefault();
+        if (top == null)
+        {
+            return "(no menu)";
+        }
+        var selected = EventSystem.current.currentSelectedGameObject;
+        return string.Join(" | ", top.GetComponentsInChildren<Text>().Where(text => text.enabled && !string.IsNullOrEmpty(text.text)).Select(text =>
+        {
+            var widget = text.GetComponentInParent<Selectable>();
+            var toggle = widget as Toggle;
+            var slider = widget as Slider;
+            return (widget != null && widget.gameObject == selected ? ">" : "") + (toggle != null ? (toggle.isOn ? "[x] " : "[ ] ") : "")
+                + text.text + (slider != null ? string.Format(CultureInfo.InvariantCulture, " = {0:0.##}", slider.value) : "");
+        }));
     }
 
     /// <summary>A pointer click on the named object, or Menu.Method on an open menu.</summary>
@@ -156,7 +237,29 @@ public static class Host
         var target = GameObject.Find(name);
         if (target == null)
         {
+            // A list's rows are clones of one prefab: find the button by the label it shows; the
+            // pointer going down on it selects it first.
+            target = Object.FindObjectsOfType<Text>().Where(label => label.text == name)
+                .Select(label => label.GetComponentInParent<Button>()).FirstOrDefault(button => button != null)?.gameObject;
+            if (target != null)
+            {
+                EventSystem.current.SetSelectedGameObject(target);
+            }
+        }
+        if (target == null)
+        {
             Debug.LogWarningFormat("No object named {0}", name);
+            return;
+        }
+        // A pointer press selects what it presses, as the input module does.
+        var selectable = target.GetComponent<Selectable>();
+        if (selectable != null && selectable.IsInteractable())
+        {
+            EventSystem.current.SetSelectedGameObject(target);
+        }
+        // A click on a text field only selects it for typing.
+        if (target.GetComponent<InputField>() != null)
+        {
             return;
         }
         var button = target.GetComponent<Button>();
@@ -167,11 +270,6 @@ public static class Host
                 return;
             }
             button.OnPointerClick(new PointerEventData(EventSystem.current));
-            var call = target.GetComponent<PersistentCall>();
-            if (call != null)
-            {
-                Call(call.GetComponentInParent<Menu>(), call.method, args);
-            }
             return;
         }
         foreach (var handler in target.GetComponents<ISubmitHandler>())
@@ -210,7 +308,7 @@ public static class Host
         }
     }
 
-    static void Call(object target, string method, string[] args)
+    public static void Call(object target, string method, string[] args)
     {
         var info = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy)
             .First(candidate => candidate.Name == method && candidate.GetParameters().Length == args.Length);
@@ -240,15 +338,36 @@ public static class Host
         var level = game?.ActiveLevelObjectHandler;
         var player = game?.MainPlayerRef;
         var top = OpenMenus().FirstOrDefault();
-        // The main player first, then each other player who joined.
-        var others = Object.FindObjectOfType<PlayerManager>()?.GetAllPlayers().Where(other => other.gameObject != player)
-            .Select(other => ";" + Format(other.transform.position));
         return string.Format(CultureInfo.InvariantCulture, "state={0} level={1} frame={2} player={3} menu={4}",
             game != null ? game.CurrentState.ToString() : "none",
             level != null ? level.levelId : "none",
             level != null ? level.CurrentFrame : -1,
-            player != null ? Format(player.transform.position) + string.Concat(others) : "none",
+            player != null ? Format(player.transform.position) + OtherPlayers(player.GetComponent<PlayerBehavior>()) : "none",
             top != null ? top.GetType().Name : "none");
+    }
+
+    /// <summary>";id:x,y,z" for every player besides the main one.</summary>
+    static string OtherPlayers(PlayerBehavior main)
+    {
+        return string.Concat(PlayerManager.Instance.GetAllPlayers().Where(other => other != main)
+            .Select(other => string.Format(CultureInfo.InvariantCulture, ";{0}:{1}", other.PlayerId, Format(other.transform.position))));
+    }
+
+    /// <summary>What the level editor shows: its cursor, selection and labels; null while no editor is open.</summary>
+    public static string EditorStatus()
+    {
+        var editor = GameManager.Instance != null ? GameManager.Instance.LevelEditorRef : null;
+        if (editor == null || !Menu<LevelEditorUI>.IsOpen)
+        {
+            return null;
+        }
+        var level = editor.GetComponent<LevelObjectHandler>();
+        var labels = Menu<LevelEditorUI>.Instance.GetComponentsInChildren<LevelEditorUIElement>()
+            .Select(element => element.GetComponent<Text>()).Where(text => text != null).Select(text => text.text);
+        var frames = level.TimelinesDict.Values.Select(timeline => timeline.transform.childCount);
+        return string.Format(CultureInfo.InvariantCulture, "editor cursor={0} timeline={1} frame={2}/{3} frames={4} blocks={5} status={6} labels={7}",
+            Format(editor.CurrentCursorPosition), editor.CurrentTimeline, editor.CurrentFrame, editor.CurrentTimelineLength, string.Join(",", frames),
+            level.gameObject.GetComponentsInChildren<LevelObject>(true).Length, level.levelData.status, string.Join("|", labels));
     }
 
     static string Format(Vector3 v)

@@ -136,6 +136,8 @@ public class AudioManager : Singleton<AudioManager>
         LevelObjectHandler.OnLevelAssembled += HandleLevelAssembled;
         TwitchClient.OnTwitchCommand -= HandleTwitchCommand;
         TwitchClient.OnTwitchCommand += HandleTwitchCommand;
+        GameManager.OnGameStateChange -= HandleGameStateChange;
+        GameManager.OnGameStateChange += HandleGameStateChange;
     }
 
     private void OnDisable()
@@ -143,6 +145,15 @@ public class AudioManager : Singleton<AudioManager>
         GameManager.OnLevelLoadingStarted -= HandleLevelLoadingStarted;
         LevelObjectHandler.OnLevelAssembled -= HandleLevelAssembled;
         TwitchClient.OnTwitchCommand -= HandleTwitchCommand;
+        GameManager.OnGameStateChange -= HandleGameStateChange;
+    }
+
+    /// <summary>
+    /// The paused game pauses the music and with it the beat; any other state lets it run.
+    /// </summary>
+    private void HandleGameStateChange(GameManager.GameState prevState, GameManager.GameState currentState)
+    {
+        music.setPaused(currentState == GameManager.GameState.paused);
     }
 
     private void OnDestroy()
