@@ -114,6 +114,33 @@ public class IntegrationTests : IDisposable
     }
 
     [Fact]
+    public void ChatPlacesAndRemovesBlocksOfTheLevelInTheEditor()
+    {
+        BootTests.Boot();
+        Host.Execute("Return");
+        Host.Execute("click Level Editor");
+        Host.RunUntil(() => GameManager.Instance.IsEditing() && GameManager.Instance.LevelEditorRef != null, 10);
+        var level = GameManager.Instance.ActiveLevelObjectHandler;
+        try
+        {
+            Host.Execute("chat viewer !place 0 5 0 5");
+            // With a timeline and a frame, typed from 1.
+            Host.Execute("chat viewer !+ 0 5 0 6 1 1");
+            Assert.NotNull(level.GetGameObjectAtPosition(new Vector3(5, 0, 5)));
+            Assert.NotNull(level.GetGameObjectAtPositionOnTimeline(new Vector3(5, 0, 6), 1, 0));
+
+            Host.Execute("chat viewer !remove 5 0 5");
+            Assert.Null(level.GetGameObjectAtPosition(new Vector3(5, 0, 5)));
+        }
+        finally
+        {
+            // The editor drops its handlers of the static events while the game is still there.
+            GameManager.Instance.CloseLevelEditor();
+            Engine.Step();
+        }
+    }
+
+    [Fact]
     public void SerialLightsWriteTheBackgroundColourToTheDevice()
     {
         string game = Environment.GetEnvironmentVariable("GAME_SERIAL_PORT");
