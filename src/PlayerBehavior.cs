@@ -291,6 +291,10 @@ public class PlayerBehavior : MonoBehaviour
     private GameObject GetBlock(Vector3 position)
     {
         var block = Singleton<GameManager>.Instance.GetGameObjectAtPosition(position);
+        // Static blocks stand on the level itself, outside its timelines and level states.
+        var level = Singleton<GameManager>.Instance.ActiveLevelObjectHandler;
+        if (block == null && level != null)
+            block = level.GetGameObjectAtPosition(position - level.transform.position);
         return block != null && block.activeInHierarchy ? block : null;
     }
 
