@@ -286,7 +286,8 @@ public class PlayerBehavior : MonoBehaviour
     }
 
     /// <summary>
-    /// The block shown at a world position in the active levels, or null.
+    /// The block shown at a world position in the active levels, or null. Endless mode shows
+    /// several segments and moves their timelines, so there a block is also found where it stands.
     /// </summary>
     private GameObject GetBlock(Vector3 position)
     {
@@ -295,6 +296,8 @@ public class PlayerBehavior : MonoBehaviour
         var level = Singleton<GameManager>.Instance.ActiveLevelObjectHandler;
         if (block == null && level != null)
             block = level.GetGameObjectAtPosition(position - level.transform.position);
+        if ((block == null || !block.activeInHierarchy) && level != null && level.EndlessModeInitialized)
+            block = level.AllLevelObjects.Find(levelObject => levelObject.gameObject.activeInHierarchy && levelObject.transform.position == position)?.gameObject;
         return block != null && block.activeInHierarchy ? block : null;
     }
 
