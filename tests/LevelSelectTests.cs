@@ -116,7 +116,7 @@ public class LevelSelectTests
         Host.Execute("click OptionsMenu.OnBackPressed");
         Host.Execute("click PauseMenu.OnResumePressed");
 
-        for (int level = 0; level < 5 && !Menu<TextInputMenu>.IsOpen; level++)
+        for (int level = 0; level < 6 && !Menu<TextInputMenu>.IsOpen; level++)
         {
             FinishActiveLevel();
         }

@@ -77,11 +77,21 @@ public class MenuTests : IDisposable
         Move("RightArrow");
         Assert.Equal(start + Vector3.right, Position());
         Host.Execute("Escape");
+        // No hub visited yet: no way out of the level but the menus.
+        Assert.Null(GameObject.Find("Exit Level"));
         Host.Execute("click Restart Level");
         Host.Execute("wait 2");
         Assert.Equal(start, Position());
 
-        SaveDataHandler.saveData.lastHubVisitedId = "tzone";
+        // Through the transition zone and the hub into level-02.
+        foreach (var levelId in new[] { "tzone", "hub", "level-02" })
+        {
+            for (int step = 0; step < 10 && GameManager.Instance.CurrentLevelId != levelId; step++)
+            {
+                Move("RightArrow");
+            }
+            Host.RunUntil(() => GameManager.Instance.IsPlaying(), 10);
+        }
         Host.Execute("Escape");
 
         Host.Execute("click Multiplayer");
@@ -93,11 +103,11 @@ public class MenuTests : IDisposable
         Host.Execute("click Quit To Main Menu");
         Host.Execute("click No");
         Assert.IsType<PauseMenu>(Top);
-        Assert.Equal("level-01", GameManager.Instance.CurrentLevelId);
+        Assert.Equal("level-02", GameManager.Instance.CurrentLevelId);
 
         Host.Execute("click Exit Level");
         Host.RunUntil(() => GameManager.Instance.IsPlaying(), 10);
-        Assert.Equal("tzone", GameManager.Instance.CurrentLevelId);
+        Assert.Equal("hub", GameManager.Instance.CurrentLevelId);
         Assert.Empty(Host.OpenMenus());
 
         Host.Execute("Escape");
