@@ -59,13 +59,14 @@ public static class Host
 
     public static void Wait(float seconds)
     {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
         for (int frame = 0; frame < Mathf.RoundToInt(seconds * FramesPerSecond); frame++)
         {
-            Engine.Step();
-        }
-        // Web requests are answered in real time: frames run on (up to 10 s) until those started are answered and handled.
-        for (var clock = System.Diagnostics.Stopwatch.StartNew(); Engine.HasPendingWork && clock.Elapsed.TotalSeconds < 10;)
-        {
+            // A web request is answered within the frame: the next frame waits for it (up to 10 s in all).
+            while (Engine.WebRequestsInFlight && clock.Elapsed.TotalSeconds < 10)
+            {
+                System.Threading.Thread.Sleep(1);
+            }
             Engine.Step();
         }
     }
@@ -112,6 +113,29 @@ public static class Host
                 else
                 {
                     Click(string.Join(" ", words.Skip(1)));
+                }
+                Engine.Step();
+                break;
+            case "chat":
+                // A chat line from a named user, posted in the chat client's channel.
+                TwitchLib.Client.TwitchClient.PostChatMessage((string)Object.FindObjectOfType<TwitchClient>().Get("channelName"), words[1], string.Join(" ", words.Skip(2)));
+                Engine.Step();
+                break;
+            case "midi":
+                // midi note|off|knob <channel 1-16> <note or knob> [velocity or value, 0..1]
+                var channel = (MidiJack.MidiChannel)(int.Parse(words[2]) - 1);
+                float value = words.Length > 4 ? float.Parse(words[4], CultureInfo.InvariantCulture) : 1f;
+                if (words[1] == "note")
+                {
+                    MidiJack.MidiMaster.InjectNoteOn(channel, int.Parse(words[3]), value);
+                }
+                else if (words[1] == "off")
+                {
+                    MidiJack.MidiMaster.InjectNoteOff(channel, int.Parse(words[3]));
+                }
+                else
+                {
+                    MidiJack.MidiMaster.InjectKnob(channel, int.Parse(words[3]), value);
                 }
                 Engine.Step();
                 break;

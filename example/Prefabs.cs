@@ -28,6 +28,7 @@ public static class Prefabs
         (28, "Total Stats Label", "Triggers", false, 1),
         (29, "Text Label", "Triggers", false, 1),
         (30, "Credits", "Triggers", false, 1),
+        (65, "Endless Connector", "Endless", true, 8),
     };
 
     public static int[] PlaceableBlockIds => new[] { 0, 2, 3, 4, 6, 7, 8, 9, 44 };
@@ -143,6 +144,11 @@ public static class Prefabs
                 break;
             case 30:
                 block.AddComponent<TriggerCredits>();
+                break;
+            case 65:
+                Renderer(block);
+                block.AddComponent<Collider>();
+                block.AddComponent<EndlessModeConnectorTrigger>();
                 break;
         }
         return block;

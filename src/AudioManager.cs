@@ -134,6 +134,8 @@ public class AudioManager : Singleton<AudioManager>
         GameManager.OnLevelLoadingStarted += HandleLevelLoadingStarted;
         LevelObjectHandler.OnLevelAssembled -= HandleLevelAssembled;
         LevelObjectHandler.OnLevelAssembled += HandleLevelAssembled;
+        TwitchClient.OnTwitchCommand -= HandleTwitchCommand;
+        TwitchClient.OnTwitchCommand += HandleTwitchCommand;
         GameManager.OnGameStateChange -= HandleGameStateChange;
         GameManager.OnGameStateChange += HandleGameStateChange;
     }
@@ -142,6 +144,7 @@ public class AudioManager : Singleton<AudioManager>
     {
         GameManager.OnLevelLoadingStarted -= HandleLevelLoadingStarted;
         LevelObjectHandler.OnLevelAssembled -= HandleLevelAssembled;
+        TwitchClient.OnTwitchCommand -= HandleTwitchCommand;
         GameManager.OnGameStateChange -= HandleGameStateChange;
     }
 
@@ -347,6 +350,15 @@ public class AudioManager : Singleton<AudioManager>
     {
         BPMPercent = Math.Max(MinBPMPercent, Math.Min(MaxBPMPercent, percent));
         music.setPitch(BPMPercent / 100f);
+    }
+
+    /// <summary>
+    /// Chat's !faster and !slower change the tempo by the signed step they carry.
+    /// </summary>
+    private void HandleTwitchCommand(TwitchClient.TwitchCommand command, string value, string username)
+    {
+        if (command == TwitchClient.TwitchCommand.Bpm)
+            BPMPercent = Math.Clamp(BPMPercent + int.Parse(value), MinBPMPercent, MaxBPMPercent);
     }
 
     private void CreateMusicInstance(string eventRef)

@@ -105,8 +105,8 @@ namespace UnityEngine
             Compact();
         }
 
-        /// <summary>True while a web request waits for its answer or a callback waits for the frame loop's thread.</summary>
-        public static bool HasPendingWork { get => Volatile.Read(ref s_WebRequestsInFlight) > 0 || s_Context.HasPending; }
+        /// <summary>True while a web request waits for its answer.</summary>
+        public static bool WebRequestsInFlight { get => Volatile.Read(ref s_WebRequestsInFlight) > 0; }
 
         /// <summary>The keys held from the next frame on; Input.GetKeyDown/Up see the edges.</summary>
         public static void SetHeldKeys(IEnumerable<KeyCode> keys) { Input.s_Held = new HashSet<KeyCode>(keys); }
@@ -702,17 +702,6 @@ namespace UnityEngine
                     catch (Exception e)
                     {
                         Debug.LogException(e);
-                    }
-                }
-            }
-
-            internal bool HasPending
-            {
-                get
-                {
-                    lock (m_Queue)
-                    {
-                        return m_Queue.Count > 0;
                     }
                 }
             }

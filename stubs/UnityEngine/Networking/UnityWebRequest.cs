@@ -99,12 +99,13 @@ namespace UnityEngine.Networking
                     if (downloadHandler != null)
                         downloadHandler.data = data;
                     operation.Complete();
-                    Interlocked.Decrement(ref Engine.s_WebRequestsInFlight);
                 }
                 if (context != null)
                     context.Post(_ => Finish(), null);
                 else
                     Finish();
+                // Answered: its results wait on the frame loop.
+                Interlocked.Decrement(ref Engine.s_WebRequestsInFlight);
             });
             return operation;
         }
