@@ -59,8 +59,14 @@ public static class Host
 
     public static void Wait(float seconds)
     {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
         for (int frame = 0; frame < Mathf.RoundToInt(seconds * FramesPerSecond); frame++)
         {
+            // A web request is answered within the frame: the next frame waits for it (up to 10 s in all).
+            while (Engine.WebRequestsInFlight && clock.Elapsed.TotalSeconds < 10)
+            {
+                System.Threading.Thread.Sleep(1);
+            }
             Engine.Step();
         }
     }
@@ -158,6 +164,10 @@ public static class Host
                 {
                     Show(string.Join(" ", words.Skip(1)));
                 }
+                break;
+            case "inspect":
+                Inspect(words[1], words[2], words.Skip(3).ToArray());
+                Engine.Step();
                 break;
             default:
                 Press(words.Select(word => Enum.Parse<KeyCode>(word, true)).ToArray());
@@ -308,7 +318,35 @@ public static class Host
         }
     }
 
-    public static void Call(object target, string method, string[] args)
+    /// <summary>The inspector's part: on the named object, from a component through fields and properties
+    /// (Component.member.…), calls the method at the end of the path (an inspector button) or sets the field
+    /// there to the argument. A task's error goes to the log.</summary>
+    public static void Inspect(string name, string path, params string[] args)
+    {
+        var parts = path.Split('.');
+        object target = GameObject.Find(name)?.GetComponents<Component>().FirstOrDefault(component => component.GetType().Name == parts[0]);
+        if (target == null)
+        {
+            Debug.LogWarningFormat("No {0} on an object named {1}", parts[0], name);
+            return;
+        }
+        const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
+        for (int i = 1; i < parts.Length - 1; i++)
+        {
+            var type = target.GetType();
+            target = type.GetProperty(parts[i], Members)?.GetValue(target) ?? type.GetField(parts[i], Members).GetValue(target);
+        }
+        var last = parts[parts.Length - 1];
+        if (target.GetType().GetMethods(Members).Any(method => method.Name == last))
+        {
+            (Call(target, last, args) as System.Threading.Tasks.Task)?.WrapErrors();
+            return;
+        }
+        var field = target.GetType().GetField(last, Members);
+        field.SetValue(target, Convert.ChangeType(args[0], field.FieldType, CultureInfo.InvariantCulture));
+    }
+
+    public static object Call(object target, string method, string[] args)
     {
         var info = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy)
             .First(candidate => candidate.Name == method && candidate.GetParameters().Length == args.Length);
@@ -318,7 +356,7 @@ public static class Host
         {
             values[i] = Convert.ChangeType(args[i], parameters[i].ParameterType, CultureInfo.InvariantCulture);
         }
-        info.Invoke(info.IsStatic ? null : target, values);
+        return info.Invoke(info.IsStatic ? null : target, values);
     }
 
     /// <summary>The menu stack, top first.</summary>

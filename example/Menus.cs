@@ -326,6 +326,14 @@ public static class Menus
         Button(main, "Website").gameObject.AddComponent<OpenURLButton>().Set("url", "https://example.com/");
     }
 
+    /// <summary>The title menu's buttons to the community levels and the featured levels carousel.</summary>
+    public static void AddCommunityButtons(Menu[] prefabs)
+    {
+        var main = prefabs.OfType<MainMenu>().First().transform.Find("Buttons").gameObject;
+        Button(main, "Community Levels").gameObject.AddComponent<OpenMenuButton>().Set("menu", prefabs.OfType<CommunityLevelsMenu>().First());
+        Button(main, "Featured Levels").gameObject.AddComponent<OpenMenuButton>().Set("menu", prefabs.OfType<FeaturedLevelsMenu>().First());
+    }
+
     static Menu FestivalResetMenu()
     {
         var menu = Create<FestivalResetMenu>("FestivalResetMenu");
@@ -381,14 +389,28 @@ public static class Menus
         foreach (CommunityLevelsMenu.CommunityView view in System.Enum.GetValues(typeof(CommunityLevelsMenu.CommunityView)))
         {
             var page = Ui(menu.gameObject, view.ToString());
-            if (view == CommunityLevelsMenu.CommunityView.PlaylistView)
+            if (view == CommunityLevelsMenu.CommunityView.ExploreLists)
+            {
+                PlaylistsViewer(page);
+            }
+            else
             {
                 PlaylistViewer(page);
             }
             menu.SubMenus.Add(new CommunityLevelsMenu.ViewE { View = view, Menu = page });
+            // A tab for each view: the views with a list of their own load it, the playlist view shows the last list opened.
+            if (view == CommunityLevelsMenu.CommunityView.PlaylistView)
+            {
+                SubmitButton<OpenSubMenu>(menu.gameObject, "Tab " + view).View = view;
+            }
+            else
+            {
+                SubmitButton<SpecialButton>(menu.gameObject, "Tab " + view).View = view;
+            }
         }
         menu.Playlists = Ui(menu.gameObject, "Playlists").transform;
-        var create = Button(menu.Playlists.gameObject, "Create Playlist");
+        var create = SubmitButton<CreatePlaylistButton>(menu.Playlists.gameObject, "Create Playlist");
+        create.Spinner = menu.Spinner;
         menu.PlaylistStaticButtons = new List<Transform> { create.transform };
         menu.PlaylistButtonPrefab = PlaylistButtonPrefab();
         menu.firstSelected = create.gameObject;
@@ -403,11 +425,28 @@ public static class Menus
         return spinner.AddComponent<SpinnerComponent>();
     }
 
+    /// <summary>A selectable with a label whose submit handler is T; a click submits it.</summary>
+    static T SubmitButton<T>(GameObject parent, string name) where T : Component
+    {
+        var selectable = Ui(parent, name).AddComponent<Selectable>();
+        Label(selectable.gameObject, "Text", name);
+        return selectable.gameObject.AddComponent<T>();
+    }
+
+    static void PlaylistsViewer(GameObject page)
+    {
+        var viewer = page.AddComponent<PlaylistsViewerMenu>();
+        viewer.Entries = Ui(page, "Entries").AddComponent<ScrollRect>();
+        viewer.Entries.content = Ui(viewer.Entries.gameObject, "Content").GetComponent<RectTransform>();
+        viewer.Spinner = Spinner(page);
+        viewer.EntryPrefab = PlaylistButtonPrefab();
+    }
+
     static PlaylistButton PlaylistButtonPrefab()
     {
         var root = Engine.NewPrefab("PlaylistButton");
         root.AddComponent<RectTransform>();
-        root.AddComponent<Button>();
+        root.AddComponent<Selectable>();
         var button = root.AddComponent<PlaylistButton>();
         button.Name = Label(root, "Name");
         button.Creator = Label(root, "Creator");
@@ -423,9 +462,9 @@ public static class Menus
         viewer.Entries = Ui(page, "Entries").AddComponent<ScrollRect>();
         viewer.Entries.content = Ui(viewer.Entries.gameObject, "Content").GetComponent<RectTransform>();
         viewer.Spinner = Spinner(page);
+        Button(page, "Play All", "PlayAll").GetComponent<PersistentCall>().target = viewer;
         var entry = Engine.NewPrefab("PlaylistViewerEntry");
         entry.AddComponent<RectTransform>();
-        entry.AddComponent<Button>();
         var entryComponent = entry.AddComponent<PlaylistViewerEntry>();
         entryComponent.LevelName = Label(entry, "Level Name");
         entryComponent.CreatorName = Label(entry, "Creator");

@@ -88,6 +88,7 @@ public static class Scenes
         menuManager.eventSystem = eventSystem;
         menuManager.menuPrefabs = Menus.BuildAll();
         Menus.AddLevelSelectButtons(menuManager.menuPrefabs);
+        Menus.AddCommunityButtons(menuManager.menuPrefabs);
         menuManager.controllerButtonIconMaps = new ControllerButtonIconMap[0];
 
         var notifications = Prefabs.Child(ui, "Notifications").AddComponent<UserNotificationHandler>();
@@ -108,9 +109,19 @@ public static class Scenes
         ui.AddComponent<SetLanguageOnStart>();
         BuildTouchUI(ui, menuManager);
 
-        new GameObject("APIManager").AddComponent<APIManager>().Root = ApiRoot;
-        // The scene keeps an empty achievement map; setting a flag looks it up.
-        Singleton<APIManager>.Instance.AchievmentFlagMap = new System.Collections.Generic.List<APIManager.AchievmentFlagMapEntry>();
+        // The scene holds the server's root, the sign-in backend and the achievement map before Awake reads them.
+        var apiObject = new GameObject("APIManager");
+        apiObject.SetActive(false);
+        var apiManager = apiObject.AddComponent<APIManager>();
+        apiManager.Root = ApiRoot;
+        apiManager.Backend = new SignInBackend();
+        apiManager.AchievmentFlagMap = new System.Collections.Generic.List<APIManager.AchievmentFlagMapEntry>
+        {
+            new APIManager.AchievmentFlagMapEntry { flag = "GameBeaten", achievmentId = "GAME_BEATEN" },
+            new APIManager.AchievmentFlagMapEntry { flag = "level-01_beaten", achievmentId = "LEVEL_01_BEATEN" },
+            new APIManager.AchievmentFlagMapEntry { flag = "level-02_beaten", achievmentId = "LEVEL_02_BEATEN" },
+        };
+        apiObject.SetActive(true);
         new GameObject("LevelStats").AddComponent<LevelStats>();
 
         // Integrations: Discord presence, chat, analytics, MIDI, and the serial lights and UDP broadcast

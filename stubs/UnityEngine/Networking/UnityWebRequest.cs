@@ -61,6 +61,7 @@ namespace UnityEngine.Networking
                 if (!message.Headers.TryAddWithoutValidation(header.Key, header.Value))
                     message.Content?.Headers.TryAddWithoutValidation(header.Key, header.Value);
             }
+            Interlocked.Increment(ref Engine.s_WebRequestsInFlight);
             Task.Run(async () =>
             {
                 long code = 0;
@@ -103,6 +104,8 @@ namespace UnityEngine.Networking
                     context.Post(_ => Finish(), null);
                 else
                     Finish();
+                // Answered: its results wait on the frame loop.
+                Interlocked.Decrement(ref Engine.s_WebRequestsInFlight);
             });
             return operation;
         }
