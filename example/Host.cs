@@ -250,7 +250,7 @@ public static class Host
             // A list's rows are clones of one prefab: find the button by the label it shows; the
             // pointer going down on it selects it first.
             target = Object.FindObjectsOfType<Text>().Where(label => label.text == name)
-                .Select(label => label.GetComponentInParent<Button>()).FirstOrDefault(button => button != null)?.gameObject;
+                .Select(label => label.GetComponentInParent<Selectable>()).FirstOrDefault(selectable => selectable != null)?.gameObject;
             if (target != null)
             {
                 EventSystem.current.SetSelectedGameObject(target);

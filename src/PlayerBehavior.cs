@@ -291,11 +291,12 @@ public class PlayerBehavior : MonoBehaviour
     /// </summary>
     private GameObject GetBlock(Vector3 position)
     {
-        var block = Singleton<GameManager>.Instance.GetGameObjectAtPosition(position);
-        // Static blocks stand on the level itself, outside its timelines and level states.
+        // Static blocks stand on the level itself, outside its timelines and level states, and
+        // come first: a timeline's empty frame placeholder may share their cell.
         var level = Singleton<GameManager>.Instance.ActiveLevelObjectHandler;
-        if (block == null && level != null)
-            block = level.GetGameObjectAtPosition(position - level.transform.position);
+        var block = level != null ? level.GetGameObjectAtPosition(position - level.transform.position) : null;
+        if (block == null)
+            block = Singleton<GameManager>.Instance.GetGameObjectAtPosition(position);
         if ((block == null || !block.activeInHierarchy) && level != null && level.EndlessModeInitialized)
             block = level.AllLevelObjects.Find(levelObject => levelObject.gameObject.activeInHierarchy && levelObject.transform.position == position)?.gameObject;
         return block != null && block.activeInHierarchy ? block : null;
@@ -394,6 +395,11 @@ public class PlayerBehavior : MonoBehaviour
             return;
 
         levelAssembled = true;
+        // A user level is laid at its own anchor, not under the player: the player starts where its
+        // first state puts players.
+        var level = Singleton<GameManager>.Instance.ActiveLevelObjectHandler;
+        if (level.levelData.type == LevelData.LevelType.UserGenerated)
+            MovePlayerToPosition(level.transform.position + level.CurrentLevelState.playerPositionOffset + Vector3.up, false, false);
         startPosition = transform.position;
         LastRespawnPosition = startPosition;
         ReturnPickups();

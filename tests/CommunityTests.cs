@@ -168,23 +168,27 @@ public class CommunityTests : IDisposable
         // The editor's levels keep their static blocks untimed, on the level itself.
         int level = Upload(Scenes.EditorTemplateLevel);
         Host.Execute("click Community Levels");
-        Host.Execute("click Tab ExploreLevels");
-        Host.Execute("wait 0.5");
-
-        Host.Execute("click PlaylistViewerEntry(Clone)");
-        Host.Execute("wait 3");
-        Assert.Equal("state=playing level=user-generated-" + level, Host.Status().Substring(0, Host.Status().IndexOf(" frame")));
-        Assert.False(Menu<CommunityLevelsMenu>.IsOpen);
-
-        for (int i = 0; i < 4; i++)
+        // A second play starts at the level's start again, not where the first one ended.
+        for (int play = 0; play < 2; play++)
         {
-            Host.RunUntil(() => AudioManager.Instance.NormalizedBeatTime >= 0.05f && AudioManager.Instance.NormalizedBeatTime < 0.3f, 2);
-            Host.Execute("RightArrow");
-            Host.Wait(0.5f);
+            Host.Execute("click Tab ExploreLevels");
+            Host.Execute("wait 0.5");
+
+            Host.Execute("click PlaylistViewerEntry(Clone)");
+            Host.Execute("wait 3");
+            Assert.Equal("state=playing level=user-generated-" + level, Host.Status().Substring(0, Host.Status().IndexOf(" frame")));
+            Assert.False(Menu<CommunityLevelsMenu>.IsOpen);
+
+            for (int i = 0; i < 4; i++)
+            {
+                Host.RunUntil(() => AudioManager.Instance.NormalizedBeatTime >= 0.05f && AudioManager.Instance.NormalizedBeatTime < 0.3f, 2);
+                Host.Execute("RightArrow");
+                Host.Wait(0.5f);
+            }
+            Host.Execute("wait 3");
+            Assert.Equal(GameManager.GameState.titlescreen, GameManager.Instance.CurrentState);
+            Assert.EndsWith("menu=CommunityLevelsMenu", Host.Status());
         }
-        Host.Execute("wait 3");
-        Assert.Equal(GameManager.GameState.titlescreen, GameManager.Instance.CurrentState);
-        Assert.EndsWith("menu=CommunityLevelsMenu", Host.Status());
     }
 
     [Fact]
