@@ -358,7 +358,7 @@ public class AudioManager : Singleton<AudioManager>
     private void HandleTwitchCommand(TwitchClient.TwitchCommand command, string value, string username)
     {
         if (command == TwitchClient.TwitchCommand.Bpm)
-            BPMPercent = Math.Clamp(BPMPercent + int.Parse(value), MinBPMPercent, MaxBPMPercent);
+            SetBPMPercent(BPMPercent + int.Parse(value));
     }
 
     private void CreateMusicInstance(string eventRef)
