@@ -247,14 +247,9 @@ public static class Host
         var target = GameObject.Find(name);
         if (target == null)
         {
-            // A list's rows are clones of one prefab: find the button by the label it shows; the
-            // pointer going down on it selects it first.
+            // A list's rows are clones of one prefab: find the entry by the label it shows.
             target = Object.FindObjectsOfType<Text>().Where(label => label.text == name)
                 .Select(label => label.GetComponentInParent<Selectable>()).FirstOrDefault(selectable => selectable != null)?.gameObject;
-            if (target != null)
-            {
-                EventSystem.current.SetSelectedGameObject(target);
-            }
         }
         if (target == null)
         {
