@@ -464,6 +464,12 @@ public class LevelObjectHandler : MonoBehaviour
                     kvp.Value.CurrentlyActiveInState = kvp.Value.gameObject.activeSelf;
                 }
             }
+            // The initial state hides the level's initially disabled timelines until a trigger shows them.
+            if (value == levelData.initialState) {
+                foreach (var timelineId in levelData.initiallyDisabledTimelines) {
+                    SetTimelineState(timelineId, false);
+                }
+            }
 
             #endregion
 
@@ -1505,7 +1511,7 @@ public class LevelObjectHandler : MonoBehaviour
                 foreach (var framePair in frames) {
                     foreach (var obj in framePair.Value) {
                         if(obj.Type == levelObjectTypeId) {
-                            obj.SetActiveInScene(active);
+                            obj.ActiveSelf = active;
                         }
                     }
                 }

@@ -138,6 +138,8 @@ public class BeatTests
 
         level.GetComponentInChildren<TriggerTimelineOn>().Trigger(null);
         Assert.True(timelines[2].gameObject.activeSelf);
+        // The bridge it shows is found where the player steps on it.
+        Assert.NotNull(level.GetGameObjectAtPositionOnTimelines(new Vector3(-1, 0, 1)));
         level.GetComponentInChildren<TriggerTimelineOff>().Trigger(null);
         Assert.False(timelines[2].gameObject.activeSelf);
         level.GetComponentInChildren<TriggerTimelineToggle>().Trigger(null);

@@ -47,6 +47,8 @@ public class IntegrationTests : IDisposable
     public void EndlessModeChainsSegmentsAsThePlayerWalksAndScoresPickups()
     {
         BootTests.Boot();
+        // A seed whose sixth segment is one the player has walked before.
+        GameManager.Instance.Set("randomSeed", false).Set("customSeed", 1);
         Host.Execute("Return");
         // The endless level is the songs' third.
         Host.Execute("click Songs");
@@ -56,16 +58,27 @@ public class IntegrationTests : IDisposable
         Play("endless", "Return");
 
         // The start ends at x 3; a segment, x 4 to 8, has its pickup at 6; the next segment begins at 9.
-        for (int step = 0; step < 10; step++)
+        for (int step = 0; step < 32; step++)
         {
+            if (step == 10)
+            {
+                // 10 for the pickup, 5 for each of the four on-beat moves after it.
+                Assert.Equal(new Vector3(10, 1, 0), PlayerManager.Instance.MainPlayer.transform.position);
+                Assert.Matches(@"^\(Seed: \d+\) Score: 30 $", GameObject.Find("Endless Score").GetComponent<UnityEngine.UI.Text>().text);
+            }
             Host.RunUntil(() => AudioManager.Instance.NormalizedBeatTime >= 0.05f && AudioManager.Instance.NormalizedBeatTime < 0.3f, 2);
             Host.Execute("RightArrow");
             Host.Execute("wait 0.3");
         }
 
-        // 10 for the pickup, 5 for each of the four on-beat moves after it.
-        Assert.Equal(new Vector3(10, 1, 0), PlayerManager.Instance.MainPlayer.transform.position);
-        Assert.Matches(@"^\(Seed: \d+\) Score: 30 $", GameObject.Find("Endless Score").GetComponent<UnityEngine.UI.Text>().text);
+        // A fall in the sixth segment comes back on its checkpoint, and the walk goes on.
+        Host.RunUntil(() => AudioManager.Instance.NormalizedBeatTime >= 0.05f && AudioManager.Instance.NormalizedBeatTime < 0.3f, 2);
+        Host.Execute("UpArrow");
+        Host.Execute("wait 2");
+        Assert.Equal(new Vector3(30, 1, 0), PlayerManager.Instance.MainPlayer.transform.position);
+        Host.RunUntil(() => AudioManager.Instance.NormalizedBeatTime >= 0.05f && AudioManager.Instance.NormalizedBeatTime < 0.3f, 2);
+        Host.Execute("RightArrow");
+        Assert.Equal(new Vector3(31, 1, 0), PlayerManager.Instance.MainPlayer.transform.position);
     }
 
     [Fact]
