@@ -73,6 +73,13 @@ public class LevelSelectTests
 
         Assert.Equal("level-02", GameManager.Instance.ActiveLevelObjectHandler.levelId);
         Assert.EndsWith("menu=none", Host.Status());
+
+        // The song leads through the transition zone back to the songs, which show its best run.
+        FinishActiveLevel();
+        Assert.Equal("2018-08-17-00-03-41-936-designerb", GameManager.Instance.ActiveLevelObjectHandler.levelId);
+        FinishActiveLevel();
+        Assert.EndsWith("menu=FreeLevelSelectMenu", Host.Status());
+        Assert.NotEqual("???", FreeLevelSelectMenu.Instance.bestTime.text);
     }
 
     [Fact]

@@ -84,7 +84,7 @@ public class MenuTests : IDisposable
         Assert.Equal(start, Position());
 
         // Through the transition zone and the hub into level-02.
-        foreach (var levelId in new[] { "tzone", "hub", "level-02" })
+        foreach (var levelId in new[] { "2018-08-17-00-03-41-936-designerb", "hub", "level-02" })
         {
             for (int step = 0; step < 10 && GameManager.Instance.CurrentLevelId != levelId; step++)
             {

@@ -41,7 +41,7 @@ public class PlayerTests
         {
             Step("RightArrow");
         }
-        WaitForLevel("tzone");
+        WaitForLevel("2018-08-17-00-03-41-936-designerb");
     }
 
     static Vector3 Position => PlayerManager.Instance.MainPlayer.transform.position;
@@ -127,7 +127,7 @@ public class PlayerTests
         NewGame();
         FinishLevel01();
 
-        Assert.Equal("tzone", GameManager.Instance.ActiveLevelObjectHandler.levelId);
+        Assert.Equal("2018-08-17-00-03-41-936-designerb", GameManager.Instance.ActiveLevelObjectHandler.levelId);
         var record = SaveDataHandler.GetLevelSaveData("level-01");
         Assert.True(record.wasBeaten);
         Assert.Equal(0, record.totalNumberOfDeaths);
