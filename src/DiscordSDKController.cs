@@ -17,8 +17,8 @@ public class DiscordSDKController : MonoBehaviour {
 
         PlayerManager.OnPlayerAdded -= OnPlayerCountChanged;
         PlayerManager.OnPlayerAdded += OnPlayerCountChanged;
-        PlayerManager.OnPlayerRemoved -= OnPlayerCountChanged;
-        PlayerManager.OnPlayerRemoved += OnPlayerCountChanged;
+        PlayerManager.OnPlayerRemoved -= OnPlayerRemoved;
+        PlayerManager.OnPlayerRemoved += OnPlayerRemoved;
 
         GameManager.OnGameStateChange -= OnGameStateChange;
         GameManager.OnGameStateChange += OnGameStateChange;
@@ -39,7 +39,7 @@ public class DiscordSDKController : MonoBehaviour {
     private void OnDisable() {
         LevelObjectHandler.OnLevelAssembled -= LevelObjectHandler_OnLevelAssembled;
         PlayerManager.OnPlayerAdded -= OnPlayerCountChanged;
-        PlayerManager.OnPlayerRemoved -= OnPlayerCountChanged;
+        PlayerManager.OnPlayerRemoved -= OnPlayerRemoved;
         GameManager.OnGameStateChange -= OnGameStateChange;
 
         // Activity is cleared before the client is disposed, while it can still send.
@@ -95,6 +95,12 @@ public class DiscordSDKController : MonoBehaviour {
     private void OnPlayerCountChanged(PlayerBehavior obj) {
         // The text reads Multiplayer for more than one player and Singleplayer otherwise.
         activity.State = Singleton<PlayerManager>.Instance.PlayerCount > 1 ? "Multiplayer" : "Singleplayer";
+        UpdateActivity();
+    }
+
+    private void OnPlayerRemoved(PlayerBehavior obj) {
+        // The removed player is still counted while PlayerManager's listeners run.
+        activity.State = Singleton<PlayerManager>.Instance.PlayerCount - 1 > 1 ? "Multiplayer" : "Singleplayer";
         UpdateActivity();
     }
 

@@ -87,9 +87,16 @@ public class IntegrationTests : IDisposable
         BootTests.Boot();
         NewGame();
         Host.Wait(0.1f);
-        var activity = (Discord.Activity)UnityEngine.Object.FindObjectOfType<DiscordSDKController>().Get("activity");
+        var discord = UnityEngine.Object.FindObjectOfType<DiscordSDKController>();
+        var activity = (Discord.Activity)discord.Get("activity");
         Assert.Equal("Level: " + LevelDataHandler.GetLevelData("level-01").name, activity.Details);
         Assert.True(activity.Timestamps.Start > 0);
+
+        // A second player makes it Multiplayer until they leave.
+        Host.Execute("chat viewer !join");
+        Assert.Equal("Multiplayer", ((Discord.Activity)discord.Get("activity")).State);
+        Host.Execute("chat viewer !leave");
+        Assert.Equal("Singleplayer", ((Discord.Activity)discord.Get("activity")).State);
     }
 
     [Fact]
