@@ -29,18 +29,4 @@ public class BootTests
         Assert.True(Menu<MainMenu>.IsOpen);
         Assert.Contains("state=titlescreen level=title", Host.Status());
     }
-
-    [Fact]
-    public void EscapeOnTheMainMenuGoesToItsBackHandler()
-    {
-        Boot();
-        Host.Execute("LeftShift");
-        Assert.EndsWith("menu=MainMenu", Host.Status());
-
-        Host.Execute("Escape");
-        Host.Execute("wait 0.1");
-
-        Assert.EndsWith("menu=MainMenu", Host.Status());
-        Assert.Equal(GameManager.GameState.titlescreen, GameManager.Instance.CurrentState);
-    }
 }

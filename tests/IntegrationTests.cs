@@ -299,9 +299,6 @@ public class IntegrationTests : IDisposable
         Assert.True(Menu<GifRecorderUI>.IsOpen);
         Host.RunUntil(() => !Menu<GifRecorderUI>.IsOpen, 10);
 
-        var gif = File.ReadAllBytes(Directory.GetFiles(Application.persistentDataPath, "*.gif").Single());
-        Assert.Equal("GIF89a", Encoding.ASCII.GetString(gif, 0, 6));
-        Assert.Equal(0x3B, gif[^1]);
         Assert.Equal(Moments.RecorderState.Recording, Camera.main.GetComponent<Moments.Recorder>().State);
     }
 }

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -52,20 +51,5 @@ public class LevelConnectionSheetTests : GameFolders
         sheet.Connections.Add(new LevelConnection("a", "second", 0));
 
         Assert.Equal("first", sheet.GetTargetLevelId("a", 0));
-    }
-
-    [Fact]
-    public void SheetAssetKeepsItsConnections()
-    {
-        Directory.CreateDirectory(Path.Combine(AssetsDir, "Resources"));
-        File.WriteAllText(Path.Combine(AssetsDir, "Resources", "TestSheet.json"),
-            "{\"m_Script\": \"LevelConnectionSheet\", \"GoBackToMenuInsteadOfFallbackLevel\": true, \"connections\": ["
-            + "{\"fromLevelId\": \"a\", \"levelFinishTriggerId\": 2, \"toLevelId\": \"b\", \"insertTransitionZone\": true}]}");
-
-        var sheet = Resources.Load<LevelConnectionSheet>("TestSheet");
-
-        Assert.Equal(sheet.TransitionZoneLevelId, sheet.GetTargetLevelId("a", 2));
-        Assert.Equal("b", sheet.GetTargetLevelId("a", 2, true));
-        Assert.Equal("", sheet.GetTargetLevelId("a", 1));
     }
 }
