@@ -28,7 +28,6 @@ public class AudioManager : Singleton<AudioManager>
         /// Beat within the loop, starting at 1.
         /// </summary>
         public int currentBeat;
-        public int currentBar;
         public int maxBeats;
         public int loopCount;
         /// <summary>
@@ -234,7 +233,6 @@ public class AudioManager : Singleton<AudioManager>
         timelineInfo.loopCount = beatIndex / maxBeats;
         timelineInfo.loopedOnce = timelineInfo.loopCount > 0 ? 1 : 0;
         timelineInfo.currentBeat = beatIndex % maxBeats + 1;
-        timelineInfo.currentBar = (timelineInfo.currentBeat - 1) / beatsPerBar + 1;
         timelineInfo.dspClock = (ulong)positionMs * 48;
 
         if (firstBeat)

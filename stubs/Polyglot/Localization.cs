@@ -27,7 +27,6 @@ namespace Polyglot
                     instance = CreateInstance<Localization>();
                 return instance;
             }
-            set { instance = value; }
         }
 
         /// <summary>Kept in PlayerPrefs; every enabled LocalizedText refreshes.</summary>

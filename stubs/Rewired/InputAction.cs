@@ -13,7 +13,6 @@ namespace Rewired
             positiveDescriptiveName = data.positiveDescriptiveName;
             negativeDescriptiveName = data.negativeDescriptiveName;
             type = Enum.Parse<InputActionType>(data.type);
-            behaviorId = data.behavior;
         }
 
         public string descriptiveName { get; }
@@ -22,6 +21,5 @@ namespace Rewired
         public string negativeDescriptiveName { get; }
         public string positiveDescriptiveName { get; }
         public InputActionType type { get; }
-        internal int behaviorId { get; }
     }
 }

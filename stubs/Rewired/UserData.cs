@@ -8,10 +8,7 @@ namespace Rewired
 {
     internal sealed class UserData
     {
-        public List<CategoryData> actionCategories { get; set; } = new List<CategoryData>();
         public List<ActionData> actions { get; set; } = new List<ActionData>();
-        public List<CategoryData> mapCategories { get; set; } = new List<CategoryData>();
-        public List<CategoryData> layouts { get; set; } = new List<CategoryData>();
         public List<InputBehaviorData> inputBehaviors { get; set; } = new List<InputBehaviorData>();
         public List<CustomControllerData> customControllers { get; set; } = new List<CustomControllerData>();
         public List<MapData> keyboardMaps { get; set; } = new List<MapData>();
@@ -25,12 +22,6 @@ namespace Rewired
             var path = Path.Combine(Path.GetDirectoryName(Application.streamingAssetsPath), "Rewired", "UserData.json");
             var options = new JsonSerializerOptions { PropertyNameCaseInsensitive = true };
             return JsonSerializer.Deserialize<UserData>(File.ReadAllText(path), options);
-        }
-
-        internal sealed class CategoryData
-        {
-            public int id { get; set; }
-            public string name { get; set; }
         }
 
         internal sealed class ActionData

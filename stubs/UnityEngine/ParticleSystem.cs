@@ -1,10 +1,9 @@
 // Stand-in for UnityEngine.ParticleSystem
 namespace UnityEngine
 {
-    /// <summary>Counts the particles it emits; draws none.</summary>
+    /// <summary>Draws none of the particles it emits.</summary>
     public sealed class ParticleSystem : UnityEngine.Component
     {
-        public int particleCount { get; private set; }
-        public void Emit(int count) { particleCount += count; }
+        public void Emit(int count) { }
     }
 }

@@ -56,10 +56,9 @@ namespace TwitchLib.Client
             this.channel = channel;
         }
 
-        public void SendMessage(JoinedChannel channel, string message, bool dryRun = false)
+        public void SendMessage(JoinedChannel channel, string message)
         {
-            if (!dryRun)
-                Console.WriteLine("Twitch> " + channel.Channel + ": " + message);
+            Console.WriteLine("Twitch> " + channel.Channel + ": " + message);
         }
 
         /// <summary>Host-facing: a chat line from user in channel, raised as OnMessageReceived on every client connected there.</summary>

@@ -11,14 +11,8 @@ namespace UnityEngine.EventSystems
         // The front one is current; the last enabled goes to the front.
         private static readonly List<EventSystem> enabledSystems = new List<EventSystem>();
 
-        [SerializeField]
-        private GameObject m_FirstSelected;
-        [SerializeField]
-        private bool m_sendNavigationEvents = true;
-
         private GameObject selected;
         private bool selecting;
-        private bool moduleActive;
 
         public static EventSystem current
         {
@@ -33,18 +27,6 @@ namespace UnityEngine.EventSystems
         }
 
         public GameObject currentSelectedGameObject => selected;
-
-        public GameObject firstSelectedGameObject
-        {
-            get => m_FirstSelected;
-            set => m_FirstSelected = value;
-        }
-
-        public bool sendNavigationEvents
-        {
-            get => m_sendNavigationEvents;
-            set => m_sendNavigationEvents = value;
-        }
 
         public bool alreadySelecting => selecting;
 
@@ -95,16 +77,6 @@ namespace UnityEngine.EventSystems
             {
                 return;
             }
-            if (!moduleActive)
-            {
-                moduleActive = true;
-                SetSelectedGameObject(selected != null ? selected : m_FirstSelected);
-            }
-            if (!m_sendNavigationEvents)
-            {
-                return;
-            }
-
             MoveDirection direction = Input.GetKeyDown(KeyCode.LeftArrow) ? MoveDirection.Left
                 : Input.GetKeyDown(KeyCode.RightArrow) ? MoveDirection.Right
                 : Input.GetKeyDown(KeyCode.UpArrow) ? MoveDirection.Up

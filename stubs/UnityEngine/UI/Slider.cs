@@ -15,8 +15,6 @@ namespace UnityEngine.UI
         [SerializeField]
         private float m_MaxValue = 1f;
         [SerializeField]
-        private bool m_WholeNumbers;
-        [SerializeField]
         private float m_Value;
         [SerializeField]
         private Slider.SliderEvent m_OnValueChanged = new Slider.SliderEvent();
@@ -36,28 +34,18 @@ namespace UnityEngine.UI
             set { m_MaxValue = value; Set(m_Value); }
         }
 
-        public bool wholeNumbers
-        {
-            get => m_WholeNumbers;
-            set { m_WholeNumbers = value; Set(m_Value); }
-        }
-
-        /// <summary>A change fires onValueChanged with the clamped (and, for whole numbers, rounded) value.</summary>
+        /// <summary>A change fires onValueChanged with the clamped value.</summary>
         public virtual float value
         {
-            get => m_WholeNumbers ? (float)Math.Round(m_Value) : m_Value;
+            get => m_Value;
             set => Set(value);
         }
 
-        private float StepSize => m_WholeNumbers ? 1f : (m_MaxValue - m_MinValue) * 0.1f;
+        private float StepSize => (m_MaxValue - m_MinValue) * 0.1f;
 
         private void Set(float input)
         {
             float v = input < m_MinValue ? m_MinValue : input > m_MaxValue ? m_MaxValue : input;
-            if (m_WholeNumbers)
-            {
-                v = (float)Math.Round(v);
-            }
             if (v == m_Value)
             {
                 return;

@@ -3,15 +3,8 @@ namespace TwitchLib.Client.Models
 {
     public class ConnectionCredentials
     {
-        public ConnectionCredentials(string twitchUsername, string twitchOAuth, string twitchWebsocketURI = "wss://irc-ws.chat.twitch.tv:443", bool disableUsernameCheck = false)
+        public ConnectionCredentials(string twitchUsername, string twitchOAuth)
         {
-            TwitchUsername = twitchUsername;
-            TwitchOAuth = twitchOAuth;
-            TwitchWebsocketURI = twitchWebsocketURI;
         }
-
-        public string TwitchUsername { get; }
-        public string TwitchOAuth { get; }
-        public string TwitchWebsocketURI { get; }
     }
 }
