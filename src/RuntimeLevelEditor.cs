@@ -1223,6 +1223,8 @@ public class RuntimeLevelEditor : MonoBehaviour
             newData.useStateSystem = oldData.useStateSystem;
             newData.initialState = oldData.initialState;
             newData.levelStates = oldData.levelStates;
+            // Cleared so the music setters below write the track into the new level data.
+            currentMusicDataEntryIndex = -1;
         }
 
         // This must come after the level data is replaced so the new level's music is read.

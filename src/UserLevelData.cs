@@ -20,8 +20,6 @@ public class UserLevelData {
         serializedTimelines = new List<LevelData.SerializedIdNameObject>();
 
         status = level.status;
-        // The cast throws if the "level_index" or "progression" parameter is missing, because a
-        // null nullable is cast to int.
         musicLevelIndex = (int)level.initialMusicParameters.Find(x => x.name == "level_index")?.value;
         musicProgressionIndex = (int)level.initialMusicParameters.Find(x => x.name == "progression")?.value;
 

@@ -74,6 +74,8 @@ public class LevelEditorTests : IDisposable
 
         Assert.Equal(templateBlocks, Blocks);
         Assert.Equal(LevelData.LevelType.UserGenerated, Level.levelData.type);
+        // The new level saves with the music it plays.
+        Assert.True(File.Exists(SaveAs("Fresh")));
     }
 
     [Fact]
