@@ -51,7 +51,7 @@ namespace TwitchLib.Client
             joinedChannels.Clear();
         }
 
-        public void Initialize(ConnectionCredentials credentials, string channel = null, char chatCommandIdentifier = '!', char whisperCommandIdentifier = '!', bool autoReListenOnExceptions = true)
+        public void Initialize(ConnectionCredentials credentials, string channel, char chatCommandIdentifier, char whisperCommandIdentifier, bool autoReListenOnExceptions)
         {
             this.channel = channel;
         }
