@@ -233,14 +233,29 @@ public class CommunityTests : IDisposable
     [Fact]
     public void FeaturedCarouselLeadsWithRecentlyUploadedLevels()
     {
-        Upload("level-02");
+        int level = Upload("level-02");
+        var list = Run(Api.GetPlaylist(Run(Api.CreatePlaylist(new PlaylistDef("Road Trip"))).id));
+        Run(list.AddLevel(level));
         Host.Execute("click Featured Levels");
         Host.Execute("wait 0.5");
 
         Assert.Equal(new[] { "Recently Uploaded Levels" }, Labels("Viewer", "Playlist Name"));
         Assert.Equal(new[] { "Second Steps" }, Labels("PlaylistViewerEntry(Clone)", "Level Name"));
-        Assert.False(Menu<FeaturedLevelsMenu>.Instance.leftTri.interactable);
         Assert.False(Menu<FeaturedLevelsMenu>.Instance.rightTri.interactable);
+
+        // A playlist that holds levels is featured after it; Next goes back, and Play All plays it.
+        Host.Execute("click Previous");
+        Host.Execute("wait 0.5");
+        Assert.Equal(new[] { "Road Trip" }, Labels("Viewer", "Playlist Name"));
+        Assert.False(Menu<FeaturedLevelsMenu>.Instance.leftTri.interactable);
+        Host.Execute("click Next");
+        Host.Execute("wait 0.5");
+        Assert.Equal(new[] { "Recently Uploaded Levels" }, Labels("Viewer", "Playlist Name"));
+        Host.Execute("click Previous");
+        Host.Execute("wait 0.5");
+        Host.Execute("click Play All");
+        Host.Execute("wait 3");
+        Assert.Equal("user-generated-" + level, GameManager.Instance.ActiveLevelObjectHandler.levelId);
     }
 
     [Fact]

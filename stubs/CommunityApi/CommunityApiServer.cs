@@ -147,8 +147,8 @@ public class CommunityApiServer : IDisposable
             case "GET playlists/recent":
                 return Playlists(Enumerable.Reverse(m_Playlists), self);
             case "GET playlists/featured":
-                // Featuring is the service's own choice, made by no request; this stand-in features none.
-                return Playlists(new Playlist[0], self);
+                // Featuring is the service's own choice, made by no request; this stand-in features the playlists that hold levels.
+                return Playlists(m_Playlists.Where(featured => featured.levels.Count > 0), self);
             case "GET playlists/#":
                 playlist = FindPlaylist(ids[0]);
                 JsonObject list = PlaylistJson(playlist, self);
