@@ -135,11 +135,21 @@ public class MenuTests : IDisposable
         Assert.False(Find<Toggle>("Anti Aliasing").isOn);
 
         Host.Execute("click Anti Aliasing");
+        Host.Execute("click Previous Resolution");
         Host.Execute("click Apply");
         Host.Execute("click Yes");
         var saved = File.ReadAllText(Path.Combine(persistent, "PlayerPrefs.json"));
         Assert.Contains("\"antiAliasing\":1", saved);
         Assert.True(Camera.main.GetComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>().profile.antialiasing.enabled);
+
+        // A timed-out change goes back to the confirmed resolution, which a restart keeps.
+        Host.Execute("click Previous Resolution");
+        Host.Execute("click Apply");
+        Assert.Equal(1280, Screen.width);
+        Host.Execute("wait 6");
+        Assert.Equal(1600, Screen.width);
+        BootTests.Boot(persistent);
+        Assert.Equal((1600, 900, true), (Screen.width, Screen.height, Screen.fullScreen));
     }
 
     [Fact]
