@@ -92,86 +92,94 @@ public static class Host
         {
             return true;
         }
-        switch (words[0])
+        // An exception while a command is handled is logged and the host goes on, as the frame loop does.
+        try
         {
-            case "quit":
-                return false;
-            case "wait":
-                Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
-                break;
-            case "hold":
-                Engine.SetHeldKeys(words.Skip(2).Select(word => Enum.Parse<KeyCode>(word, true)).ToArray());
-                Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
-                Engine.SetHeldKeys(new KeyCode[0]);
-                break;
-            case "click":
-                // Menu.Method takes arguments after it; any other name may contain spaces.
-                if (words[1].Contains('.'))
-                {
-                    Click(words[1], words.Skip(2).ToArray());
-                }
-                else
-                {
-                    Click(string.Join(" ", words.Skip(1)));
-                }
-                Engine.Step();
-                break;
-            case "chat":
-                // A chat line from a named user, posted in the chat client's channel.
-                TwitchLib.Client.TwitchClient.PostChatMessage((string)Object.FindObjectOfType<TwitchClient>().Get("channelName"), words[1], string.Join(" ", words.Skip(2)));
-                Engine.Step();
-                break;
-            case "midi":
-                // midi note|off|knob <channel 1-16> <note or knob> [velocity or value, 0..1]
-                var channel = (MidiJack.MidiChannel)(int.Parse(words[2]) - 1);
-                float value = words.Length > 4 ? float.Parse(words[4], CultureInfo.InvariantCulture) : 1f;
-                if (words[1] == "note")
-                {
-                    MidiJack.MidiMaster.InjectNoteOn(channel, int.Parse(words[3]), value);
-                }
-                else if (words[1] == "off")
-                {
-                    MidiJack.MidiMaster.InjectNoteOff(channel, int.Parse(words[3]));
-                }
-                else
-                {
-                    MidiJack.MidiMaster.InjectKnob(channel, int.Parse(words[3]), value);
-                }
-                Engine.Step();
-                break;
-            case "joystick":
-                Joystick(words.Skip(1).ToArray());
-                break;
-            case "swipe":
-                var points = words.Skip(1).Select(word => float.Parse(word, CultureInfo.InvariantCulture)).ToArray();
-                Swipe(new Vector2(points[0], points[1]), new Vector2(points[2], points[3]));
-                break;
-            case "type":
-                // Types into the selected InputField, replacing its text, as a player does after selecting it.
-                var field = EventSystem.current.currentSelectedGameObject?.GetComponent<InputField>();
-                if (field != null)
-                {
-                    field.text = line.Trim().Substring(words[0].Length).Trim();
-                }
-                Engine.Step();
-                break;
-            case "show":
-                if (words.Length == 1)
-                {
-                    Console.WriteLine(Show());
-                }
-                else
-                {
-                    Show(string.Join(" ", words.Skip(1)));
-                }
-                break;
-            case "inspect":
-                Inspect(words[1], words[2], words.Skip(3).ToArray());
-                Engine.Step();
-                break;
-            default:
-                Press(words.Select(word => Enum.Parse<KeyCode>(word, true)).ToArray());
-                break;
+            switch (words[0])
+            {
+                case "quit":
+                    return false;
+                case "wait":
+                    Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+                    break;
+                case "hold":
+                    Engine.SetHeldKeys(words.Skip(2).Select(word => Enum.Parse<KeyCode>(word, true)).ToArray());
+                    Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+                    Engine.SetHeldKeys(new KeyCode[0]);
+                    break;
+                case "click":
+                    // Menu.Method takes arguments after it; any other name may contain spaces.
+                    if (words[1].Contains('.'))
+                    {
+                        Click(words[1], words.Skip(2).ToArray());
+                    }
+                    else
+                    {
+                        Click(string.Join(" ", words.Skip(1)));
+                    }
+                    Engine.Step();
+                    break;
+                case "chat":
+                    // A chat line from a named user, posted in the chat client's channel.
+                    TwitchLib.Client.TwitchClient.PostChatMessage((string)Object.FindObjectOfType<TwitchClient>().Get("channelName"), words[1], string.Join(" ", words.Skip(2)));
+                    Engine.Step();
+                    break;
+                case "midi":
+                    // midi note|off|knob <channel 1-16> <note or knob> [velocity or value, 0..1]
+                    var channel = (MidiJack.MidiChannel)(int.Parse(words[2]) - 1);
+                    float value = words.Length > 4 ? float.Parse(words[4], CultureInfo.InvariantCulture) : 1f;
+                    if (words[1] == "note")
+                    {
+                        MidiJack.MidiMaster.InjectNoteOn(channel, int.Parse(words[3]), value);
+                    }
+                    else if (words[1] == "off")
+                    {
+                        MidiJack.MidiMaster.InjectNoteOff(channel, int.Parse(words[3]));
+                    }
+                    else
+                    {
+                        MidiJack.MidiMaster.InjectKnob(channel, int.Parse(words[3]), value);
+                    }
+                    Engine.Step();
+                    break;
+                case "joystick":
+                    Joystick(words.Skip(1).ToArray());
+                    break;
+                case "swipe":
+                    var points = words.Skip(1).Select(word => float.Parse(word, CultureInfo.InvariantCulture)).ToArray();
+                    Swipe(new Vector2(points[0], points[1]), new Vector2(points[2], points[3]));
+                    break;
+                case "type":
+                    // Types into the selected InputField, replacing its text, as a player does after selecting it.
+                    var field = EventSystem.current.currentSelectedGameObject?.GetComponent<InputField>();
+                    if (field != null)
+                    {
+                        field.text = line.Trim().Substring(words[0].Length).Trim();
+                    }
+                    Engine.Step();
+                    break;
+                case "show":
+                    if (words.Length == 1)
+                    {
+                        Console.WriteLine(Show());
+                    }
+                    else
+                    {
+                        Show(string.Join(" ", words.Skip(1)));
+                    }
+                    break;
+                case "inspect":
+                    Inspect(words[1], words[2], words.Skip(3).ToArray());
+                    Engine.Step();
+                    break;
+                default:
+                    Press(words.Select(word => Enum.Parse<KeyCode>(word, true)).ToArray());
+                    break;
+            }
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
         }
         return true;
     }
