@@ -76,9 +76,10 @@ namespace UnityEngine
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
-            Current().width = width;
-            Current().height = height;
-            Current().fullScreen = fullscreen;
+            Settings settings = Current();
+            settings.width = width;
+            settings.height = height;
+            settings.fullScreen = fullscreen;
             Save();
         }
     }
