@@ -9,17 +9,24 @@ using Sirenix.OdinInspector;
 
 namespace Vectronom.API {
 	/// <summary>
-	/// Accepts the server certificate only when a full X509 chain can be built for it; any parse or
-	/// build error counts as rejection.
+	/// Accepts the server certificate only when a full X509 chain can be built for it and it names
+	/// the API root's host; any parse or build error counts as rejection.
 	/// </summary>
 	internal class VectronomCertHandler : CertificateHandler
 	{
+		private readonly string m_host;
+
+		public VectronomCertHandler(string host)
+		{
+			m_host = host;
+		}
+
 		protected override bool ValidateCertificate(byte[] certificateData)
 		{
 			try {
 				var certificate = new X509Certificate2(certificateData);
 				var chain = new X509Chain();
-				return chain.Build(certificate);
+				return chain.Build(certificate) && certificate.MatchesHostname(m_host);
 			} catch (Exception) {
 				return false;
 			}
@@ -67,7 +74,7 @@ namespace Vectronom.API {
 		public APIState(string root)
 		{
 			m_root = root;
-			m_certHandler = new VectronomCertHandler();
+			m_certHandler = new VectronomCertHandler(new Uri(root).IdnHost);
 		}
 
 		internal async Task<ResponseT> Get<ResponseT>(string endpoint) where ResponseT : IAPIObject
