@@ -135,6 +135,18 @@ public class CommunityTests : IDisposable
     }
 
     [Fact]
+    public void SignsInWithABackendAssignedAfterAwakeFoundNone()
+    {
+        var manager = new GameObject("APIManager").AddComponent<APIManager>();
+        manager.Root = server.Root;
+        manager.enabled = false;
+        manager.Backend = new SignInBackend();
+        manager.enabled = true;
+
+        Assert.Equal(((SignInBackend)manager.Backend).Nick, Run(manager.API).Self.nick);
+    }
+
+    [Fact]
     public void BrowsesRecentLevelsListsAndOwnLevels()
     {
         int level = Upload("level-02");

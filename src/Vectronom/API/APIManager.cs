@@ -72,9 +72,9 @@ namespace Vectronom.API {
 
 		void OnEnable()
 		{
-			// Retries setup on each enable while no backend is assigned, for example after one is
-			// set at runtime.
-			if (Backend == null)
+			// Retries setup on each enable while no API state exists, for example after a backend
+			// is set at runtime.
+			if (m_API == null)
 				Awake();
 			GameplayFlag.OnSet -= GamePlayFlag_OnSet;
 			GameplayFlag.OnSet += GamePlayFlag_OnSet;
