@@ -160,7 +160,7 @@ public class SessionTracker : Singleton<SessionTracker>
         request = request + "?Platform=" + platform;
         request = request + "&GameVersion=" + gameVersion;
 
-        UnityWebRequest www = UnityWebRequest.Get(request);
+        using UnityWebRequest www = UnityWebRequest.Get(request);
         yield return www.SendWebRequest();
 
         if (www.isNetworkError || www.isHttpError)
@@ -195,7 +195,7 @@ public class SessionTracker : Singleton<SessionTracker>
         request = request + "&PlayerPosZ=" + Singleton<GameManager>.instance.MainPlayerRef.transform.position.z.ToString();
         request = request + "&EventType=" + eventType;
 
-        UnityWebRequest www = UnityWebRequest.Get(request);
+        using UnityWebRequest www = UnityWebRequest.Get(request);
         yield return www.SendWebRequest();
 
         if (www.isNetworkError || www.isHttpError)        
@@ -208,7 +208,7 @@ public class SessionTracker : Singleton<SessionTracker>
     {
         string req = $"{getHighscoreUrl}?levelid={targetLevelId}";
 
-        UnityWebRequest www = UnityWebRequest.Get(req);
+        using UnityWebRequest www = UnityWebRequest.Get(req);
         yield return www.SendWebRequest();
 
         if (www.isNetworkError || www.isHttpError)        

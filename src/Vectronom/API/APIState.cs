@@ -58,7 +58,7 @@ namespace Vectronom.API {
 
 				// Uses the raw-request overload so the Set-Cookie header can be read; the cookie
 				// is stored only after the body parses into a User.
-				var response = await Put("auth", new AuthDef(userdef, account));
+				using var response = await Put("auth", new AuthDef(userdef, account));
 				this.Self = JsonUtility.FromJson<User>(response.downloadHandler.text);
 				this.Self.API = this;
 				m_cookie = response.GetResponseHeader("Set-Cookie");
@@ -79,7 +79,7 @@ namespace Vectronom.API {
 
 		internal async Task<ResponseT> Get<ResponseT>(string endpoint) where ResponseT : IAPIObject
 		{
-			var request = UnityWebRequest.Get(m_root + endpoint);
+			using var request = UnityWebRequest.Get(m_root + endpoint);
 			request.certificateHandler = m_certHandler;
 			// Without this, disposing one request would dispose the shared handler that later
 			// requests still use.
@@ -105,7 +105,7 @@ namespace Vectronom.API {
 			// Fix null string type deserialization
 			serialized.Replace("\"\"", null);
 
-			var request = UnityWebRequest.Put(m_root + endpoint, serialized);
+			using var request = UnityWebRequest.Put(m_root + endpoint, serialized);
 			request.certificateHandler = m_certHandler;
 			request.disposeCertificateHandlerOnDispose = false;
 			request.SetRequestHeader("Content-Type", "application/json");
@@ -123,8 +123,8 @@ namespace Vectronom.API {
 		}
 
 		/// <summary>
-		/// Returns the request itself so headers such as Set-Cookie can be read; no Cookie header
-		/// is sent here because this call is the one that obtains it.
+		/// Returns the request itself so headers such as Set-Cookie can be read, and the caller
+		/// disposes it; no Cookie header is sent here because this call is the one that obtains it.
 		/// </summary>
 		internal async Task<UnityWebRequest> Put<RequestT>(string endpoint, RequestT data)
 		{
@@ -141,7 +141,11 @@ namespace Vectronom.API {
 			await request.SendWebRequest();
 
 			if (request.isNetworkError || request.isHttpError)
-				throw new Exception(request.error);
+			{
+				string error = request.error;
+				request.Dispose();
+				throw new Exception(error);
+			}
 
 			return request;
 		}

@@ -15,7 +15,7 @@ namespace UnityEngine.Networking
     /// Real HTTP over one shared HttpClient. The call runs off the main thread; its results are set and the
     /// operation completed on the SynchronizationContext that was current at SendWebRequest (the engine's frame loop).
     /// </summary>
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpRequestOptionsKey<UnityWebRequest> s_RequestKey = new HttpRequestOptionsKey<UnityWebRequest>("UnityWebRequest");
         static readonly HttpClient s_Client = CreateClient();
@@ -47,6 +47,9 @@ namespace UnityEngine.Networking
         public string GetResponseHeader(string name) { return m_ResponseHeaders.TryGetValue(name, out string value) ? value : null; }
 
         public void SetRequestHeader(string name, string value) { m_Headers[name] = value; }
+
+        /// <summary>Lets go of the response body; a disposed request is not read again.</summary>
+        public void Dispose() { downloadHandler = null; }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
