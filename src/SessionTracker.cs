@@ -187,12 +187,12 @@ public class SessionTracker : Singleton<SessionTracker>
         string request = logEventUrl;
         request = request + "?SessionID=" + sessionID;
         // Local time with milliseconds, not UTC.
-        request = request + "&Timestamp=" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff");
-        request = request + "&LevelID=" + levelId;
+        request = request + "&Timestamp=" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff", System.Globalization.CultureInfo.InvariantCulture);
+        request = request + "&LevelID=" + System.Uri.EscapeDataString(levelId ?? "");
         // Needs MainPlayerRef to exist when the event fires.
-        request = request + "&PlayerPosX=" + Singleton<GameManager>.instance.MainPlayerRef.transform.position.x.ToString();
-        request = request + "&PlayerPosY=" + Singleton<GameManager>.instance.MainPlayerRef.transform.position.y.ToString();
-        request = request + "&PlayerPosZ=" + Singleton<GameManager>.instance.MainPlayerRef.transform.position.z.ToString();
+        request = request + "&PlayerPosX=" + Singleton<GameManager>.instance.MainPlayerRef.transform.position.x.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        request = request + "&PlayerPosY=" + Singleton<GameManager>.instance.MainPlayerRef.transform.position.y.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        request = request + "&PlayerPosZ=" + Singleton<GameManager>.instance.MainPlayerRef.transform.position.z.ToString(System.Globalization.CultureInfo.InvariantCulture);
         request = request + "&EventType=" + eventType;
 
         using UnityWebRequest www = UnityWebRequest.Get(request);
