@@ -1580,8 +1580,8 @@ public class GameManager : Singleton<GameManager>
 		if (!loadedLevelsDict.ContainsKey(targetLevelId))
 			loadedLevelsDict.Add(targetLevelId, levelObjectHandler);
 		levelFiller.name = "Level_" + targetLevelId;
-		createLevelCoroutine = null;
 		yield return null;
+		createLevelCoroutine = null;
 	}
 
 	IEnumerator DeleteLevelCoroutine(string levelId)

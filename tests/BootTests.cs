@@ -29,4 +29,18 @@ public class BootTests
         Assert.True(Menu<MainMenu>.IsOpen);
         Assert.Contains("state=titlescreen level=title", Host.Status());
     }
+
+    [Fact]
+    public void ALevelScheduledForPreloadingIsBuiltBehindTheTitle()
+    {
+        Boot();
+        Host.Wait(1);
+
+        // Not on the connection sheet, so the boot did not build it; as a community level is preloaded.
+        GameManager.Instance.SchedulePreloading("markers");
+        Host.Wait(1);
+
+        Assert.False(GameManager.Instance.IsCreatingLevel);
+        Assert.Contains(Resources.FindObjectsOfTypeAll<LevelObjectHandler>(), h => h.name == "Level_markers");
+    }
 }
