@@ -283,15 +283,15 @@ public class LevelData : GenericJsonClass<LevelData, UnityFileStorage>, ISeriali
 	}
 
     /// <summary>
-    /// Starts at 1 and returns one past the highest id seen that is above 1. Ids 0 and 1 both give
-    /// 1.
+    /// Starts at 1 and returns one past the highest id seen that is 1 or above, so id 0 alone gives
+    /// 1 and ids 0 and 1 give 2.
     /// </summary>
     public int GetNewTimelineIndex()
     {
         int result = 1;
         foreach (SerializedIdNameObject item in serializedTimelines)
         {
-            if (item.id > result)
+            if (item.id >= result)
             {
                 result = item.id + 1;
             }
@@ -310,8 +310,10 @@ public class LevelData : GenericJsonClass<LevelData, UnityFileStorage>, ISeriali
 
 	/// <summary>
 	/// Lists with simple values are copied item by item. serializedTimelines, levelStates,
-	/// nonLoopingTimelines and progression are assigned by reference, so the copy shares them with
-	/// source. id, author and objects are not copied.
+	/// nonLoopingTimelines, progression and cameraBackgroundSettings are assigned by reference, so the
+	/// copy shares them with source. id, author, lastModifiedBy, the dates, version, scenePath and the
+	/// objects (with the anchorPoint and initiallyDisabledTimelines written along with them) are not
+	/// copied.
 	/// </summary>
 	public void CopyFrom(LevelData source)
 	{
@@ -329,6 +331,7 @@ public class LevelData : GenericJsonClass<LevelData, UnityFileStorage>, ISeriali
         stepFrameOnBeatMarker = source.stepFrameOnBeatMarker;
         colorSchemeIndex = source.colorSchemeIndex;
         basePaletteName = source.basePaletteName;
+        darkPaletteName = source.darkPaletteName;
         preserveBasePalette = source.preserveBasePalette;
 		splitAngle = source.splitAngle;
         splitPalettes.Clear();
@@ -336,8 +339,12 @@ public class LevelData : GenericJsonClass<LevelData, UnityFileStorage>, ISeriali
         {
             splitPalettes.Add(new SerializedParameter(item.name, item.value));
         }
+        colorSplitInfo = source.colorSplitInfo;
 		overrideCameraSize = source.overrideCameraSize;
 		startCameraSize = source.startCameraSize;
+        cameraPlayerWeight = source.cameraPlayerWeight;
+        overrideGlobalBackgroundSettings = source.overrideGlobalBackgroundSettings;
+        cameraBackgroundSettings = source.cameraBackgroundSettings;
         overrideLightSetup = source.overrideLightSetup;
         lightSetup = new LightSetup(source.lightSetup);
 		numberOfPickups = source.numberOfPickups;
@@ -359,6 +366,7 @@ public class LevelData : GenericJsonClass<LevelData, UnityFileStorage>, ISeriali
         newLevelExitId = source.newLevelExitId;
         nonLoopingTimelines = source.nonLoopingTimelines;
         progression = source.progression;
+        timelineLength = source.timelineLength;
 	}
 
 	public bool HasSerializedLevelData()
@@ -906,9 +914,10 @@ public class LevelData : GenericJsonClass<LevelData, UnityFileStorage>, ISeriali
                     {
                         continue;
                     }
-                    // This returns after the first eligible outgoing connection, whatever its
-                    // result, so later branches are not searched.
-                    return (LevelDataHandler.GetLevelData(outgoingConnection.ToLevelId)).ConnectsToLevelRecursive(targetSceneId, ref alreadyVisitedScenes);
+                    if ((LevelDataHandler.GetLevelData(outgoingConnection.ToLevelId)).ConnectsToLevelRecursive(targetSceneId, ref alreadyVisitedScenes))
+                    {
+                        return true;
+                    }
                 }
             }
         }
@@ -922,7 +931,10 @@ public class LevelData : GenericJsonClass<LevelData, UnityFileStorage>, ISeriali
                     {
                         continue;
                     }
-                    return (LevelDataHandler.GetLevelData(connectedLevels[i])).ConnectsToLevelRecursive(targetSceneId, ref alreadyVisitedScenes);
+                    if ((LevelDataHandler.GetLevelData(connectedLevels[i])).ConnectsToLevelRecursive(targetSceneId, ref alreadyVisitedScenes))
+                    {
+                        return true;
+                    }
                 }
             }
         }

@@ -52,4 +52,24 @@ public class LevelConnectionSheetTests : GameFolders
 
         Assert.Equal("first", sheet.GetTargetLevelId("a", 0));
     }
+
+    [Fact]
+    public void AHubFindsItsPortalToALevelBehindTheLaterOfTwoExits()
+    {
+        BootTests.Boot();
+        var hub = new LevelData { id = "h", type = LevelData.LevelType.hub };
+        hub.serializedLevelObjects.Add(new LevelData.SerializedLevelObject(4, 0, 0, new Vector3(5, 0, 3), "0"));
+        var sheet = ScriptableObject.CreateInstance<LevelConnectionSheet>();
+        sheet.Connections.Add(new LevelConnection("h", "a", 0));
+        sheet.Connections.Add(new LevelConnection("a", "b", 0));
+        sheet.Connections.Add(new LevelConnection("a", "c", 1));
+        foreach (var level in new[] { hub, Level("a"), Level("b"), Level("c") })
+        {
+            LevelDataHandler.LevelDataDict.Add(level.id, level);
+        }
+        GameManager.Instance.CurrentUserLevelConnectionSheet = sheet;
+
+        // Coming back from c, the hub is placed on the portal that leads there through a.
+        Assert.Equal(new Vector3(5, 0, 3), GameManager.Instance.GetSceneAnchorPosition("c", "h"));
+    }
 }
