@@ -29,7 +29,7 @@ public static class LevelDataHandler {
     static string[] levelIds;
     /// <summary>
     /// Cached on first read and not rebuilt when the dictionary changes, so ids or labels added
-    /// later are missing until these are reset.
+    /// later are missing until RefreshAll resets these.
     /// </summary>
     static string[] levelLabels;
     #endregion
@@ -58,8 +58,10 @@ public static class LevelDataHandler {
     public static string[] LevelIds {
         get {
             if( levelIds == null ) {
-                levelIds = new string[LevelDataDict.Count];
-                LevelDataDict.Keys.CopyTo(levelIds, 0);
+                lock (LevelDataDict) {
+                    levelIds = new string[LevelDataDict.Count];
+                    LevelDataDict.Keys.CopyTo(levelIds, 0);
+                }
             }
             return levelIds;
         }
@@ -90,11 +92,13 @@ public static class LevelDataHandler {
 
     #region Methods
     /// <summary>
-    /// Clears the level cache, but the cached id and label arrays stay as they were.
+    /// Clears the level cache and the cached id and label arrays.
     /// </summary>
     public static void RefreshAll() {
         m_levelDataDict = null;
         m_currentLevelData = null;
+        levelIds = null;
+        levelLabels = null;
     }
 
     /// <summary>
@@ -116,9 +120,11 @@ public static class LevelDataHandler {
     /// </summary>
     public static List<LevelData> GetLevelDataByType(LevelData.LevelType type) {
         var list = new List<LevelData>();
-        foreach (var keyval in LevelDataDict) {
-            if (keyval.Value.type == type) {
-                list.Add(keyval.Value);
+        lock (LevelDataDict) {
+            foreach (var keyval in LevelDataDict) {
+                if (keyval.Value.type == type) {
+                    list.Add(keyval.Value);
+                }
             }
         }
         return list;
@@ -133,8 +139,10 @@ public static class LevelDataHandler {
         if (string.IsNullOrEmpty(levelId))
             return null;
         LevelData levelData;
-        if (LevelDataDict.TryGetValue(levelId, out levelData)) {
-            return levelData;
+        lock (LevelDataDict) {
+            if (LevelDataDict.TryGetValue(levelId, out levelData)) {
+                return levelData;
+            }
         }
 
         // Not in the cache, so the file named after the id is read; for example, id "a" gives
@@ -193,8 +201,10 @@ public static class LevelDataHandler {
     /// own id.
     /// </summary>
     public static void RemoveLevelData(LevelData levelData) {
-        if (LevelDataDict.ContainsValue(levelData)) {
-            LevelDataDict.Remove(levelData.id);
+        lock (LevelDataDict) {
+            if (LevelDataDict.ContainsValue(levelData)) {
+                LevelDataDict.Remove(levelData.id);
+            }
         }
     }
 
@@ -219,16 +229,19 @@ public static class LevelDataHandler {
 
         Debug.LogFormat("Started loading files at path: {0}", path);
 
-        // A missing or empty folder returns null and leaves AllDataLoaded false, so Preloader
-        // waits forever.
+        // A missing or empty folder returns null. It still ends the load, so Preloader goes on.
         if (!Directory.Exists(path)) {
             Debug.LogWarningFormat("Directory {0} does not exist. No data to be loaded.", path);
+            AllDataLoaded = true;
+            OnAllLevelDataLoaded?.Invoke();
             return null;
         }
 
         var files = Directory.GetFiles(path, string.Concat("*.", GenericJsonClass<LevelData, UnityFileStorage>.FileExtension), SearchOption.AllDirectories);
 
         if (files.Length == 0) {
+            AllDataLoaded = true;
+            OnAllLevelDataLoaded?.Invoke();
             return null;
         }
 
@@ -240,28 +253,33 @@ public static class LevelDataHandler {
             // the file name rather than the file contents.
             if (userGenerated) {
                 var levelDef = GenericJsonClass<Vectronom.API.Schema.LevelDef, UnityFileStorage>.Load(fileInfo);
+                if (levelDef == null)
+                    continue;
                 data = new LevelData(new Vectronom.API.Schema.Level(levelDef));
                 data.id = Path.GetFileNameWithoutExtension(fileInfo);
             } else {
                 data = GenericJsonClass<LevelData, UnityFileStorage>.Load(fileInfo);
             }
+            // A file that is not a level is skipped, so the rest still load.
+            if (data == null)
+                continue;
 
             list.Add(data);  
 
             // The first file loaded with a given id wins; later duplicates are still returned in
             // the array but are not cached.
-            if (!LevelDataDict.ContainsKey(data.id)) {
-                lock (LevelDataDict) {
-                    LevelDataDict.Add(data.id, data);
-                }
-
+            bool added;
+            lock (LevelDataDict) {
+                added = LevelDataDict.TryAdd(data.id, data);
+            }
+            if (added) {
                 OnLevelDataLoaded?.Invoke(data);
             }
         }
 
         // Listeners run on the loading thread when this is started from LoadAllLevelDataInThread.
-        OnAllLevelDataLoaded?.Invoke();
         AllDataLoaded = true;
+        OnAllLevelDataLoaded?.Invoke();
 
         Debug.LogFormat("Finished loading files at path: {0}", path);
 
@@ -280,17 +298,21 @@ public static class LevelDataHandler {
         }
 
         // If we could not find the level data with the index, check already-loaded levels
-        foreach (var keyval in LevelDataDict) {
-            if (keyval.Value.scenePath == _scene.path) {
-                return keyval.Value;
+        lock (LevelDataDict) {
+            foreach (var keyval in LevelDataDict) {
+                if (keyval.Value.scenePath == _scene.path) {
+                    return keyval.Value;
+                }
             }
         }
 
         // If we could not find the level data by scene path, check all levels
         LoadAllLevelData();
-        foreach (var keyval in LevelDataDict) {
-            if (keyval.Value.scenePath == _scene.path) {
-                return keyval.Value;
+        lock (LevelDataDict) {
+            foreach (var keyval in LevelDataDict) {
+                if (keyval.Value.scenePath == _scene.path) {
+                    return keyval.Value;
+                }
             }
         }
 

@@ -16,7 +16,8 @@ public class LevelFileTests : GameFolders
         var level = new LevelData { name = "Renamed" };
         level.Save(LevelFile("file-name-is-not-the-id"));
         using var loaded = new ManualResetEventSlim();
-        Action onLoaded = () => loaded.Set();
+        string[] labels = null;
+        Action onLoaded = () => { labels = LevelDataHandler.LevelLabels; loaded.Set(); };
         LevelDataHandler.OnAllLevelDataLoaded += onLoaded;
         try
         {
@@ -30,5 +31,22 @@ public class LevelFileTests : GameFolders
         }
 
         Assert.Equal("Renamed", LevelDataHandler.GetLevelData(level.id).name);
+        // A listener of the event finds the load finished.
+        Assert.Equal(new[] { "Renamed" }, labels);
+    }
+
+    [Fact]
+    public void LoadingFinishesWithoutTheFolderAndPastAFileThatIsNoLevel()
+    {
+        LevelDataHandler.LoadAllLevelData();
+        Assert.True(LevelDataHandler.AllDataLoaded);
+
+        var level = new LevelData { name = "Readable" };
+        level.Save(LevelFile("readable"));
+        File.WriteAllText(LevelFile("broken"), "not a level");
+        LevelDataHandler.LoadAllLevelData();
+
+        Assert.True(LevelDataHandler.AllDataLoaded);
+        Assert.True(LevelDataHandler.LevelDataDict.ContainsKey(level.id));
     }
 }
