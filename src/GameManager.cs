@@ -755,13 +755,14 @@ public class GameManager : Singleton<GameManager>
 	}
 
 	/// <summary>
-	/// If the level is not cached yet, opening is deferred until it assembles.
+	/// If the level is not cached yet, or a level load is still running, opening is deferred until
+	/// it assembles.
 	/// </summary>
 	public void OpenLevelEditor(string levelId = "", bool createNewLevelData = true)
 	{
 		LevelObjectHandler handler = null;
 
-		if (loadedLevelsDict.TryGetValue(levelId, out handler))
+		if (!IsLoadingLevel && loadedLevelsDict.TryGetValue(levelId, out handler))
 		{
 			OpenLevelEditorInternal(levelId, createNewLevelData);
 		}
