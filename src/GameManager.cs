@@ -755,13 +755,14 @@ public class GameManager : Singleton<GameManager>
 	}
 
 	/// <summary>
-	/// If the level is not cached yet, opening is deferred until it assembles.
+	/// If the level is not cached yet, or a level load is still running, opening is deferred until
+	/// it assembles.
 	/// </summary>
 	public void OpenLevelEditor(string levelId = "", bool createNewLevelData = true)
 	{
 		LevelObjectHandler handler = null;
 
-		if (loadedLevelsDict.TryGetValue(levelId, out handler))
+		if (!IsLoadingLevel && loadedLevelsDict.TryGetValue(levelId, out handler))
 		{
 			OpenLevelEditorInternal(levelId, createNewLevelData);
 		}
@@ -1580,8 +1581,8 @@ public class GameManager : Singleton<GameManager>
 		if (!loadedLevelsDict.ContainsKey(targetLevelId))
 			loadedLevelsDict.Add(targetLevelId, levelObjectHandler);
 		levelFiller.name = "Level_" + targetLevelId;
-		createLevelCoroutine = null;
 		yield return null;
+		createLevelCoroutine = null;
 	}
 
 	IEnumerator DeleteLevelCoroutine(string levelId)
