@@ -80,7 +80,7 @@ public class CircleSplitLevelObject : OnRhythmPeriodic, ISerializableLevelObject
 		// drop the shape registered below.
 		if (fadeOutCoroutine != null)
 		{
-			StopCoroutine(fadeOutCoroutine);
+			PaletteBehaviour.Instance.StopCoroutine(fadeOutCoroutine);
 			if (PaletteBehaviour.Instance.splitShapes.Contains(shape))
 				PaletteBehaviour.Instance.splitShapes.Remove(shape);
 		}
