@@ -28,8 +28,8 @@ public class CircleSplitLevelObject : OnRhythmPeriodic, ISerializableLevelObject
 	[SerializeField]
 	protected PaletteBehaviour.SplitShape shape = new PaletteBehaviour.SplitShape();
 	/// <summary>
-	/// Captured in Awake so every re-enable restarts from the radius the level was built with, even
-	/// after FadeOut set it to 0.
+	/// Captured in Awake and SetData so every re-enable restarts from the radius the level was built
+	/// with, even after FadeOut set it to 0.
 	/// </summary>
 	protected float initialRadiusFromLevelData = 0;
 
@@ -148,8 +148,13 @@ public class CircleSplitLevelObject : OnRhythmPeriodic, ISerializableLevelObject
 		var splitData = data.Split('|');
 		if (splitData.Length == 3)
 		{
-			// Only the palette and phase offset are read back; the middle radius field is skipped.
 			PaletteName = splitData[0];
+			if (!float.TryParse(splitData[1], out radius))
+			{
+				Debug.LogError("Could not parse radius from levelData");
+				return;
+			}
+			initialRadiusFromLevelData = radius;
 			if (!float.TryParse(splitData[2], out phaseOffset))
 			{
 				Debug.LogError("Could not parse phase offset from levelData");
