@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using Sirenix.OdinInspector;
 using UnityEngine;
 
@@ -141,7 +142,7 @@ public class CircleSplitLevelObject : OnRhythmPeriodic, ISerializableLevelObject
 	public string GetData()
 	{
 		// Format is "palette|radius|phaseOffset", e.g. "Red|2.5|0.25".
-		return shape.paletteName + "|" + radius + "|" + phaseOffset;
+		return shape.paletteName + "|" + radius.ToString(CultureInfo.InvariantCulture) + "|" + phaseOffset.ToString(CultureInfo.InvariantCulture);
 	}
 	public void SetData(string data)
 	{
@@ -149,13 +150,13 @@ public class CircleSplitLevelObject : OnRhythmPeriodic, ISerializableLevelObject
 		if (splitData.Length == 3)
 		{
 			PaletteName = splitData[0];
-			if (!float.TryParse(splitData[1], out radius))
+			if (!float.TryParse(splitData[1], NumberStyles.Float, CultureInfo.InvariantCulture, out radius))
 			{
 				Debug.LogError("Could not parse radius from levelData");
 				return;
 			}
 			initialRadiusFromLevelData = radius;
-			if (!float.TryParse(splitData[2], out phaseOffset))
+			if (!float.TryParse(splitData[2], NumberStyles.Float, CultureInfo.InvariantCulture, out phaseOffset))
 			{
 				Debug.LogError("Could not parse phase offset from levelData");
 				return;

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using IsometricEpilepsy.SerializedData;
 
@@ -33,15 +34,15 @@ public class SimpleUILabelTrigger : MonoBehaviour, ITriggerable, ISerializableLe
 
         // float.Parse throws on a bad number, and fewer than four parts throws on the index.
         positionOffset = new Vector3(){
-            x = float.Parse(parts[1]),
-            y = float.Parse(parts[2]),
-            z = float.Parse(parts[3])
+            x = float.Parse(parts[1], CultureInfo.InvariantCulture),
+            y = float.Parse(parts[2], CultureInfo.InvariantCulture),
+            z = float.Parse(parts[3], CultureInfo.InvariantCulture)
         };
     }
 
     public string GetData()
     {
         // A '|' inside the text would shift the parts on reload.
-        return text + "|" + positionOffset.x + "|" + positionOffset.y + "|" + positionOffset.z;
+        return text + "|" + positionOffset.x.ToString(CultureInfo.InvariantCulture) + "|" + positionOffset.y.ToString(CultureInfo.InvariantCulture) + "|" + positionOffset.z.ToString(CultureInfo.InvariantCulture);
     }
 }

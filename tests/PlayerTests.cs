@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -168,6 +169,26 @@ public class PlayerTests
         Assert.Equal("title", GameManager.Instance.CurrentLevelId);
         Assert.True(Menu<MainMenu>.IsOpen);
         Assert.False(Menu<CreditsMenu>.IsOpen);
+    }
+
+    [Fact]
+    public void ALabelsOffsetReadsTheSameWhereTheDecimalSeparatorIsAComma()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            BootTests.Boot(beforeBoot: () => LevelDataHandler.GetLevelData("finale").serializedLevelObjects.Find(o => o.typeId == 29).data = "The end is near|0|1.5|0");
+            GameManager.Instance.ContinueGame("finale");
+            WaitForLevel("finale");
+            Step("RightArrow");
+
+            Assert.Equal(new Vector3(0, 1.5f, 0), UnityEngine.Object.FindObjectOfType<StatsLabelSingle>().positionOffset);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
