@@ -15,9 +15,6 @@ public class IntroTextLevelObject : MonoBehaviour, ISerializableLevelObject
 		i = 0;
 		AudioManager.OnBeat.AddListener(AudioManager_OnBeat);
 		text.Key = localizationIds[i];
-		// Deactivates itself right after enabling, which also removes the beat listener in
-		// OnDisable.
-		gameObject.SetActive(false);
 	}
 
 	private void OnDisable()
