@@ -297,7 +297,8 @@ public class PaletteBehaviour : Singleton<PaletteBehaviour> {
             // own base palette.
             targetBasePalette = Palette.GetPalette(LastPortalPaletteName);
             Debug.LogFormat("Preserving portal palette: {0}", targetBasePalette);
-        } else if (targetBasePalette == null) {
+        }
+        if (targetBasePalette == null) {
             Debug.LogWarning("No targetBasePalette found");
             return;
         }

@@ -138,6 +138,21 @@ public class PlayerTests
     }
 
     [Fact]
+    public void ALevelKeepingThePortalsPaletteLoadsBeforeAnyPortalWasCrossed()
+    {
+        BootTests.Boot(beforeBoot: () =>
+        {
+            LevelDataHandler.GetLevelData("level-01").splitPalettes.Add(new LevelData.SerializedParameter("Dusk", 0));
+            LevelDataHandler.GetLevelData("2018-08-17-00-03-41-936-designerb").preserveBasePalette = true;
+        });
+        Host.Execute("click MainMenu.OnNewGamePressed");
+        WaitForLevel("level-01");
+        FinishLevel01();
+
+        Assert.Equal("2018-08-17-00-03-41-936-designerb", GameManager.Instance.ActiveLevelObjectHandler.levelId);
+    }
+
+    [Fact]
     public void TheTransitionZoneLabelShowsTheFinishedLevelsTimeAndDeaths()
     {
         NewGame();
