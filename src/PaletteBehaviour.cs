@@ -460,6 +460,13 @@ public class PaletteBehaviour : Singleton<PaletteBehaviour> {
             if (currentLevelData == null) {
                 return;
             }
+            if (basePalette == null) {
+                basePalette = Palette.GetPalette(currentLevelData.basePaletteName);
+
+                if (basePalette == null) {
+                    return;
+                }
+            }
 
             if (currentLevelData.darkPaletteName == basePalette.name) {
                 //KLUDGE: HERE BE DRAGONS
