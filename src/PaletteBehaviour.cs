@@ -212,7 +212,7 @@ public class PaletteBehaviour : Singleton<PaletteBehaviour> {
         }
         else {
             //New splitline color system (mainly level transition)
-            for (int i = 0; i < currentLevelData.splitPalettes.Count; i++) {
+            for (int i = 0; currentLevelData != null && i < currentLevelData.splitPalettes.Count; i++) {
                 Palette p = Palette.GetPalette(currentLevelData.splitPalettes[i].name);
                 if (p) {
                     p.OnFirstBeat(timelineInfo);
@@ -244,7 +244,7 @@ public class PaletteBehaviour : Singleton<PaletteBehaviour> {
         }
 
         //New splitline color system (mainly level transition)
-        for (int i = 0; i < currentLevelData.splitPalettes.Count; i++) {
+        for (int i = 0; currentLevelData != null && i < currentLevelData.splitPalettes.Count; i++) {
             Palette p = Palette.GetPalette(currentLevelData.splitPalettes[i].name);
             if (p && !beatPalettes.Contains(p)) {
                 p.OnBeat(timelineInfo);
