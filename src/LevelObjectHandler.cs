@@ -244,9 +244,9 @@ public class LevelObjectHandler : MonoBehaviour
                                     pair.Value.AlreadyOnLastFrame = true;
                                 }
                                 else {
-                                    // Frames are chosen by modulo of the registered frame count,
+                                    // Frames are chosen by modulo of the frame count,
                                     // e.g. global frame 7 on a 3-frame timeline shows frame 1.
-                                    targetChild = value % cachedFramesDict.Count;
+                                    targetChild = value % transformChildCount;
                                 }
                                 foreach (var childPair in cachedFramesDict) {
                                     if (childPair.Key == targetChild) {
