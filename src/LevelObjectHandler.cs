@@ -1397,6 +1397,10 @@ public class LevelObjectHandler : MonoBehaviour
         EndlessModeConnectorTrigger targetInConnector;
         var nextSegmentRandomId = GetSegmentIdByConnectionType(outConnector.OutConnection, out targetInConnector);
         Debug.Log($"New Segment: {nextSegmentRandomId}");
+        if (targetInConnector == null) {
+            Debug.LogErrorFormat("No segment found for connection type {0}", outConnector.OutConnection);
+            return;
+        }
 
         // The offset moves the new segment so its in-connector sits one unit beyond the
         // out-connector in the connection direction.

@@ -82,6 +82,34 @@ public class IntegrationTests : IDisposable
     }
 
     [Fact]
+    public void EndlessModeGoesOnPastAConnectorThatNoSegmentFits()
+    {
+        // Each segment also leads up, listed before its way on; no segment comes in from below.
+        BootTests.Boot(beforeBoot: () =>
+        {
+            var objects = LevelDataHandler.GetLevelData("endless").serializedLevelObjects;
+            for (int timeline = 1; timeline <= 3; timeline++)
+            {
+                objects.Insert(objects.FindIndex(o => o.timeline == timeline && o.data == "2|3"), new LevelData.SerializedLevelObject(65, timeline, 0, new Vector3(3, 0, 1), "4|1"));
+            }
+        });
+        Host.Execute("Return");
+        Host.Execute("click Songs");
+        Host.Execute("RightArrow");
+        Host.Execute("wait 0.5");
+        Host.Execute("RightArrow");
+        Play("endless", "Return");
+
+        for (int step = 0; step < 10; step++)
+        {
+            Host.RunUntil(() => AudioManager.Instance.NormalizedBeatTime >= 0.05f && AudioManager.Instance.NormalizedBeatTime < 0.3f, 2);
+            Host.Execute("RightArrow");
+            Host.Execute("wait 0.3");
+        }
+        Assert.Equal(new Vector3(10, 1, 0), PlayerManager.Instance.MainPlayer.transform.position);
+    }
+
+    [Fact]
     public void DiscordActivityNamesTheLevelBeingPlayed()
     {
         BootTests.Boot();
