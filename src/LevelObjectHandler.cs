@@ -365,6 +365,7 @@ public class LevelObjectHandler : MonoBehaviour
     private int prevSegmentId;
     private int currentSegmentId;
     private int nextSegmentId;
+    private List<int> nextSegmentIds; // segments set up beside the current one
     private Queue<int> segmentHistory;
     public GameObject[] allObjectsOfLevel { get; private set; }
     Dictionary<int, Dictionary<int, List<LevelObject>>> timelinesFramesObjectsDict;
@@ -531,6 +532,13 @@ public class LevelObjectHandler : MonoBehaviour
             prevSegmentId = currentSegmentId;
             currentSegmentId = connectorSegmentId;
             segmentHistory.Enqueue(connectorSegmentId);
+            // The other segments set up beside the one just left are hidden.
+            foreach (var nextId in nextSegmentIds) {
+                if (nextId != currentSegmentId) {
+                    SetLevelStateActive(nextId, false);
+                }
+            }
+            nextSegmentIds.Clear();
             // The four connection types 0 to 3; the type of the connector just used is excluded so
             // no new segment is placed back along the entry direction.
             List<int> remainingTypes = new List<int>() { 0, 1, 2, 3 };
@@ -1294,6 +1302,7 @@ public class LevelObjectHandler : MonoBehaviour
 
     private void InitEndlessMode() {
         segmentHistory = new Queue<int>();
+        nextSegmentIds = new List<int>();
         endlessModeInDict = new Dictionary<int, List<int>>();
         endlessModeOutListDict = new Dictionary<int, List<int>>();
         endlessModeConnectorDict = new Dictionary<int, List<EndlessModeConnectorTrigger>>();
@@ -1427,6 +1436,7 @@ public class LevelObjectHandler : MonoBehaviour
         // adds to earlier offsets.
         SetTimelinePositions(nextSegmentRandomId, offsetPosition, true);
         SetLevelStateActive(nextSegmentRandomId, true);
+        nextSegmentIds.Add(nextSegmentRandomId);
     }
 
     private void SetTimelinePositions(int stateId, Vector3 position, bool relative = false) {

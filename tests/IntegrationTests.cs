@@ -110,6 +110,42 @@ public class IntegrationTests : IDisposable
     }
 
     [Fact]
+    public void EndlessModeHidesTheSegmentsThePlayerDidNotTake()
+    {
+        // Segment 1 also leads up, to a segment of its own that comes in only from below.
+        BootTests.Boot(beforeBoot: () =>
+        {
+            var level = LevelDataHandler.GetLevelData("endless");
+            level.serializedLevelObjects.Add(new LevelData.SerializedLevelObject(65, 1, 0, new Vector3(3, 0, 1), "4|1"));
+            level.serializedLevelObjects.Add(new LevelData.SerializedLevelObject(65, 4, 0, Vector3.zero, "1|4"));
+            level.serializedTimelines.Add(new LevelData.SerializedIdNameObject(4, "Segment 4"));
+            level.levelStates.Add(new LevelData.LevelState(4) { activeTimelineIds = new[] { 4 } });
+        });
+        GameManager.Instance.Set("randomSeed", false).Set("customSeed", 1);
+        Host.Execute("Return");
+        Host.Execute("click Songs");
+        Host.Execute("RightArrow");
+        Host.Execute("wait 0.5");
+        Host.Execute("RightArrow");
+        Play("endless", "Return");
+
+        // The seed leads through segments 2, 3 and 1; the player passes segment 1, x 14 to 18, going right.
+        var up = GameManager.Instance.ActiveLevelObjectHandler.TimelinesDict[4].gameObject;
+        for (int step = 0; step < 20; step++)
+        {
+            if (step == 15)
+            {
+                Assert.True(up.activeSelf);
+            }
+            Host.RunUntil(() => AudioManager.Instance.NormalizedBeatTime >= 0.05f && AudioManager.Instance.NormalizedBeatTime < 0.3f, 2);
+            Host.Execute("RightArrow");
+            Host.Execute("wait 0.3");
+        }
+        Assert.Equal(new Vector3(20, 1, 0), PlayerManager.Instance.MainPlayer.transform.position);
+        Assert.False(up.activeSelf);
+    }
+
+    [Fact]
     public void DiscordActivityNamesTheLevelBeingPlayed()
     {
         BootTests.Boot();
