@@ -542,9 +542,8 @@ public class LevelObjectHandler : MonoBehaviour
             // The four connection types 0 to 3; the type of the connector just used is excluded so
             // no new segment is placed back along the entry direction.
             List<int> remainingTypes = new List<int>() { 0, 1, 2, 3 };
-            // RemoveAt uses the value as an index, which matches only while the types stay 0, 1,
-            // 2, 3 in this order.
-            remainingTypes.RemoveAt((int)connector.OutConnection);
+            // A connector with no out connection (none) removes nothing.
+            remainingTypes.Remove((int)connector.OutConnection);
             SetupNextSegments(connectorSegmentId, remainingTypes.ToArray());
         }
     }

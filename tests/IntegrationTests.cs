@@ -82,14 +82,16 @@ public class IntegrationTests : IDisposable
     }
 
     [Fact]
-    public void EndlessModeGoesOnPastAConnectorThatNoSegmentFits()
+    public void EndlessModeGoesOnPastConnectorsThatLeadNowhere()
     {
-        // Each segment also leads up, listed before its way on; no segment comes in from below.
+        // Each segment is entered where no way leads out, and also leads up, listed before its way
+        // on; no segment comes in from below.
         BootTests.Boot(beforeBoot: () =>
         {
             var objects = LevelDataHandler.GetLevelData("endless").serializedLevelObjects;
             for (int timeline = 1; timeline <= 3; timeline++)
             {
+                objects.Find(o => o.timeline == timeline && o.data == "3|2").data = "3|4";
                 objects.Insert(objects.FindIndex(o => o.timeline == timeline && o.data == "2|3"), new LevelData.SerializedLevelObject(65, timeline, 0, new Vector3(3, 0, 1), "4|1"));
             }
         });
