@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using Sirenix.OdinInspector;
 using UnityEngine;
 
@@ -28,8 +29,8 @@ public class CircleSplitLevelObject : OnRhythmPeriodic, ISerializableLevelObject
 	[SerializeField]
 	protected PaletteBehaviour.SplitShape shape = new PaletteBehaviour.SplitShape();
 	/// <summary>
-	/// Captured in Awake so every re-enable restarts from the radius the level was built with, even
-	/// after FadeOut set it to 0.
+	/// Captured in Awake and SetData so every re-enable restarts from the radius the level was built
+	/// with, even after FadeOut set it to 0.
 	/// </summary>
 	protected float initialRadiusFromLevelData = 0;
 
@@ -80,7 +81,7 @@ public class CircleSplitLevelObject : OnRhythmPeriodic, ISerializableLevelObject
 		// drop the shape registered below.
 		if (fadeOutCoroutine != null)
 		{
-			StopCoroutine(fadeOutCoroutine);
+			PaletteBehaviour.Instance.StopCoroutine(fadeOutCoroutine);
 			if (PaletteBehaviour.Instance.splitShapes.Contains(shape))
 				PaletteBehaviour.Instance.splitShapes.Remove(shape);
 		}
@@ -141,16 +142,21 @@ public class CircleSplitLevelObject : OnRhythmPeriodic, ISerializableLevelObject
 	public string GetData()
 	{
 		// Format is "palette|radius|phaseOffset", e.g. "Red|2.5|0.25".
-		return shape.paletteName + "|" + radius + "|" + phaseOffset;
+		return shape.paletteName + "|" + radius.ToString(CultureInfo.InvariantCulture) + "|" + phaseOffset.ToString(CultureInfo.InvariantCulture);
 	}
 	public void SetData(string data)
 	{
 		var splitData = data.Split('|');
 		if (splitData.Length == 3)
 		{
-			// Only the palette and phase offset are read back; the middle radius field is skipped.
 			PaletteName = splitData[0];
-			if (!float.TryParse(splitData[2], out phaseOffset))
+			if (!float.TryParse(splitData[1], NumberStyles.Float, CultureInfo.InvariantCulture, out radius))
+			{
+				Debug.LogError("Could not parse radius from levelData");
+				return;
+			}
+			initialRadiusFromLevelData = radius;
+			if (!float.TryParse(splitData[2], NumberStyles.Float, CultureInfo.InvariantCulture, out phaseOffset))
 			{
 				Debug.LogError("Could not parse phase offset from levelData");
 				return;

@@ -244,9 +244,9 @@ public class LevelObjectHandler : MonoBehaviour
                                     pair.Value.AlreadyOnLastFrame = true;
                                 }
                                 else {
-                                    // Frames are chosen by modulo of the registered frame count,
+                                    // Frames are chosen by modulo of the frame count,
                                     // e.g. global frame 7 on a 3-frame timeline shows frame 1.
-                                    targetChild = value % cachedFramesDict.Count;
+                                    targetChild = value % transformChildCount;
                                 }
                                 foreach (var childPair in cachedFramesDict) {
                                     if (childPair.Key == targetChild) {
@@ -365,6 +365,7 @@ public class LevelObjectHandler : MonoBehaviour
     private int prevSegmentId;
     private int currentSegmentId;
     private int nextSegmentId;
+    private List<int> nextSegmentIds; // segments set up beside the current one
     private Queue<int> segmentHistory;
     public GameObject[] allObjectsOfLevel { get; private set; }
     Dictionary<int, Dictionary<int, List<LevelObject>>> timelinesFramesObjectsDict;
@@ -531,12 +532,18 @@ public class LevelObjectHandler : MonoBehaviour
             prevSegmentId = currentSegmentId;
             currentSegmentId = connectorSegmentId;
             segmentHistory.Enqueue(connectorSegmentId);
+            // The other segments set up beside the one just left are hidden.
+            foreach (var nextId in nextSegmentIds) {
+                if (nextId != currentSegmentId) {
+                    SetLevelStateActive(nextId, false);
+                }
+            }
+            nextSegmentIds.Clear();
             // The four connection types 0 to 3; the type of the connector just used is excluded so
             // no new segment is placed back along the entry direction.
             List<int> remainingTypes = new List<int>() { 0, 1, 2, 3 };
-            // RemoveAt uses the value as an index, which matches only while the types stay 0, 1,
-            // 2, 3 in this order.
-            remainingTypes.RemoveAt((int)connector.OutConnection);
+            // A connector with no out connection (none) removes nothing.
+            remainingTypes.Remove((int)connector.OutConnection);
             SetupNextSegments(connectorSegmentId, remainingTypes.ToArray());
         }
     }
@@ -1294,6 +1301,7 @@ public class LevelObjectHandler : MonoBehaviour
 
     private void InitEndlessMode() {
         segmentHistory = new Queue<int>();
+        nextSegmentIds = new List<int>();
         endlessModeInDict = new Dictionary<int, List<int>>();
         endlessModeOutListDict = new Dictionary<int, List<int>>();
         endlessModeConnectorDict = new Dictionary<int, List<EndlessModeConnectorTrigger>>();
@@ -1397,6 +1405,10 @@ public class LevelObjectHandler : MonoBehaviour
         EndlessModeConnectorTrigger targetInConnector;
         var nextSegmentRandomId = GetSegmentIdByConnectionType(outConnector.OutConnection, out targetInConnector);
         Debug.Log($"New Segment: {nextSegmentRandomId}");
+        if (targetInConnector == null) {
+            Debug.LogErrorFormat("No segment found for connection type {0}", outConnector.OutConnection);
+            return;
+        }
 
         // The offset moves the new segment so its in-connector sits one unit beyond the
         // out-connector in the connection direction.
@@ -1423,6 +1435,7 @@ public class LevelObjectHandler : MonoBehaviour
         // adds to earlier offsets.
         SetTimelinePositions(nextSegmentRandomId, offsetPosition, true);
         SetLevelStateActive(nextSegmentRandomId, true);
+        nextSegmentIds.Add(nextSegmentRandomId);
     }
 
     private void SetTimelinePositions(int stateId, Vector3 position, bool relative = false) {

@@ -212,7 +212,7 @@ public class PaletteBehaviour : Singleton<PaletteBehaviour> {
         }
         else {
             //New splitline color system (mainly level transition)
-            for (int i = 0; i < currentLevelData.splitPalettes.Count; i++) {
+            for (int i = 0; currentLevelData != null && i < currentLevelData.splitPalettes.Count; i++) {
                 Palette p = Palette.GetPalette(currentLevelData.splitPalettes[i].name);
                 if (p) {
                     p.OnFirstBeat(timelineInfo);
@@ -244,7 +244,7 @@ public class PaletteBehaviour : Singleton<PaletteBehaviour> {
         }
 
         //New splitline color system (mainly level transition)
-        for (int i = 0; i < currentLevelData.splitPalettes.Count; i++) {
+        for (int i = 0; currentLevelData != null && i < currentLevelData.splitPalettes.Count; i++) {
             Palette p = Palette.GetPalette(currentLevelData.splitPalettes[i].name);
             if (p && !beatPalettes.Contains(p)) {
                 p.OnBeat(timelineInfo);
@@ -297,7 +297,8 @@ public class PaletteBehaviour : Singleton<PaletteBehaviour> {
             // own base palette.
             targetBasePalette = Palette.GetPalette(LastPortalPaletteName);
             Debug.LogFormat("Preserving portal palette: {0}", targetBasePalette);
-        } else if (targetBasePalette == null) {
+        }
+        if (targetBasePalette == null) {
             Debug.LogWarning("No targetBasePalette found");
             return;
         }
@@ -458,6 +459,13 @@ public class PaletteBehaviour : Singleton<PaletteBehaviour> {
             */
             if (currentLevelData == null) {
                 return;
+            }
+            if (basePalette == null) {
+                basePalette = Palette.GetPalette(currentLevelData.basePaletteName);
+
+                if (basePalette == null) {
+                    return;
+                }
             }
 
             if (currentLevelData.darkPaletteName == basePalette.name) {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -137,6 +138,21 @@ public class PlayerTests
     }
 
     [Fact]
+    public void ALevelKeepingThePortalsPaletteLoadsBeforeAnyPortalWasCrossed()
+    {
+        BootTests.Boot(beforeBoot: () =>
+        {
+            LevelDataHandler.GetLevelData("level-01").splitPalettes.Add(new LevelData.SerializedParameter("Dusk", 0));
+            LevelDataHandler.GetLevelData("2018-08-17-00-03-41-936-designerb").preserveBasePalette = true;
+        });
+        Host.Execute("click MainMenu.OnNewGamePressed");
+        WaitForLevel("level-01");
+        FinishLevel01();
+
+        Assert.Equal("2018-08-17-00-03-41-936-designerb", GameManager.Instance.ActiveLevelObjectHandler.levelId);
+    }
+
+    [Fact]
     public void TheTransitionZoneLabelShowsTheFinishedLevelsTimeAndDeaths()
     {
         NewGame();
@@ -168,6 +184,26 @@ public class PlayerTests
         Assert.Equal("title", GameManager.Instance.CurrentLevelId);
         Assert.True(Menu<MainMenu>.IsOpen);
         Assert.False(Menu<CreditsMenu>.IsOpen);
+    }
+
+    [Fact]
+    public void ALabelsOffsetReadsTheSameWhereTheDecimalSeparatorIsAComma()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            BootTests.Boot(beforeBoot: () => LevelDataHandler.GetLevelData("finale").serializedLevelObjects.Find(o => o.typeId == 29).data = "The end is near|0|1.5|0");
+            GameManager.Instance.ContinueGame("finale");
+            WaitForLevel("finale");
+            Step("RightArrow");
+
+            Assert.Equal(new Vector3(0, 1.5f, 0), UnityEngine.Object.FindObjectOfType<StatsLabelSingle>().positionOffset);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
