@@ -359,10 +359,10 @@ public class PlayerManager : Singleton<PlayerManager> {
                 p.controllers.hasKeyboard = true;
 
                 if(inputLayoutId >= 0){
-                    // Every pass passes inputLayoutId as the layout, so all three passes toggle
-                    // the same layout's maps. The result is enabled only when the id is 0 to 2.
+                    // Each pass sets layout i's maps, so of layouts 0 to 2 only the chosen one
+                    // stays enabled.
                     for(int i = 0; i < 3; ++i){
-                        p.controllers.maps.SetMapsEnabled(inputLayoutId == i, ControllerType.Keyboard, 2, inputLayoutId);
+                        p.controllers.maps.SetMapsEnabled(inputLayoutId == i, ControllerType.Keyboard, 2, i);
                     }
                 }
 
@@ -389,8 +389,8 @@ public class PlayerManager : Singleton<PlayerManager> {
 #region Add/Remove Players
     public void ToggleMultiplayer() {
         if(PlayerCount < 2){
-            // Always adds id 1. If id 1 is already taken, Dictionary.Add throws.
-            AddPlayer(1);
+            // Adds id 1, or id 0 when the one player left has id 1.
+            AddPlayer(playerDict.ContainsKey(1) ? 0 : 1);
             return;
         }
         // RemovePlayer refuses to go below one player, so this loop ends at exactly one.
@@ -467,9 +467,8 @@ public class PlayerManager : Singleton<PlayerManager> {
     }
 
     public void RemovePlayer(){
-        // Removes the key Count-1. This matches the newest player only when ids run 0..n-1 with no
-        // gaps. Otherwise nothing is removed, and ToggleMultiplayer's while loop never ends.
-        RemovePlayer(playerDict.Count - 1);
+        // Removes the highest id, which is Count-1 when ids run 0..n-1 with no gaps.
+        RemovePlayer(playerDict.Keys.Max());
     }
 
     //remove all players except from player one

@@ -244,6 +244,26 @@ public class MenuTests : IDisposable
 
         Host.Execute("joystick disconnect 1");
         Assert.Equal(1, PlayerManager.Instance.PlayerCount);
+
+        // Pads 1 and 2 go to players 1 and 2; only player 2 joins, and the pause menu's toggle leaves player 0.
+        Host.Execute("joystick connect");
+        Host.Execute("joystick connect");
+        Move("joystick 2 DPadUp");
+        Host.Execute("Escape");
+        Host.Execute("click Multiplayer");
+        Assert.Equal(new[] { PlayerManager.Instance.GetPlayerById(0) }, PlayerManager.Instance.GetAllPlayers());
+
+        // Player 1 comes back with the toggle, player 0 drops out with a held Back, and the toggle adds player 0 again.
+        Host.Execute("click Multiplayer");
+        Host.Execute("Escape");
+        JoystickDevices.SetHeldButtons(0, new[] { "Back" });
+        Host.Execute("wait 0.5");
+        JoystickDevices.SetHeldButtons(0, new string[0]);
+        Assert.Equal(new[] { PlayerManager.Instance.GetPlayerById(1) }, PlayerManager.Instance.GetAllPlayers());
+        // Player 1's Start pauses; a key of player 0's would let player 0 join again.
+        Host.Execute("joystick 1 Start");
+        Host.Execute("click Multiplayer");
+        Assert.Equal(2, PlayerManager.Instance.PlayerCount);
     }
 
     [Fact]
