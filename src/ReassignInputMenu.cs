@@ -35,7 +35,8 @@ public class ReassignInputMenu : Menu<ReassignInputMenu>
     private bool setupFinished;
 
     /// <summary>
-    /// A null or empty id list returns before the menu opens, so no state is touched.
+    /// A null or empty id list, or a player without a joystick, returns before the menu opens, so no
+    /// state is touched.
     /// </summary>
     public static void Show(int playerId, int mapCategoryId, params int[] actionIds)
     {
@@ -45,6 +46,11 @@ public class ReassignInputMenu : Menu<ReassignInputMenu>
         }
 
         if (actionIds.Length == 0)
+        {
+            return;
+        }
+
+        if (ReInput.players.GetPlayer(playerId).controllers.joystickCount == 0)
         {
             return;
         }

@@ -206,6 +206,9 @@ public class MenuTests : IDisposable
         Host.Execute("joystick connect");
         Host.Execute("Escape");
         Host.Execute("click Controls");
+        // Player 2 has no joystick: nothing to remap.
+        Host.Execute("click ControlsMenu.OpenReassignInputPrompt 1");
+        Assert.IsType<ControlsMenu>(Top);
         Host.Execute("click Remap 1");
         // Left, right, down, up: the two horizontal buttons swap, and so do the vertical ones.
         foreach (var button in new[] { "DPadRight", "DPadLeft", "DPadUp", "DPadDown" })
