@@ -89,7 +89,11 @@ public class EndlessModeScoring : MonoBehaviour
 
     private void PlayerBehavior_OnPlayerMove(PlayerBehavior playerRef, float beatPrecision, float normalizedBeatTiming)
     {
-        // Moves by any player count here, not only the one this scorer belongs to.
+        if (!IsGlobal && playerRef != this.playerRef)
+        {
+            return;
+        }
+
         if (remainingBonusBeats > 0 && beatPrecision >= 1f)
         {
             Score += pointsPerOnBeatMovementAfterPickup;

@@ -56,10 +56,16 @@ public class IntegrationTests : IDisposable
         Host.Execute("wait 0.5");
         Host.Execute("RightArrow");
         Play("endless", "Return");
+        Host.Execute("chat viewer !join");
 
         // The start ends at x 3; a segment, x 4 to 8, has its pickup at 6; the next segment begins at 9.
         for (int step = 0; step < 32; step++)
         {
+            if (step == 6)
+            {
+                // A second player's moves in the bonus window score nothing for this one.
+                Host.Execute("chat viewer !move r l r l");
+            }
             if (step == 10)
             {
                 // 10 for the pickup, 5 for each of the four on-beat moves after it.
