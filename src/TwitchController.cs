@@ -75,8 +75,12 @@ public class TwitchController : MonoBehaviour
 
     void OnEnable()
     {
-        // Picks up an already created controller if there is one; AssignController replaces it.
-        controller = ReInput.controllers.GetFirstCustomControllerWithSourceId(CustomControllerId);
+        // Until AssignController has run, picks up an already created controller if there is one;
+        // the assigned one is kept when the component is enabled again.
+        if (controller == null)
+        {
+            controller = ReInput.controllers.GetFirstCustomControllerWithSourceId(CustomControllerId);
+        }
 
         // Hook into events
         TwitchClient.OnTwitchCommand -= HandleTwitchCommand;

@@ -125,6 +125,15 @@ public class IntegrationTests : IDisposable
             var viewer = PlayerManager.Instance.GetAllPlayers().Single(player => player.GetComponent<TwitchController>() != null);
             Assert.Equal(new Vector3(2, 1, 0), viewer.transform.position);
 
+            // A second viewer keeps their own controller when their player's chat control is switched off and on.
+            Host.Execute("chat other !join");
+            var other = PlayerManager.Instance.GetAllPlayers().Single(player => player != viewer && player.GetComponent<TwitchController>() != null);
+            other.GetComponent<TwitchController>().enabled = false;
+            other.GetComponent<TwitchController>().enabled = true;
+            Host.Execute("chat other !move r");
+            Host.Wait(1);
+            Assert.Equal(new Vector3(1, 1, 0), other.transform.position);
+
             Host.Execute("chat viewer !faster");
             Assert.Equal(104, AudioManager.Instance.BPMPercent);
 
