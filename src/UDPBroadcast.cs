@@ -37,12 +37,17 @@ public class UDPBroadcast : Singleton<UDPBroadcast> {
 		m_palette = GetComponent<PaletteBehaviour>();
 	}
 
+	void OnDestroy() {
+		m_conn?.Close();
+	}
+
 	void LateUpdate() {
 		if(Broadcast) {
 			var sceneColor = m_palette.basePalette.currentBackgroundColor;
 			var color = m_palette.basePalette.playersMixed;
-			// Format: COLORS;r,g,b;x,y,z with the mixed player color first and background second.
-			Send("COLORS;" + $"{color.r},{color.g},{color.b}" + ";" + $"{sceneColor.x},{sceneColor.y},{sceneColor.z}");
+			// Format: COLORS;r,g,b;x,y,z with the mixed player color first and background second,
+			// decimal points whatever the system's culture.
+			Send("COLORS;" + FormattableString.Invariant($"{color.r},{color.g},{color.b}") + ";" + FormattableString.Invariant($"{sceneColor.x},{sceneColor.y},{sceneColor.z}"));
 		}
 	}
 

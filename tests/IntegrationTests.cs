@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.IO.Ports;
 using System.Linq;
@@ -252,13 +253,23 @@ public class IntegrationTests : IDisposable
         using var listener = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
         listener.Client.ReceiveTimeout = 5000;
         Scenes.UdpPort = ((IPEndPoint)listener.Client.LocalEndPoint).Port;
-        BootTests.Boot();
-        Host.Wait(0.1f);
+        // A system whose numbers have decimal commas still sends decimal points.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            BootTests.Boot();
+            Host.Wait(0.1f);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
 
         var from = new IPEndPoint(IPAddress.Any, 0);
         string packet = Encoding.ASCII.GetString(listener.Receive(ref from));
         var players = PaletteBehaviour.Instance.basePalette.playersMixed;
-        Assert.StartsWith($"COLORS;{players.r},{players.g},{players.b};", packet);
+        Assert.StartsWith(FormattableString.Invariant($"COLORS;{players.r},{players.g},{players.b};"), packet);
         Assert.Equal(3, packet.Split(';')[2].Split(',').Length);
     }
 
