@@ -34,6 +34,9 @@ public class SpeedrunTimer : SingletonNoWarn<SpeedrunTimer> {
 
 	void OnDisable() {
 		Singleton<UDPBroadcast>.Instance?.Send("CLEAR");
+		// Once the timer is off, finishing a level goes where it did before.
+		if(GameManager.Instance != null)
+			GameManager.Instance.LevelFallbackOverride = null;
 	}
 
 	void LateUpdate() {

@@ -136,6 +136,24 @@ public class LevelSelectTests
     }
 
     [Fact]
+    public void SpeedrunTimerSwitchedOffLeavesTheSheetsEndToTheTitleScreen()
+    {
+        BootToMainMenu();
+        Host.Execute("click Levels");
+        Host.Execute("click Speedrun");
+        Host.Execute("wait 1");
+        SingletonNoWarn<SpeedrunTimer>.Instance.gameObject.SetActive(false);
+
+        for (int level = 0; level < 6 && GameManager.Instance.CurrentState != GameManager.GameState.titlescreen; level++)
+        {
+            FinishActiveLevel();
+        }
+
+        Assert.Equal(GameManager.GameState.titlescreen, GameManager.Instance.CurrentState);
+        Assert.False(Menu<TextInputMenu>.IsOpen);
+    }
+
+    [Fact]
     public void TitleScreenShowsTheSavedCampaignProgressAndBadges()
     {
         BootToMainMenu(() =>
