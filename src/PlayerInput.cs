@@ -6,6 +6,15 @@ public class PlayerInput : MonoBehaviour, IPlayerInput {
 
     public int PlayerId { get; set; }
 
+    /// <summary>
+    /// Last frame's direction, for the Up checks: on the release frame the raw axis already reads
+    /// zero.
+    /// </summary>
+    private Vector2 lastDirection;
+
+    void LateUpdate() {
+        lastDirection = GetInputDirection();
+    }
 
     /// <summary>
     /// Raw axes give -1, 0 or 1 per axis, with no smoothing.
@@ -25,8 +34,8 @@ public class PlayerInput : MonoBehaviour, IPlayerInput {
     }
 
     public bool GetDownButtonUp() {
-        // Releases count only while the axis still reads negative on the release frame.
-        return Input.GetAxisRaw(verticalAxis) < 0 && Input.GetButtonUp(verticalAxis);
+        // Releases count when the axis read negative on the frame before.
+        return lastDirection.y < 0 && Input.GetButtonUp(verticalAxis);
     }
 
     public bool GetLeftButton() {
@@ -38,7 +47,7 @@ public class PlayerInput : MonoBehaviour, IPlayerInput {
     }
 
     public bool GetLeftButtonUp() {
-        return Input.GetAxisRaw(horizontalAxis) < 0 && Input.GetButtonUp(horizontalAxis);
+        return lastDirection.x < 0 && Input.GetButtonUp(horizontalAxis);
     }
 
     public bool GetRightButton() {
@@ -50,7 +59,7 @@ public class PlayerInput : MonoBehaviour, IPlayerInput {
     }
 
     public bool GetRightButtonUp() {
-        return Input.GetAxisRaw(horizontalAxis) > 0 && Input.GetButtonUp(horizontalAxis);
+        return lastDirection.x > 0 && Input.GetButtonUp(horizontalAxis);
     }
 
     public bool GetUpButton() {
@@ -62,7 +71,7 @@ public class PlayerInput : MonoBehaviour, IPlayerInput {
     }
 
     public bool GetUpButtonUp() {
-        return Input.GetAxisRaw(verticalAxis) > 0  && Input.GetButtonUp(verticalAxis);
+        return lastDirection.y > 0  && Input.GetButtonUp(verticalAxis);
     }
 
     public bool GetAnyDirectionButton() {
