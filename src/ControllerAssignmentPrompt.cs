@@ -63,10 +63,10 @@ public class ControllerAssignmentPrompt : Menu<ControllerAssignmentPrompt>
 
             if (j.GetAnyButtonDown())
             {
-                // Hide can run more than once in one frame when several controllers press
-                // together.
+                // The first controller that presses is taken, even when several press together.
                 controller = j;
                 Hide();
+                return;
             }
         }
     }

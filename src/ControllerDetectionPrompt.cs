@@ -63,6 +63,7 @@ public class ControllerDetectionPrompt : Menu<ControllerDetectionPrompt>
             {
                 controller = j;
                 Hide();
+                return;
             }
         }
     }
