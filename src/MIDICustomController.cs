@@ -228,7 +228,13 @@ public class MIDICustomController : MonoBehaviour
             SendNotification(learn.message);
         }
         else
+        {
+            // An unbound controller that was learning stops, so notes drive the players again.
+            if (learn == controllers[i])
+                learn = null;
+
             SendNotification(string.Format("Unbound MIDI from Player {0}", i + 1));
+        }
     }
 
     void OnNoteOn(MidiChannel channel, int note, float velocity)
