@@ -26,10 +26,10 @@ public class ArduinoLighting : MonoBehaviour
 
 	private void OnEnable()
 	{
+		// Added before Open, whose disabling with no port removes it again.
+		AudioManager.OnBeat.AddListener(AudioManager_OnBeat);
 		Open();
 		m_paletteBehaviour = GetComponent<PaletteBehaviour>();
-
-		AudioManager.OnBeat.AddListener(AudioManager_OnBeat);
 	}
 
 	private void OnDisable()
@@ -66,23 +66,23 @@ public class ArduinoLighting : MonoBehaviour
 		// Walks the Windows device registry tree Enum\<bus>\<VID/PID>\<instance>, looking for a
 		// device whose friendly name contains "Arduino" and whose port name is one of the ports
 		// present now.
-		var key = Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum");
+		using var key = Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum");
 
 		foreach (var devKeyName in key.GetSubKeyNames())
 		{
-			var lvl2 = key.OpenSubKey(devKeyName);
+			using var lvl2 = key.OpenSubKey(devKeyName);
 			foreach (var subDevKeyName in lvl2.GetSubKeyNames())
 			{
 				if (subDevKeyName.Contains("VID") && subDevKeyName.Contains("PID"))
 				{
-					var deviceKey = lvl2.OpenSubKey(subDevKeyName);
+					using var deviceKey = lvl2.OpenSubKey(subDevKeyName);
 					foreach (var deviceKeyName in deviceKey.GetSubKeyNames())
 					{
-						var portKey = deviceKey.OpenSubKey(deviceKeyName);
+						using var portKey = deviceKey.OpenSubKey(deviceKeyName);
 						if (portKey.GetValue("FriendlyName") is string name
 							&& name.Contains("Arduino"))
 						{
-							var pkey = portKey.OpenSubKey("Device Parameters");
+							using var pkey = portKey.OpenSubKey("Device Parameters");
 							if (pkey != null)
 							{
 								if (pkey.GetValue("PortName") is string str
@@ -124,6 +124,8 @@ public class ArduinoLighting : MonoBehaviour
 		Close();
 		m_port = new SerialPort(PortName, 115200);
 		m_port.Open();
+		// A colour no palette gives, so the current one is sent to the freshly opened port.
+		lastColor = new Vector4(-1, -1, -1, -1);
 	}
 
 	void AudioManager_OnBeat(AudioManager.TimelineInfo timelineInfo)
