@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.IO.Ports;
 using System.Linq;
@@ -56,10 +57,16 @@ public class IntegrationTests : IDisposable
         Host.Execute("wait 0.5");
         Host.Execute("RightArrow");
         Play("endless", "Return");
+        Host.Execute("chat viewer !join");
 
         // The start ends at x 3; a segment, x 4 to 8, has its pickup at 6; the next segment begins at 9.
         for (int step = 0; step < 32; step++)
         {
+            if (step == 6)
+            {
+                // A second player's moves in the bonus window score nothing for this one.
+                Host.Execute("chat viewer !move r l r l");
+            }
             if (step == 10)
             {
                 // 10 for the pickup, 5 for each of the four on-beat moves after it.
@@ -185,6 +192,15 @@ public class IntegrationTests : IDisposable
             var viewer = PlayerManager.Instance.GetAllPlayers().Single(player => player.GetComponent<TwitchController>() != null);
             Assert.Equal(new Vector3(2, 1, 0), viewer.transform.position);
 
+            // A second viewer keeps their own controller when their player's chat control is switched off and on.
+            Host.Execute("chat other !join");
+            var other = PlayerManager.Instance.GetAllPlayers().Single(player => player != viewer && player.GetComponent<TwitchController>() != null);
+            other.GetComponent<TwitchController>().enabled = false;
+            other.GetComponent<TwitchController>().enabled = true;
+            Host.Execute("chat other !move r");
+            Host.Wait(1);
+            Assert.Equal(new Vector3(1, 1, 0), other.transform.position);
+
             Host.Execute("chat viewer !faster");
             Assert.Equal(104, AudioManager.Instance.BPMPercent);
 
@@ -303,13 +319,23 @@ public class IntegrationTests : IDisposable
         using var listener = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
         listener.Client.ReceiveTimeout = 5000;
         Scenes.UdpPort = ((IPEndPoint)listener.Client.LocalEndPoint).Port;
-        BootTests.Boot();
-        Host.Wait(0.1f);
+        // A system whose numbers have decimal commas still sends decimal points.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            BootTests.Boot();
+            Host.Wait(0.1f);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
 
         var from = new IPEndPoint(IPAddress.Any, 0);
         string packet = Encoding.ASCII.GetString(listener.Receive(ref from));
         var players = PaletteBehaviour.Instance.basePalette.playersMixed;
-        Assert.StartsWith($"COLORS;{players.r},{players.g},{players.b};", packet);
+        Assert.StartsWith(FormattableString.Invariant($"COLORS;{players.r},{players.g},{players.b};"), packet);
         Assert.Equal(3, packet.Split(';')[2].Split(',').Length);
     }
 
