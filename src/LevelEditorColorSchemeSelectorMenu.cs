@@ -18,12 +18,12 @@ public class LevelEditorColorSchemeSelectorMenu : Menu<LevelEditorColorSchemeSel
 
     /// <summary>
     /// Estimates the list height from the selected row's height. It is row height times child
-    /// count, plus spacing times child count, minus one. For example, rows of 40, spacing 10 and 5
-    /// children give 200 + 49 = 249. It is 0 when nothing is selected.
+    /// count, plus spacing for each gap between rows. For example, rows of 40, spacing 10 and 5
+    /// children give 200 + 40 = 240. It is 0 when nothing is selected.
     /// </summary>
     public float CalculatedHeight {
         get {
-            return currentSelectionRect == null || currentSelectionRect?.Count < 1 ? 0f : currentSelectionRect[0].sizeDelta.y * contentRect.childCount + (verticalLayoutGroup.spacing * contentRect.childCount - 1f);
+            return currentSelectionRect == null || currentSelectionRect?.Count < 1 ? 0f : currentSelectionRect[0].sizeDelta.y * contentRect.childCount + verticalLayoutGroup.spacing * (contentRect.childCount - 1);
         }
     }
 
@@ -54,7 +54,8 @@ public class LevelEditorColorSchemeSelectorMenu : Menu<LevelEditorColorSchemeSel
     protected override void Update() {
         base.Update();
         // Smooth scroll
-        EventSystem.current.currentSelectedGameObject.GetComponents(currentSelectionRect);
+        if (EventSystem.current.currentSelectedGameObject != null)
+            EventSystem.current.currentSelectedGameObject.GetComponents(currentSelectionRect);
         // Only scrolls when the content is taller than the viewport.
         if (currentSelectionRect != null && currentSelectionRect?.Count > 0 && contentRect.sizeDelta.y > scrollRect.GetComponent<RectTransform>().sizeDelta.y) {
             // Eases toward the target each frame using unscaled time, so it still moves while
@@ -104,16 +105,20 @@ public class LevelEditorColorSchemeSelectorMenu : Menu<LevelEditorColorSchemeSel
         }
 
         // Buttons pop in reverse order, so the last one popped, which gets the selection, is the
-        // first one created. Explicit mode with no targets set turns off automatic navigation
-        // between rows.
+        // first one created. Explicit mode links each row up and down to its neighbours only, so
+        // left and right lead nowhere.
+        Button below = null;
         while(stack.Count > 0) {
             Navigation nav = new Navigation() {
-                mode = Navigation.Mode.Explicit
+                mode = Navigation.Mode.Explicit,
+                selectOnDown = below
             };
             if (stack.Count == 1) {
                 EventSystem.current.SetSelectedGameObject(stack.Peek().gameObject);
             }
-            stack.Pop().navigation = nav;
+            below = stack.Pop();
+            nav.selectOnUp = stack.Count > 0 ? stack.Peek() : null;
+            below.navigation = nav;
         }
 
         // Puts the content back at its start and sets the scrollbar value to 1.

@@ -16,7 +16,7 @@ public class LevelEditorLevelSelectMenu : Menu<LevelEditorLevelSelectMenu> {
 
     public float CalculatedHeight {
         get {
-            return currentSelectionRect == null || currentSelectionRect?.Count < 1 ? 0f : currentSelectionRect[0].sizeDelta.y * contentRect.childCount + (verticalLayoutGroup.spacing * contentRect.childCount - 1f);
+            return currentSelectionRect == null || currentSelectionRect?.Count < 1 ? 0f : currentSelectionRect[0].sizeDelta.y * contentRect.childCount + verticalLayoutGroup.spacing * (contentRect.childCount - 1);
         }
     }
 
@@ -48,7 +48,8 @@ public class LevelEditorLevelSelectMenu : Menu<LevelEditorLevelSelectMenu> {
     protected override void Update() {
         base.Update();
         // Smooth scroll
-        EventSystem.current.currentSelectedGameObject.GetComponents(currentSelectionRect);
+        if (EventSystem.current.currentSelectedGameObject != null)
+            EventSystem.current.currentSelectedGameObject.GetComponents(currentSelectionRect);
         if (currentSelectionRect != null && currentSelectionRect?.Count > 0 && contentRect.sizeDelta.y > scrollRect.GetComponent<RectTransform>().sizeDelta.y) {
             scrollRect.verticalNormalizedPosition = Mathf.Lerp(scrollRect.verticalNormalizedPosition, (CalculatedHeight - Mathf.Abs(RelativePosition)) / (contentRect.sizeDelta.y - verticalLayoutGroup.padding.top - verticalLayoutGroup.padding.bottom - currentSelectionRect[0].sizeDelta.y), Time.unscaledDeltaTime * autoScrollSpeed);
         }
@@ -92,15 +93,19 @@ public class LevelEditorLevelSelectMenu : Menu<LevelEditorLevelSelectMenu> {
         }
 
         // The last button popped is the first one created and receives the selection. Rows get
-        // Explicit navigation with no targets.
+        // Explicit navigation up and down to their neighbours.
+        Button below = null;
         while(stack.Count > 0) {
             Navigation nav = new Navigation() {
-                mode = Navigation.Mode.Explicit
+                mode = Navigation.Mode.Explicit,
+                selectOnDown = below
             };
             if (stack.Count == 1) {
                 EventSystem.current.SetSelectedGameObject(stack.Peek().gameObject);
             }
-            stack.Pop().navigation = nav;
+            below = stack.Pop();
+            nav.selectOnUp = stack.Count > 0 ? stack.Peek() : null;
+            below.navigation = nav;
         }
 
         // Puts the content back at its start and sets the scrollbar value to 1.

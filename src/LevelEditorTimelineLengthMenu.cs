@@ -16,7 +16,7 @@ public class LevelEditorTimelineLengthMenu : Menu<LevelEditorTimelineLengthMenu>
 
     public float CalculatedHeight {
         get {
-            return currentSelectionRect == null || currentSelectionRect?.Count < 1 ? 0f : currentSelectionRect[0].sizeDelta.y * contentRect.childCount + (verticalLayoutGroup.spacing * contentRect.childCount - 1f);
+            return currentSelectionRect == null || currentSelectionRect?.Count < 1 ? 0f : currentSelectionRect[0].sizeDelta.y * contentRect.childCount + verticalLayoutGroup.spacing * (contentRect.childCount - 1);
         }
     }
 
@@ -45,7 +45,8 @@ public class LevelEditorTimelineLengthMenu : Menu<LevelEditorTimelineLengthMenu>
     protected override void Update() {
         base.Update();
         // Smooth scroll
-        EventSystem.current.currentSelectedGameObject.GetComponents(currentSelectionRect);
+        if (EventSystem.current.currentSelectedGameObject != null)
+            EventSystem.current.currentSelectedGameObject.GetComponents(currentSelectionRect);
         if (currentSelectionRect != null && currentSelectionRect?.Count > 0 && contentRect.sizeDelta.y > scrollRect.GetComponent<RectTransform>().sizeDelta.y) {
             scrollRect.verticalNormalizedPosition = Mathf.Lerp(scrollRect.verticalNormalizedPosition, (CalculatedHeight - Mathf.Abs(RelativePosition)) / (contentRect.sizeDelta.y - verticalLayoutGroup.padding.top - verticalLayoutGroup.padding.bottom - currentSelectionRect[0].sizeDelta.y), Time.unscaledDeltaTime * autoScrollSpeed);
         }
@@ -94,6 +95,7 @@ public class LevelEditorTimelineLengthMenu : Menu<LevelEditorTimelineLengthMenu>
         // The entry comes from the editor's current music index.
         MusicDataContainer.MusicDataEntry musicData = GameManager.Instance.LevelEditorConfig?.MusicData?.MusicDataEntries[GameManager.Instance.LevelEditorRef.CurrentMusicDataEntryIndex];
         List<RectTransform> currentRectTransforms = new List<RectTransform>();
+        bool currentLengthSelected = false;
 
         // Row lengths are multiples of the track's timeSignatureUpper, up to MaxFrameCount. For
         // example, 4 with a max of 16 gives 4, 8, 12 and 16.
@@ -108,23 +110,28 @@ public class LevelEditorTimelineLengthMenu : Menu<LevelEditorTimelineLengthMenu>
             currentRectTransforms.Clear();
             Instance.contentRect.sizeDelta = new Vector2(Instance.contentRect.sizeDelta.x, height);
             stack.Push(button.GetComponent<Button>());
-            // The row matching the current length is selected here. The loop below still ends by
-            // selecting the first row.
+            // The row matching the current length is selected here. The loop below selects the
+            // first row only when no row matches.
             if (GameManager.Instance.LevelEditorRef.CurrentTimelineLength == i * musicData.timeSignatureUpper) {
                 stack.Peek().Select();
+                currentLengthSelected = true;
             }
         }
 
-        // The last button popped is the first length and receives the selection. Rows get Explicit
-        // navigation with no targets.
+        // The last button popped is the first length and receives the selection unless the current
+        // length's row has it. Rows get Explicit navigation up and down to their neighbours.
+        Button below = null;
         while(stack.Count > 0) {
             Navigation nav = new Navigation() {
-                mode = Navigation.Mode.Explicit
+                mode = Navigation.Mode.Explicit,
+                selectOnDown = below
             };
-            if (stack.Count == 1) {
+            if (stack.Count == 1 && !currentLengthSelected) {
                 EventSystem.current.SetSelectedGameObject(stack.Peek().gameObject);
             }
-            stack.Pop().navigation = nav;
+            below = stack.Pop();
+            nav.selectOnUp = stack.Count > 0 ? stack.Peek() : null;
+            below.navigation = nav;
         }
 
         // Puts the content back at its start and sets the scrollbar value to 1.

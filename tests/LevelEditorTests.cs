@@ -167,6 +167,9 @@ public class LevelEditorTests : IDisposable
         Assert.True(Menu<LevelEditorTimelineLengthMenu>.IsOpen);
         var preview = Menu<LevelEditorUI>.Instance.GetComponentsInChildren<Canvas>().Single(canvas => canvas.GetComponent<ShowIfTimelineLengthMenuOpen>() != null);
         Assert.True(preview.enabled);
+        // Keys move between the rows.
+        Run("DownArrow");
+        Assert.Equal("6", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.GetComponentInChildren<UnityEngine.UI.Text>().text);
         Run("click 6");
         Assert.False(preview.enabled);
 
