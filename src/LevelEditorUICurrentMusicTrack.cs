@@ -14,6 +14,16 @@ public class LevelEditorUICurrentMusicTrack : LevelEditorUIElement
         textComponent = GetComponent<Text>();
     }
 
+    private void OnEnable()
+    {
+        // Subscribes again after a disable; removing first keeps a single subscription.
+        if (levelEditorRef != null)
+        {
+            levelEditorRef.OnMusicDataEntryChanged -= RuntimeLevelEditor_OnMusicDataEntryChanged;
+            levelEditorRef.OnMusicDataEntryChanged += RuntimeLevelEditor_OnMusicDataEntryChanged;
+        }
+    }
+
     private void OnDisable()
     {
         if (levelEditorRef != null)
@@ -26,6 +36,7 @@ public class LevelEditorUICurrentMusicTrack : LevelEditorUIElement
     {
         base.SetLevelEditorRef(levelEditorRef);
 
+        levelEditorRef.OnMusicDataEntryChanged -= RuntimeLevelEditor_OnMusicDataEntryChanged;
         levelEditorRef.OnMusicDataEntryChanged += RuntimeLevelEditor_OnMusicDataEntryChanged;
     }
 

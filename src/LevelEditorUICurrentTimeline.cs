@@ -24,6 +24,16 @@ public class LevelEditorUICurrentTimeline : LevelEditorUIElement
         textComponent = GetComponent<Text>();
     }
 
+    private void OnEnable()
+    {
+        // Subscribes again after a disable; removing first keeps a single subscription.
+        if (levelEditorRef != null)
+        {
+            levelEditorRef.OnSelectedTimelineChanged -= HandleOnSelectedTimelineChanged;
+            levelEditorRef.OnSelectedTimelineChanged += HandleOnSelectedTimelineChanged;
+        }
+    }
+
     private void OnDisable()
     {
         if (levelEditorRef != null)
@@ -39,6 +49,7 @@ public class LevelEditorUICurrentTimeline : LevelEditorUIElement
     {
         base.SetLevelEditorRef(levelEditorRef);
 
+        levelEditorRef.OnSelectedTimelineChanged -= HandleOnSelectedTimelineChanged;
         levelEditorRef.OnSelectedTimelineChanged += HandleOnSelectedTimelineChanged;
     }
 

@@ -116,6 +116,9 @@ public class LevelEditorTests : IDisposable
     {
         OpenEditor();
         var timeline = Level.TimelinesDict[1].transform;
+        // The labels' panel turned off and on again still follows the editor.
+        Menu<LevelEditorUI>.Instance.gameObject.SetActive(false);
+        Menu<LevelEditorUI>.Instance.gameObject.SetActive(true);
 
         Run("KeypadPlus");
         Assert.Equal(4, timeline.childCount);
@@ -149,12 +152,15 @@ public class LevelEditorTests : IDisposable
     public void MusicTrackAndVariationChangeByKey()
     {
         OpenEditor();
+        Menu<LevelEditorUI>.Instance.gameObject.SetActive(false);
+        Menu<LevelEditorUI>.Instance.gameObject.SetActive(true);
 
         Run("Alpha4", "Alpha6");
 
         Assert.Equal(1, Level.levelData.GetMusicLevelIndex());
         Assert.Equal(1f, Level.levelData.GetMusicProgression());
         Assert.Equal(1, Editor.CurrentMusicProgressionIndex);
+        Assert.StartsWith("Drift", Menu<LevelEditorUI>.Instance.GetComponentInChildren<LevelEditorUICurrentMusicTrack>().GetComponent<UnityEngine.UI.Text>().text);
     }
 
     [Fact]
