@@ -421,6 +421,8 @@ public class RuntimeLevelEditor : MonoBehaviour
         {
             if (value != currentTimeline)
             {
+                // The direction of travel, taken before wrapping: +1 up, -1 down.
+                int dir = (int)Mathf.Sign(value - currentTimeline);
                 // Valid timeline indices run from 0 to childCount inclusive, one more than the
                 // children under timelineParent; going past either end wraps to the other.
                 if (value >= levelObjectHandler.timelineParent.childCount + 1)
@@ -438,16 +440,15 @@ public class RuntimeLevelEditor : MonoBehaviour
                 }
                 else
                 {
-                    // dir is the sign of (old - new), so stepping down from 3 to 2 gives +1 and
-                    // moves back up; this sends the search back toward the previous timeline.
-                    int dir = (int)Mathf.Sign(currentTimeline - value);
                     if (dir == 0)
                     {
                         dir = 1;
                     }
-                    // Skipping a locked timeline recurses in the direction of travel (away from
-                    // the previous index); wrap-around above guarantees it stays in range, but if
-                    // no timeline is editable this recursion never ends.
+                    // Skipping a locked timeline recurses from it in the direction of travel (away
+                    // from the previous index); wrap-around above keeps it in range, and the search
+                    // ends at the latest back at the previous timeline, but if no timeline is
+                    // editable this recursion never ends.
+                    currentTimeline = value;
                     CurrentTimeline += dir;
                 }
                 OnSelectedTimelineChanged?.Invoke(currentTimeline);
@@ -801,7 +802,7 @@ public class RuntimeLevelEditor : MonoBehaviour
         }
         if (Input.RewiredPlayer.GetNegativeButtonDown("Rotate Level"))
         {
-            Rotate(90f);
+            Rotate(-90f);
             SetDirty();
         }
         if (Input.RewiredPlayer.GetButtonDown("Rotate Level"))
@@ -1123,14 +1124,18 @@ public class RuntimeLevelEditor : MonoBehaviour
         // player turn around the origin itself; positions are rounded back onto the grid
         // afterwards.
         levelObjectHandler.RotateLevelAroundPoint(levelObjectHandler.transform.position - Vector3.up, angle);
-        // The preview is needed here; rotating with no preview object, as while a copied selection
-        // is held, has nothing to move.
-        CurrentObjectToPlace.transform.RotateAround(levelObjectHandler.transform.position, Vector3.up, angle);
-        CurrentObjectToPlace.transform.localRotation = Quaternion.identity;
-        CurrentObjectToPlace.transform.RoundPosition();
-        // The cursor follows the rotated preview and can be refused if it falls outside the new
-        // bounds.
-        CurrentCursorPosition = CurrentObjectToPlace.transform.position;
+        // The preview turns with the level; while a copied selection is held there is none.
+        if (CurrentObjectToPlace != null)
+        {
+            CurrentObjectToPlace.transform.RotateAround(levelObjectHandler.transform.position, Vector3.up, angle);
+            CurrentObjectToPlace.transform.localRotation = Quaternion.identity;
+            CurrentObjectToPlace.transform.RoundPosition();
+        }
+        // The cursor turns about the same point as the preview and can be refused if it falls
+        // outside the new bounds.
+        Vector3 cursor = levelObjectHandler.transform.position + Quaternion.AngleAxis(angle, Vector3.up) * (CurrentCursorPosition - levelObjectHandler.transform.position);
+        cursor.RoundPosition();
+        CurrentCursorPosition = cursor;
         PlayerManager.Instance.MainPlayer.transform.RotateAround(levelObjectHandler.transform.position, Vector3.up, angle);
         PlayerManager.Instance.MainPlayer.transform.localRotation = Quaternion.identity;
         PlayerManager.Instance.MainPlayer.transform.RoundPosition();

@@ -109,6 +109,11 @@ public class LevelEditorTests : IDisposable
         Assert.Equal(blocks + 3, Blocks);
         Assert.NotNull(Level.GetGameObjectAtPosition(new Vector3(2, 0, -1)));
         Assert.NotNull(Level.GetGameObjectAtPosition(new Vector3(2, 0, -2)));
+
+        // With the copy still held there is no single-block preview; the cursor turns all the same.
+        Run("E");
+        Assert.Equal(new Vector3(-4, 0, 0), exit.position);
+        Assert.Equal(new Vector3(-2, 0, -2), Editor.CurrentCursorPosition);
     }
 
     [Fact]
@@ -132,6 +137,11 @@ public class LevelEditorTests : IDisposable
         Assert.Equal(4, timeline.childCount);
         Assert.Equal(1, Editor.CurrentFrame);
         Assert.Contains(Menu<LevelEditorUI>.Instance.GetComponentsInChildren<LevelEditorUICurrentTimeline>(), label => label.GetComponent<UnityEngine.UI.Text>().text == "Dynamic");
+
+        // A locked timeline is skipped either way; with the only dynamic one locked, 0 stays.
+        GameManager.Instance.LevelEditorConfig.Set("lockedTimelineIds", new[] { 1 });
+        Run("PageUp", "PageUp", "PageDown");
+        Assert.Equal(0, Editor.CurrentTimeline);
     }
 
     [Fact]
