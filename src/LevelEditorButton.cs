@@ -13,6 +13,7 @@ public class LevelEditorButton : GenericButton
         if (string.IsNullOrEmpty(newLevelTemplateId))
         {
             Debug.LogError("Missing level editor template level id");
+            return;
         }
 
         // The order matters: close the menu, load the template at the origin in editing state,
