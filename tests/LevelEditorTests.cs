@@ -109,6 +109,11 @@ public class LevelEditorTests : IDisposable
         Assert.Equal(blocks + 3, Blocks);
         Assert.NotNull(Level.GetGameObjectAtPosition(new Vector3(2, 0, -1)));
         Assert.NotNull(Level.GetGameObjectAtPosition(new Vector3(2, 0, -2)));
+
+        // With the copy still held there is no single-block preview; the cursor turns all the same.
+        Run("E");
+        Assert.Equal(new Vector3(-4, 0, 0), exit.position);
+        Assert.Equal(new Vector3(-2, 0, -2), Editor.CurrentCursorPosition);
     }
 
     [Fact]
@@ -116,6 +121,9 @@ public class LevelEditorTests : IDisposable
     {
         OpenEditor();
         var timeline = Level.TimelinesDict[1].transform;
+        // The labels' panel turned off and on again still follows the editor.
+        Menu<LevelEditorUI>.Instance.gameObject.SetActive(false);
+        Menu<LevelEditorUI>.Instance.gameObject.SetActive(true);
 
         Run("KeypadPlus");
         Assert.Equal(4, timeline.childCount);
@@ -129,6 +137,11 @@ public class LevelEditorTests : IDisposable
         Assert.Equal(4, timeline.childCount);
         Assert.Equal(1, Editor.CurrentFrame);
         Assert.Contains(Menu<LevelEditorUI>.Instance.GetComponentsInChildren<LevelEditorUICurrentTimeline>(), label => label.GetComponent<UnityEngine.UI.Text>().text == "Dynamic");
+
+        // A locked timeline is skipped either way; with the only dynamic one locked, 0 stays.
+        GameManager.Instance.LevelEditorConfig.Set("lockedTimelineIds", new[] { 1 });
+        Run("PageUp", "PageUp", "PageDown");
+        Assert.Equal(0, Editor.CurrentTimeline);
     }
 
     [Fact]
@@ -149,12 +162,15 @@ public class LevelEditorTests : IDisposable
     public void MusicTrackAndVariationChangeByKey()
     {
         OpenEditor();
+        Menu<LevelEditorUI>.Instance.gameObject.SetActive(false);
+        Menu<LevelEditorUI>.Instance.gameObject.SetActive(true);
 
         Run("Alpha4", "Alpha6");
 
         Assert.Equal(1, Level.levelData.GetMusicLevelIndex());
         Assert.Equal(1f, Level.levelData.GetMusicProgression());
         Assert.Equal(1, Editor.CurrentMusicProgressionIndex);
+        Assert.StartsWith("Drift", Menu<LevelEditorUI>.Instance.GetComponentInChildren<LevelEditorUICurrentMusicTrack>().GetComponent<UnityEngine.UI.Text>().text);
     }
 
     [Fact]
@@ -167,6 +183,9 @@ public class LevelEditorTests : IDisposable
         Assert.True(Menu<LevelEditorTimelineLengthMenu>.IsOpen);
         var preview = Menu<LevelEditorUI>.Instance.GetComponentsInChildren<Canvas>().Single(canvas => canvas.GetComponent<ShowIfTimelineLengthMenuOpen>() != null);
         Assert.True(preview.enabled);
+        // Keys move between the rows.
+        Run("DownArrow");
+        Assert.Equal("6", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.GetComponentInChildren<UnityEngine.UI.Text>().text);
         Run("click 6");
         Assert.False(preview.enabled);
 
