@@ -180,7 +180,9 @@ public class MenuManager : Singleton<MenuManager>
 
             // Camera Ordering
             var curMenuCanvas = instance.GetComponent<Canvas>() ?? instance.GetComponentInChildren<Canvas>();
-            var prevMenuCanvas = prevMenu.GetComponent<Canvas>() ?? prevMenu.GetComponentInChildren<Canvas>();
+            // The menu underneath may have been deactivated above, so its inactive children are
+            // searched too.
+            var prevMenuCanvas = prevMenu.GetComponent<Canvas>() ?? prevMenu.GetComponentInChildren<Canvas>(true);
 
             var curCam = GetMenuCamera(instance.targetCamera, false);
 			// The previous canvas's camera is taken before any change, so it can be reused when
@@ -197,7 +199,7 @@ public class MenuManager : Singleton<MenuManager>
 
                 // A menu rendered to the screen camera does not hold its own target camera in
                 // worldCamera, so the target camera is looked up again for the depth comparison.
-                if(prevMenuCanvas.GetComponent<Menu>().renderInScreen)
+                if(prevMenu.renderInScreen)
                     prevCam = GetMenuCamera(prevMenu.targetCamera, false);
 
                 if (prevCam != null)
@@ -313,6 +315,10 @@ public class MenuManager : Singleton<MenuManager>
         // objects.
         closingMenu.gameObject.SetActive(false);
 
+        // Only a menu that dimmed the menus underneath pushed their selections in OpenMenu.
+        if (!closingMenu.disableMenusUnderneath)
+            return;
+
         foreach (var menu in menuStack)
         {
             CanvasGroup cGrup = menu.GetComponent<CanvasGroup>();
@@ -377,7 +383,7 @@ public class MenuManager : Singleton<MenuManager>
     {
         foreach (var map in controllerButtonIconMaps)
         {
-            if (map.JoystickMap.ControllerName == controller.name)
+            if (controller != null && map.JoystickMap.ControllerName == controller.name)
                 return map;
         }
         return null;
@@ -442,8 +448,8 @@ public class MenuManager : Singleton<MenuManager>
         else if (keyboardIconMap != null)
             return keyboardIconMap.GetIcon(keycode);
 
-        // controller can be null here if no controller is connected, so this line can throw.
-        Debug.LogErrorFormat("No ControllerButtonIconMap found for {0}", controller.name);
+        // controller is null here if no controller is connected.
+        Debug.LogErrorFormat("No ControllerButtonIconMap found for {0}", controller?.name);
         return null;
     }
 

@@ -119,6 +119,36 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
+    public void YesQuitsFromAConfirmThatLeavesThePauseMenuShownUnderIt()
+    {
+        Play();
+        Host.Execute("Escape");
+        YesNoMenu.Instance.disableMenusUnderneath = false;
+
+        Host.Execute("click Quit To Main Menu");
+        Host.Execute("click Yes");
+        Host.RunUntil(() => GameManager.Instance.CurrentState == GameManager.GameState.titlescreen, 10);
+
+        Assert.IsType<MainMenu>(Top);
+    }
+
+    [Fact]
+    public void OptionsOpenOverAPauseMenuWhoseCanvasIsOnAChild()
+    {
+        Play();
+        var pause = Menu<PauseMenu>.Instance.gameObject;
+        UnityEngine.Object.DestroyImmediate(pause.GetComponent<Canvas>());
+        Prefabs.Child(pause, "Canvas").AddComponent<Canvas>();
+
+        Host.Execute("Escape");
+        Host.Execute("click Options");
+
+        Assert.IsType<OptionsMenu>(Top);
+        Host.Execute("Escape");
+        Assert.IsType<PauseMenu>(Top);
+    }
+
+    [Fact]
     public void VideoSettingsAreSavedOnYesAndRevertedWhenTheConfirmTimesOut()
     {
         Play();

@@ -158,6 +158,13 @@ namespace UnityEngine
             return results.Count > 0 ? results[0] : default(T);
         }
 
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            List<T> results = new List<T>();
+            CollectInChildren(results, includeInactive, true);
+            return results.Count > 0 ? results[0] : default(T);
+        }
+
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
