@@ -90,6 +90,13 @@ public class PlaylistViewerMenu : MonoBehaviour
         // background by the loop below.
         m_playlist.levels[0].Preload().Then<LevelData>(t =>
         {
+            // On failure the error is logged and the menus stay open.
+            if (t.IsFaulted)
+            {
+                Debug.LogError(t.Exception);
+                return;
+            }
+
             CommunityLevelsMenu.Hide();
 
             // The menus are hidden only if open, as they may already be closed.

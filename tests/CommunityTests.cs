@@ -273,5 +273,11 @@ public class CommunityTests : IDisposable
         Assert.EndsWith("menu=CommunityLevelsMenu", Host.Status());
         Assert.Equal(GameManager.GameState.titlescreen, GameManager.Instance.CurrentState);
         Assert.False(LevelDataHandler.LevelDataDict.ContainsKey("user-generated-99"));
+
+        // The list's Play All starts with the same level.
+        Host.Execute("click Play All");
+        Host.Execute("wait 1");
+        Assert.EndsWith("menu=CommunityLevelsMenu", Host.Status());
+        Assert.Equal(GameManager.GameState.titlescreen, GameManager.Instance.CurrentState);
     }
 }
