@@ -43,8 +43,7 @@ public class RewiredUIElement : MonoBehaviour
     private void Awake()
     {
         imageElement = GetComponentInChildren<Image>();
-        // The action is resolved once from the serialized name. Later changes to actionName are
-        // not re-resolved here.
+        // The action is resolved from the serialized name; Init resolves a later name again.
         action = ReInput.mapping.GetAction(actionName);
     }
 
@@ -57,14 +56,16 @@ public class RewiredUIElement : MonoBehaviour
     }
 
     /// <summary>
-    /// Only a non-empty name replaces the stored actionName. The player and id arguments are not
-    /// used here.
+    /// Only a non-empty name replaces the stored actionName; the action is resolved from it again
+    /// and the sprite refreshed. The player and id arguments are not used here.
     /// </summary>
     public void Init(Player rePlayer, int actionId, string actionName = null)
     {
         if (!string.IsNullOrEmpty(actionName))
         {
             this.actionName = actionName;
+            action = ReInput.mapping.GetAction(actionName);
+            UpdateUISprite();
         }
     }
 
