@@ -24,10 +24,12 @@ public class SelectableSlider : Slider , ISubmitHandler {
 				// Backup navigation for unlock
 				m_backupNavigation = navigation;
 
-				// Disable navigation while the slider is active
+				// Disable left/right navigation while the slider is active; up and down lead to
+				// the neighbours the slider had.
 				navigation = new Navigation { 
-					selectOnDown = m_backupNavigation.selectOnDown, 
-					selectOnUp = m_backupNavigation.selectOnUp,
+					mode = Navigation.Mode.Explicit,
+					selectOnDown = FindSelectableOnDown(), 
+					selectOnUp = FindSelectableOnUp(),
 				};
 				handleRect.GetComponent<Graphic>().color = colors.highlightedColor;
 			}

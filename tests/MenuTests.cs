@@ -196,6 +196,13 @@ public class MenuTests : IDisposable
         Assert.Equal(0.8f, PlayerPrefs.GetFloat("AudioMusicVolume"), 3);
         ((FMOD.Studio.EventInstance)AudioManager.Instance.Get("music")).getParameterValue("music_volume", out float value, out _);
         Assert.Equal(0.8f, value, 3);
+
+        // Submitted, the slider still takes left and right, and down leaves it.
+        Host.Execute("Return");
+        Host.Execute("LeftArrow");
+        Host.Execute("DownArrow");
+        Assert.Equal(0.7f, PlayerPrefs.GetFloat("AudioMusicVolume"), 3);
+        Assert.Equal("Sfx Volume", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
     }
 
     [Fact]
