@@ -9,6 +9,7 @@ using UnityEngine;
 public class SpinnerComponent: MonoBehaviour
 {
     bool m_cancelled;
+    Task m_task;
 
     void OnEnable()
     {
@@ -37,13 +38,15 @@ public class SpinnerComponent: MonoBehaviour
         }
 
         m_cancelled = false;
+        m_task = task;
         
         Debug.Log("COMM:Spin:Show");
         gameObject.SetActive(true);
 
         return task.Then(x =>
         {
-            if (m_cancelled)
+            // A task that a later ShowWhile replaced leaves the spinner to the newer one.
+            if (m_cancelled || m_task != task)
                 return;
 
             gameObject.SetActive(false);

@@ -215,6 +215,29 @@ public class CommunityTests : IDisposable
     }
 
     [Fact]
+    public void ALoadLeftByBackDoesNotHideTheSpinnerOfALaterLoad()
+    {
+        Host.Execute("click Community Levels");
+        Host.Execute("wait 0.5");
+        var spinner = Menu<CommunityLevelsMenu>.Instance.Spinner;
+        var left = new TaskCompletionSource<bool>();
+        var later = new TaskCompletionSource<bool>();
+
+        spinner.ShowWhile(left.Task);
+        Host.Execute("Escape");
+        Host.Execute("click Community Levels");
+        Host.Execute("wait 0.5");
+        spinner.ShowWhile(later.Task);
+        left.SetResult(true);
+        Host.Execute("wait 0.1");
+
+        Assert.True(spinner.gameObject.activeSelf);
+        later.SetResult(true);
+        Host.Execute("wait 0.1");
+        Assert.False(spinner.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void CreatesANamedPlaylistAndListsItAsOwn()
     {
         Host.Execute("click Community Levels");
