@@ -105,7 +105,7 @@ public class UISlideIn : MonoBehaviour
         AnimateTowards(targetScale, ref m_scale);
 
         var pos = m_transform.anchoredPosition;
-        float p = Mathf.Lerp(TargetOff, TargetOn, targetScale);
+        float p = Mathf.Lerp(TargetOff, TargetOn, m_scale);
 
         if (AnimateX)
         {

@@ -116,8 +116,13 @@ public class LevelSelectTests
         Host.Execute("Escape");
         string paused = timer.text;
         Host.Execute("click Options");
+        var overlay = Singleton<SpeedrunOverlay>.Instance.GetComponent<RectTransform>();
+        overlay.sizeDelta = new Vector2(400, 40);
         Host.Execute("click Speedrunning Overlay");
+        // It slides up over its height, a part of the way each frame.
+        Assert.InRange(overlay.anchoredPosition.y, 1, 39);
         Host.Execute("wait 1");
+        Assert.Equal(40, overlay.anchoredPosition.y);
         Assert.True(Singleton<SpeedrunOverlay>.Instance.GetComponent<UISlideIn>().Visible);
         Assert.Equal(paused, timer.text);
         Host.Execute("click OptionsMenu.OnBackPressed");
