@@ -20,8 +20,9 @@ public class CompletionTimeEntry : MonoBehaviour
         }
 
         levelNameLabel.text = levelName;
-        // Shown as m:ss:hh. For example, 125.37 s gives "2:05:37", and the hundredths come from
-        // the fractional part times 100.
-        completionTimeLabel.text = string.Format("{0}:{1:00}:{2:00}", (int)completionTime / 60, (int)completionTime % 60, (completionTime - (int)completionTime) * 100f);
+        // Shown as m:ss:hh from the time rounded to hundredths. For example, 125.37 s gives
+        // "2:05:37" and 59.996 s gives "1:00:00". A level not beaten yet holds infinity and shows "???".
+        int hundredths = Mathf.RoundToInt(completionTime * 100f);
+        completionTimeLabel.text = float.IsInfinity(completionTime) ? "???" : string.Format("{0}:{1:00}:{2:00}", hundredths / 6000, hundredths / 100 % 60, hundredths % 100);
     }
 }

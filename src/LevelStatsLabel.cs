@@ -43,13 +43,14 @@ public class LevelStatsLabel : WorldspaceUI<LevelStatsLabel>
         label.levelNameValue.text = levelData.name;
 
         // Seconds are cut to whole seconds and shown as m:ss. For example, 125.7 s becomes "2:05".
-        label.completionTimeValue.text = string.Format("{0}:{1:00}", (int)levelSaveData.completionTime / 60, (int)levelSaveData.completionTime % 60);
-        label.bestTimeValue.text = string.Format("{0}:{1:00}", (int)levelSaveData.completionTime / 60, (int)levelSaveData.completionTime % 60);
+        // A level not beaten yet still holds infinity and shows "???".
+        label.completionTimeValue.text = float.IsInfinity(levelSaveData.completionTime) ? "???" : string.Format("{0}:{1:00}", (int)levelSaveData.completionTime / 60, (int)levelSaveData.completionTime % 60);
+        label.bestTimeValue.text = float.IsInfinity(levelSaveData.completionTime) ? "???" : string.Format("{0}:{1:00}", (int)levelSaveData.completionTime / 60, (int)levelSaveData.completionTime % 60);
 
         // Average precision is stored as a fraction 0–1 and truncated to a whole percentage. For
         // example, 0.876 becomes "87%".
         label.beatPrecisionValue.text = (int)(levelSaveData.beatPrecisionAverage * 100) + "%";
-        label.deathsValue.text = string.Format("{0}", levelSaveData.totalNumberOfDeaths);
+        label.deathsValue.text = levelSaveData.totalNumberOfDeaths == int.MaxValue ? "???" : string.Format("{0}", levelSaveData.totalNumberOfDeaths);
         Singleton<SessionTracker>.Instance?.RequestHighscore(levelId, label.UpdateHighscoreLabel);
 
         return label;
@@ -70,7 +71,7 @@ public class LevelStatsLabel : WorldspaceUI<LevelStatsLabel>
 
         // A stored best below the new time is shown framed by "!" marks. Otherwise the new time is
         // shown. A new time of 0 or less always takes the second branch.
-        if ((int)bestTime < data.time && data.time > 0)
+        if (bestTime < data.time && data.time > 0)
         {
             bestTimeValue.text = "! " + string.Format("{0}:{1:00}", (int)bestTime / 60, (int)bestTime % 60) + " !";
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -150,6 +151,10 @@ public class PlayerTests
         Assert.Equal("First Steps", label.levelNameValue.text);
         Assert.Matches("^0:[01][0-9]$", label.completionTimeValue.text);
         Assert.Equal("1", label.deathsValue.text);
+
+        // A level not beaten yet has no time or deaths to show.
+        var unbeaten = LevelStatsLabel.Show("level-02", GameManager.Instance.transform, Vector3.zero);
+        Assert.Equal(new[] { "???", "???", "???" }, new[] { unbeaten.completionTimeValue.text, unbeaten.bestTimeValue.text, unbeaten.deathsValue.text });
     }
 
     [Fact]
@@ -163,6 +168,9 @@ public class PlayerTests
             Step("RightArrow");
         }
         Assert.True(Menu<CreditsMenu>.IsOpen);
+        // On the way, the total of levels not beaten yet has no time to show.
+        var total = UnityEngine.Object.FindObjectOfType<TotalLevelStatsLabel>();
+        Assert.Equal(new[] { "???", "???", "???" }, total.GetComponentsInChildren<UnityEngine.UI.Text>().Where(text => text.name == "Completion Time").Select(text => text.text));
 
         Host.RunUntil(() => GameManager.Instance.CurrentState == GameManager.GameState.titlescreen, 20);
         Assert.Equal("title", GameManager.Instance.CurrentLevelId);
