@@ -37,6 +37,8 @@ public class YesNoMenu : Menu<YesNoMenu>
         Instance.onConfirm = onConfirmAction;
         Instance.onCancel = onCancelAction;
 
+        // A countdown of a dialog still open would answer this one.
+        Instance.StopAllCoroutines();
         if (timer > 0)
             Instance.timerCoroutine = Instance.StartCoroutine(Instance.CancelTimerCoroutine(timer));
 
