@@ -56,5 +56,8 @@ public class GifRecorderUI : Menu<GifRecorderUI> {
     private void OnFileSaved(int id, string filepath) {
         progress = 1f;
         isSaving = false;
+        // The next save attaches them again through Show.
+        recorder.OnFileSaveProgress -= OnFileSaveProgress;
+        recorder.OnFileSaved -= OnFileSaved;
     }
 }
