@@ -24,15 +24,15 @@ public class SpecialButton: MonoBehaviour, ISubmitHandler
         {
             case CommunityLevelsMenu.CommunityView.ExploreLevels:
                 menu.CurrentView = View;
-                menu.CurrentMenu.GetComponent<PlaylistViewerMenu>().LoadList(new CustomList(api.GetRecentLevels()));
+                menu.CurrentMenu.GetComponent<PlaylistViewerMenu>().LoadList(new CustomList(api.GetRecentLevels(), "Recently Uploaded Levels", "System"));
                 break;
             case CommunityLevelsMenu.CommunityView.MyLevels:
                 menu.CurrentView = View;
-                menu.CurrentMenu.GetComponent<PlaylistViewerMenu>().LoadList(new CustomList(api.Self.GetCreatedLevels()));
+                menu.CurrentMenu.GetComponent<PlaylistViewerMenu>().LoadList(new CustomList(api.Self.GetCreatedLevels(), "My Levels", api.Self.nick));
                 break;
             case CommunityLevelsMenu.CommunityView.SavedLevels:
                 menu.CurrentView = View;
-                menu.CurrentMenu.GetComponent<PlaylistViewerMenu>().LoadList(new CustomList(api.Self.GetSavedLevels()));
+                menu.CurrentMenu.GetComponent<PlaylistViewerMenu>().LoadList(new CustomList(api.Self.GetSavedLevels(), "Saved Levels", api.Self.nick));
                 break;
             case CommunityLevelsMenu.CommunityView.ExploreLists:
                 menu.CurrentView = View;
@@ -54,10 +54,13 @@ public class SpecialButton: MonoBehaviour, ISubmitHandler
     private class CustomList : LightPlaylist
     {
         Task<LevelIndexResponse> query;
+        string creatorNick;
 
-        public CustomList(Task<LevelIndexResponse> query)
+        public CustomList(Task<LevelIndexResponse> query, string title, string creatorNick)
         {
             this.query = query;
+            this.title = title;
+            this.creatorNick = creatorNick;
         }
 
         public override async Task<Playlist> Get()
@@ -70,11 +73,10 @@ public class SpecialButton: MonoBehaviour, ISubmitHandler
 
             var list = new Playlist();
             list.levels = result.levels;
-            // Every list built here gets this title and a "System" creator, whichever query
-            // supplied the levels.
-            list.title = "Recently Uploaded Levels";
+            // The title and creator are the ones of the view the query belongs to.
+            list.title = title;
             list.creator = new User();
-            list.creator.nick = "System";
+            list.creator.nick = creatorNick;
             list.API = API;
 
             return list;
