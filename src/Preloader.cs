@@ -49,6 +49,7 @@ public class Preloader : MonoBehaviour {
             RuntimeManager.HasBankLoaded(masterBank)
             ) {
             loadingMusicEventInstance.stop(STOP_MODE.ALLOWFADEOUT);
+            loadingMusicEventInstance.release();
             asyncOperation.allowSceneActivation = true;
         }
     }
