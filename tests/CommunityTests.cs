@@ -227,6 +227,29 @@ public class CommunityTests : IDisposable
     }
 
     [Fact]
+    public void ALoadLeftByBackDoesNotHideTheSpinnerOfALaterLoad()
+    {
+        Host.Execute("click Community Levels");
+        Host.Execute("wait 0.5");
+        var spinner = Menu<CommunityLevelsMenu>.Instance.Spinner;
+        var left = new TaskCompletionSource<bool>();
+        var later = new TaskCompletionSource<bool>();
+
+        spinner.ShowWhile(left.Task);
+        Host.Execute("Escape");
+        Host.Execute("click Community Levels");
+        Host.Execute("wait 0.5");
+        spinner.ShowWhile(later.Task);
+        left.SetResult(true);
+        Host.Execute("wait 0.1");
+
+        Assert.True(spinner.gameObject.activeSelf);
+        later.SetResult(true);
+        Host.Execute("wait 0.1");
+        Assert.False(spinner.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void CreatesANamedPlaylistAndListsItAsOwn()
     {
         Host.Execute("click Community Levels");
@@ -285,5 +308,11 @@ public class CommunityTests : IDisposable
         Assert.EndsWith("menu=CommunityLevelsMenu", Host.Status());
         Assert.Equal(GameManager.GameState.titlescreen, GameManager.Instance.CurrentState);
         Assert.False(LevelDataHandler.LevelDataDict.ContainsKey("user-generated-99"));
+
+        // The list's Play All starts with the same level.
+        Host.Execute("click Play All");
+        Host.Execute("wait 1");
+        Assert.EndsWith("menu=CommunityLevelsMenu", Host.Status());
+        Assert.Equal(GameManager.GameState.titlescreen, GameManager.Instance.CurrentState);
     }
 }

@@ -119,6 +119,36 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
+    public void YesQuitsFromAConfirmThatLeavesThePauseMenuShownUnderIt()
+    {
+        Play();
+        Host.Execute("Escape");
+        YesNoMenu.Instance.disableMenusUnderneath = false;
+
+        Host.Execute("click Quit To Main Menu");
+        Host.Execute("click Yes");
+        Host.RunUntil(() => GameManager.Instance.CurrentState == GameManager.GameState.titlescreen, 10);
+
+        Assert.IsType<MainMenu>(Top);
+    }
+
+    [Fact]
+    public void OptionsOpenOverAPauseMenuWhoseCanvasIsOnAChild()
+    {
+        Play();
+        var pause = Menu<PauseMenu>.Instance.gameObject;
+        UnityEngine.Object.DestroyImmediate(pause.GetComponent<Canvas>());
+        Prefabs.Child(pause, "Canvas").AddComponent<Canvas>();
+
+        Host.Execute("Escape");
+        Host.Execute("click Options");
+
+        Assert.IsType<OptionsMenu>(Top);
+        Host.Execute("Escape");
+        Assert.IsType<PauseMenu>(Top);
+    }
+
+    [Fact]
     public void VideoSettingsAreSavedOnYesAndRevertedWhenTheConfirmTimesOut()
     {
         Play();
@@ -166,6 +196,13 @@ public class MenuTests : IDisposable
         Assert.Equal(0.8f, PlayerPrefs.GetFloat("AudioMusicVolume"), 3);
         ((FMOD.Studio.EventInstance)AudioManager.Instance.Get("music")).getParameterValue("music_volume", out float value, out _);
         Assert.Equal(0.8f, value, 3);
+
+        // Submitted, the slider still takes left and right, and down leaves it.
+        Host.Execute("Return");
+        Host.Execute("LeftArrow");
+        Host.Execute("DownArrow");
+        Assert.Equal(0.7f, PlayerPrefs.GetFloat("AudioMusicVolume"), 3);
+        Assert.Equal("Sfx Volume", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
     }
 
     [Fact]
