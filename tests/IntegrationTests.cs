@@ -44,19 +44,31 @@ public class IntegrationTests : IDisposable
         LevelObjectHandler.OnLevelAssembled -= onAssembled;
     }
 
+    /// <summary>Plays the endless level, the songs' third.</summary>
+    static void PlayEndless()
+    {
+        Host.Execute("Return");
+        Host.Execute("click Songs");
+        Host.Execute("RightArrow");
+        Host.Execute("wait 0.5");
+        Host.Execute("RightArrow");
+        Play("endless", "Return");
+    }
+
+    /// <summary>Presses the key early in a beat, where a move is on the beat.</summary>
+    static void StepOnBeat(string key)
+    {
+        Host.RunUntil(() => AudioManager.Instance.NormalizedBeatTime >= 0.05f && AudioManager.Instance.NormalizedBeatTime < 0.3f, 2);
+        Host.Execute(key);
+    }
+
     [Fact]
     public void EndlessModeChainsSegmentsAsThePlayerWalksAndScoresPickups()
     {
         BootTests.Boot();
         // A seed whose sixth segment is one the player has walked before.
         GameManager.Instance.Set("randomSeed", false).Set("customSeed", 1);
-        Host.Execute("Return");
-        // The endless level is the songs' third.
-        Host.Execute("click Songs");
-        Host.Execute("RightArrow");
-        Host.Execute("wait 0.5");
-        Host.Execute("RightArrow");
-        Play("endless", "Return");
+        PlayEndless();
         Host.Execute("chat viewer !join");
 
         // The start ends at x 3; a segment, x 4 to 8, has its pickup at 6; the next segment begins at 9.
@@ -73,18 +85,15 @@ public class IntegrationTests : IDisposable
                 Assert.Equal(new Vector3(10, 1, 0), PlayerManager.Instance.MainPlayer.transform.position);
                 Assert.Matches(@"^\(Seed: \d+\) Score: 30 $", GameObject.Find("Endless Score").GetComponent<UnityEngine.UI.Text>().text);
             }
-            Host.RunUntil(() => AudioManager.Instance.NormalizedBeatTime >= 0.05f && AudioManager.Instance.NormalizedBeatTime < 0.3f, 2);
-            Host.Execute("RightArrow");
+            StepOnBeat("RightArrow");
             Host.Execute("wait 0.3");
         }
 
         // A fall in the sixth segment comes back on its checkpoint, and the walk goes on.
-        Host.RunUntil(() => AudioManager.Instance.NormalizedBeatTime >= 0.05f && AudioManager.Instance.NormalizedBeatTime < 0.3f, 2);
-        Host.Execute("UpArrow");
+        StepOnBeat("UpArrow");
         Host.Execute("wait 2");
         Assert.Equal(new Vector3(30, 1, 0), PlayerManager.Instance.MainPlayer.transform.position);
-        Host.RunUntil(() => AudioManager.Instance.NormalizedBeatTime >= 0.05f && AudioManager.Instance.NormalizedBeatTime < 0.3f, 2);
-        Host.Execute("RightArrow");
+        StepOnBeat("RightArrow");
         Assert.Equal(new Vector3(31, 1, 0), PlayerManager.Instance.MainPlayer.transform.position);
     }
 
@@ -102,17 +111,11 @@ public class IntegrationTests : IDisposable
                 objects.Insert(objects.FindIndex(o => o.timeline == timeline && o.data == "2|3"), new LevelData.SerializedLevelObject(65, timeline, 0, new Vector3(3, 0, 1), "4|1"));
             }
         });
-        Host.Execute("Return");
-        Host.Execute("click Songs");
-        Host.Execute("RightArrow");
-        Host.Execute("wait 0.5");
-        Host.Execute("RightArrow");
-        Play("endless", "Return");
+        PlayEndless();
 
         for (int step = 0; step < 10; step++)
         {
-            Host.RunUntil(() => AudioManager.Instance.NormalizedBeatTime >= 0.05f && AudioManager.Instance.NormalizedBeatTime < 0.3f, 2);
-            Host.Execute("RightArrow");
+            StepOnBeat("RightArrow");
             Host.Execute("wait 0.3");
         }
         Assert.Equal(new Vector3(10, 1, 0), PlayerManager.Instance.MainPlayer.transform.position);
@@ -131,12 +134,7 @@ public class IntegrationTests : IDisposable
             level.levelStates.Add(new LevelData.LevelState(4) { activeTimelineIds = new[] { 4 } });
         });
         GameManager.Instance.Set("randomSeed", false).Set("customSeed", 1);
-        Host.Execute("Return");
-        Host.Execute("click Songs");
-        Host.Execute("RightArrow");
-        Host.Execute("wait 0.5");
-        Host.Execute("RightArrow");
-        Play("endless", "Return");
+        PlayEndless();
 
         // The seed leads through segments 2, 3 and 1; the player passes segment 1, x 14 to 18, going right.
         var up = GameManager.Instance.ActiveLevelObjectHandler.TimelinesDict[4].gameObject;
@@ -146,8 +144,7 @@ public class IntegrationTests : IDisposable
             {
                 Assert.True(up.activeSelf);
             }
-            Host.RunUntil(() => AudioManager.Instance.NormalizedBeatTime >= 0.05f && AudioManager.Instance.NormalizedBeatTime < 0.3f, 2);
-            Host.Execute("RightArrow");
+            StepOnBeat("RightArrow");
             Host.Execute("wait 0.3");
         }
         Assert.Equal(new Vector3(20, 1, 0), PlayerManager.Instance.MainPlayer.transform.position);
