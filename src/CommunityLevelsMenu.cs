@@ -126,8 +126,8 @@ public class CommunityLevelsMenu : Menu<CommunityLevelsMenu> {
     }
 
     public void FallbackUnlessValidSelection(GameObject entry) {
-        GameObject myObj = EventSystem.current.currentSelectedGameObject;
-        if (!myObj || !myObj.activeInHierarchy) {
+        GameObject selected = EventSystem.current.currentSelectedGameObject;
+        if (!selected || !selected.activeInHierarchy) {
             // Uses the first static playlist button when no entry is given.
             EventSystem.current.SetSelectedGameObject(entry ?? PlaylistStaticButtons[0].gameObject);
         }
