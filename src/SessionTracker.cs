@@ -136,7 +136,7 @@ public class SessionTracker : Singleton<SessionTracker>
             StartCoroutine(LogEvent("DeathByFalling", levelId));
     }
 
-    void OnPickupCollected(PlayerBehavior player, int amount)
+    void OnPickupCollected(PlayerBehavior player, int pickupId)
     {
         StartCoroutine(LogEvent("PickupCollected", LevelDataHandler.CurrentLevelData.id));
     }
