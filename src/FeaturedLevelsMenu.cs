@@ -78,11 +78,11 @@ public class FeaturedLevelsMenu: Menu<FeaturedLevelsMenu>
 
     async Task loadPlaylists()
     {
-        var index = await (await APIManager.Instance.API).GetFeaturedPlaylists();
+        var featured = await (await APIManager.Instance.API).GetFeaturedPlaylists();
 
         // Prepending makes playlists non-empty even with no featured lists, so index 0 is always
         // valid.
-        playlists = index.playlists.Prepend(new RecentLevels()).ToArray();
+        playlists = featured.playlists.Prepend(new RecentLevels()).ToArray();
         this.index = 0;
         UpdateSelection();
 
