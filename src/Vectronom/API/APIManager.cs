@@ -42,11 +42,11 @@ namespace Vectronom.API {
 		/// </summary>
 		private void GamePlayFlag_OnSet(string flag)
 		{
-			foreach (var x in AchievmentFlagMap)
+			foreach (var entry in AchievmentFlagMap)
 			{
-				if (flag == x.flag)
+				if (flag == entry.flag)
 				{
-					Backend?.GetAchievement(x.achievmentId);
+					Backend?.GetAchievement(entry.achievmentId);
 					return;
 				}
 			}
