@@ -84,11 +84,11 @@ public class LevelEditorLevelSelectMenu : Menu<LevelEditorLevelSelectMenu> {
             currentRectTransforms.Clear();
             Instance.contentRect.sizeDelta = new Vector2(Instance.contentRect.sizeDelta.x, height);
             stack.Push(button.GetComponent<Button>());
-            var b = stack.Peek();
+            var rowButton = stack.Peek();
             // The level already open in the editor is listed but can't be picked. This check is
             // skipped when no level is active.
-            if (b != null && GameManager.Instance.ActiveLevelObjectHandler != null) {
-                b.interactable = data.id != GameManager.Instance.ActiveLevelObjectHandler.levelData.id;
+            if (rowButton != null && GameManager.Instance.ActiveLevelObjectHandler != null) {
+                rowButton.interactable = data.id != GameManager.Instance.ActiveLevelObjectHandler.levelData.id;
             }
         }
 
