@@ -33,11 +33,11 @@ public class LevelEditorUICurrentBlockType : LevelEditorUIElement
         levelEditorRef.OnLevelObjectTypeChanged += HandleOnLevelObjectTypeChanged;
     }
 
-    private void HandleOnLevelObjectTypeChanged(LevelObject obj)
+    private void HandleOnLevelObjectTypeChanged(LevelObject levelObject)
     {
         // A null selection keeps the previous label.
-        if (obj == null) { return; }
+        if (levelObject == null) { return; }
         // The object's Type is used directly as the index into the block list.
-        textComponent.text = Singleton<GameManager>.Instance.levelBlocks.blocks[obj.Type].name;
+        textComponent.text = Singleton<GameManager>.Instance.levelBlocks.blocks[levelObject.Type].name;
     }
 }
