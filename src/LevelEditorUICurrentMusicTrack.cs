@@ -40,10 +40,10 @@ public class LevelEditorUICurrentMusicTrack : LevelEditorUIElement
         levelEditorRef.OnMusicDataEntryChanged += RuntimeLevelEditor_OnMusicDataEntryChanged;
     }
 
-    private void RuntimeLevelEditor_OnMusicDataEntryChanged(MusicDataContainer.MusicDataEntry obj)
+    private void RuntimeLevelEditor_OnMusicDataEntryChanged(MusicDataContainer.MusicDataEntry musicDataEntry)
     {
         // The progression index is shown as a letter: 65 is 'A', so 0 gives "A" and 2 gives "C",
         // e.g. "Theme (B)" for index 1.
-        textComponent.text = string.Format("{0} ({1})", obj.name, ((char)(65 + levelEditorRef.CurrentMusicProgressionIndex)).ToString());
+        textComponent.text = string.Format("{0} ({1})", musicDataEntry.name, ((char)(65 + levelEditorRef.CurrentMusicProgressionIndex)).ToString());
     }
 }
