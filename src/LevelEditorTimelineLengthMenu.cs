@@ -67,9 +67,9 @@ public class LevelEditorTimelineLengthMenu : Menu<LevelEditorTimelineLengthMenu>
         if (persist) {
             // The flag is cleared before the other menus close, so a forced pick is handled once.
             // The music and toolbar menus close only when this menu was forced.
-            bool cache = forceSelection;
+            bool wasForced = forceSelection;
             forceSelection = false;
-            if (cache) {
+            if (wasForced) {
                 LevelEditorMusicSelectionMenu.Hide();
                 LevelEditorToolbarMenu.Hide();
             }
