@@ -1282,9 +1282,9 @@ public class RuntimeLevelEditor : MonoBehaviour
         // resolves.
         Singleton<APIManager>.Instance.API.Then(login =>
         {
-            login.Result.CreateLevel(new LevelDef(levelObjectHandler.levelData)).Then(r =>
+            login.Result.CreateLevel(new LevelDef(levelObjectHandler.levelData)).Then(upload =>
             {
-                if (!r.IsFaulted)
+                if (!upload.IsFaulted)
                 {
                     Singleton<UserNotificationHandler>.Instance.Display("Uploaded Successfully!", 1f);
                     Debug.LogFormat("Level \"{0}\" successfully uploaded", levelObjectHandler.levelData.name);
@@ -1292,7 +1292,7 @@ public class RuntimeLevelEditor : MonoBehaviour
                 else
                 {
                     Singleton<UserNotificationHandler>.Instance.Display("Error uploading...", 1f);
-                    Debug.LogError(r.Exception);
+                    Debug.LogError(upload.Exception);
                 }
                 SpinnerMenu.Hide();
             });
