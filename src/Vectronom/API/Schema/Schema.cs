@@ -13,7 +13,7 @@ namespace Vectronom.API.Schema
         /// </summary>
         public static bool operator == (IDObject a, IDObject b) {
             if (a is null) {
-                return (b is null) ? true : false;
+                return b is null;
             }
             return a.Equals(b);
         }
