@@ -483,7 +483,7 @@ public class LevelData : GenericJsonClass<LevelData, UnityFileStorage>, ISeriali
 		initiallyDisabledTimelines.Clear();
 		serializedTimelines.Clear();
         nonLoopingTimelines.Clear();
-		LevelBlocks LevelBlocks = GameManager.Instance.levelBlocks;
+		LevelBlocks levelBlocks = GameManager.Instance.levelBlocks;
 		LevelObjectHandler levelObjectHandler = levelParent.GetComponent<LevelObjectHandler>();
 		Transform timelinesParent = levelParent.transform.Find("Timelines");
 		// New timeline ids continue after the highest existing one, so ids already stored by
@@ -507,17 +507,17 @@ public class LevelData : GenericJsonClass<LevelData, UnityFileStorage>, ISeriali
 			// SerializableTimeline, so the id normally comes from that component.
 			int owningTimeline = i;
 			bool dontLoop = false;
-			SerializableTimeline trigger = timeline.gameObject.GetComponent<SerializableTimeline>();
-			if (trigger != null)
+			SerializableTimeline serializableTimeline = timeline.gameObject.GetComponent<SerializableTimeline>();
+			if (serializableTimeline != null)
             {
-				owningTimeline = trigger.Id;
-				dontLoop = trigger.DontLoop;
+				owningTimeline = serializableTimeline.Id;
+				dontLoop = serializableTimeline.DontLoop;
 			}
 			else
 			{
-				trigger = timeline.gameObject.AddComponent<SerializableTimeline>();
-				trigger.Id = ++nextTimelineId;
-				trigger.DontLoop = false;
+				serializableTimeline = timeline.gameObject.AddComponent<SerializableTimeline>();
+				serializableTimeline.Id = ++nextTimelineId;
+				serializableTimeline.DontLoop = false;
 			}
 			if (!timeline.transform.gameObject.activeSelf && !initiallyDisabledTimelines.Contains(owningTimeline))
 			{
@@ -575,7 +575,7 @@ public class LevelData : GenericJsonClass<LevelData, UnityFileStorage>, ISeriali
 					// trigger entries, not also as a block.
 					if (numberTriggers == 0)
 					{
-                        SerializedLevelObject levelBlockData = new SerializedLevelObject(LevelBlocks.GetBlockId(levelBlock.gameObject), owningTimeline, j, levelBlock.position, data);
+                        SerializedLevelObject levelBlockData = new SerializedLevelObject(levelBlocks.GetBlockId(levelBlock.gameObject), owningTimeline, j, levelBlock.position, data);
                         currentFrameObjects.Add(levelBlockData);
                     }
                 }
@@ -642,7 +642,7 @@ public class LevelData : GenericJsonClass<LevelData, UnityFileStorage>, ISeriali
 			}
 			if (numberTriggers == 0)
 			{
-				int id = LevelBlocks.GetBlockId(layerObject.gameObject);
+				int id = levelBlocks.GetBlockId(layerObject.gameObject);
 				ISerializableLevelObject levelObject = layerObject.gameObject.GetComponent<ISerializableLevelObject>();
 				string data = "";
 				if (levelObject != null)
@@ -1163,12 +1163,12 @@ public class LevelData : GenericJsonClass<LevelData, UnityFileStorage>, ISeriali
 		{
 			if (typeId == 0 && !string.IsNullOrEmpty(data))
 			{
-                Vector3 data_size = new Vector3();
+                Vector3 size = new Vector3();
 				string[] dataSegments = data.Split('|');
-				float.TryParse(dataSegments[0], out data_size.x);
-				float.TryParse(dataSegments[1], out data_size.y);
-				float.TryParse(dataSegments[2], out data_size.z);
-                return new Vector3(x, y, z) + (data_size - Vector3.one) / 2;
+				float.TryParse(dataSegments[0], out size.x);
+				float.TryParse(dataSegments[1], out size.y);
+				float.TryParse(dataSegments[2], out size.z);
+                return new Vector3(x, y, z) + (size - Vector3.one) / 2;
 			}
 			return new Vector3(x, y, z);
 		}
