@@ -893,7 +893,7 @@ public class LevelObjectHandler : MonoBehaviour
 
     public void SelectObjects(Vector3 from, Vector3 to, out int[] objectIds, out Vector3[] objectPositions, int timeline = 0, int frame = 0) {
         var positions = MathFunctions.GetWorldPositionsInVolume(from, to, true);
-        List<int> indeceVectors = new List<int>();
+        List<int> typeIds = new List<int>();
         List<Vector3> positionVectors = new List<Vector3>();
         GameObject g;
         for (int i = 0; i < positions.Length; i++) {
@@ -907,12 +907,12 @@ public class LevelObjectHandler : MonoBehaviour
                 continue;
             }
             var levelObject = g.GetComponent<LevelObject>();
-            indeceVectors.Add(levelObject.Type);
+            typeIds.Add(levelObject.Type);
             // Positions are stored relative to the 'to' corner, so PlaceObjects with
             // objectPositions can paste them at a new anchor.
             positionVectors.Add(positions[i] - to);
         }
-        objectIds = indeceVectors.ToArray();
+        objectIds = typeIds.ToArray();
         objectPositions = positionVectors.ToArray();
     }
 
@@ -1066,20 +1066,20 @@ public class LevelObjectHandler : MonoBehaviour
         if(sortingThread != null) {
             while(sortingThread.IsAlive) yield return null;
         }
-        LevelObject[] objectInterfaces = allLevelObjects.ToArray();
+        LevelObject[] levelObjects = allLevelObjects.ToArray();
 
-        float[] initialDelay = new float[objectInterfaces.Length];
-        Vector3[] targetPositions = new Vector3[objectInterfaces.Length];
+        float[] initialDelay = new float[levelObjects.Length];
+        Vector3[] targetPositions = new Vector3[levelObjects.Length];
 
-        for (int i = 0; i < objectInterfaces.Length; i++) {
-            objectInterfaces[i].transform.localPosition = objectInterfaces[i].InitialLocalPositionInLevel;
-            targetPositions[i] = objectInterfaces[i].InitialLocalPositionInLevel;
+        for (int i = 0; i < levelObjects.Length; i++) {
+            levelObjects[i].transform.localPosition = levelObjects[i].InitialLocalPositionInLevel;
+            targetPositions[i] = levelObjects[i].InitialLocalPositionInLevel;
             // Start delays spread evenly over the animation minus one object's duration, e.g. 5
             // objects, tMax 4 and duration 1 give 0, 0.75, 1.5, 2.25, 3 seconds. With a single
             // object this divides by zero.
-            initialDelay[i] = (float)i / (objectInterfaces.Length - 1) * (tMax - individualDurationAbsolute);
-            objectInterfaces[i].transform.localPosition += Vector3.up * yOffsetAssemble;
-            objectInterfaces[i].SetActiveInScene(true);
+            initialDelay[i] = (float)i / (levelObjects.Length - 1) * (tMax - individualDurationAbsolute);
+            levelObjects[i].transform.localPosition += Vector3.up * yOffsetAssemble;
+            levelObjects[i].SetActiveInScene(true);
 
             // Yields after every maxObjectsPerFrame objects to spread work across frames; elapsed
             // time is still counted so the animation keeps its length.
@@ -1092,16 +1092,16 @@ public class LevelObjectHandler : MonoBehaviour
         while (t <= tMax) {
             currentObjectCount = 0;
 
-            for (int i = 0; i < objectInterfaces.Length; i++) {
+            for (int i = 0; i < levelObjects.Length; i++) {
                 var progress = (t - initialDelay[i]) / (individualDurationAbsolute);
 
                 // Only frame 0 objects are animated; objects of other frames are snapped to their
                 // targets.
-                if(objectInterfaces[i].FrameId == 0 && t < tMax) {
-                    objectInterfaces[i].transform.localPosition = Vector3.Lerp(objectInterfaces[i].transform.localPosition, targetPositions[i], progress);
+                if(levelObjects[i].FrameId == 0 && t < tMax) {
+                    levelObjects[i].transform.localPosition = Vector3.Lerp(levelObjects[i].transform.localPosition, targetPositions[i], progress);
                 }
                 else {
-                    objectInterfaces[i].transform.localPosition = targetPositions[i];
+                    levelObjects[i].transform.localPosition = targetPositions[i];
                 }
 
                 if (++currentObjectCount % maxObjectsPerFrame == 0) {
@@ -1115,10 +1115,10 @@ public class LevelObjectHandler : MonoBehaviour
 
         currentObjectCount = 0;
 
-        for (int i = 0; i < objectInterfaces.Length; i++) {
-            objectInterfaces[i].transform.localPosition = targetPositions[i];
+        for (int i = 0; i < levelObjects.Length; i++) {
+            levelObjects[i].transform.localPosition = targetPositions[i];
             // After assembling only frame 0 objects are shown, matching the reset frame index.
-            objectInterfaces[i].SetActiveOnFrame(objectInterfaces[i].FrameId == 0);
+            levelObjects[i].SetActiveOnFrame(levelObjects[i].FrameId == 0);
 
             if (++currentObjectCount % maxObjectsPerFrame == 0) {
                 yield return null;
@@ -1152,15 +1152,15 @@ public class LevelObjectHandler : MonoBehaviour
             while (sortingThread.IsAlive) yield return null;
         }
 
-        LevelObject[] objectInterfaces = allLevelObjects.ToArray();
+        LevelObject[] levelObjects = allLevelObjects.ToArray();
 
-        float[] initialDelay = new float[objectInterfaces.Length];
-        Vector3[] targetPositions = new Vector3[objectInterfaces.Length];
+        float[] initialDelay = new float[levelObjects.Length];
+        Vector3[] targetPositions = new Vector3[levelObjects.Length];
 
-        for (int i = 0; i < objectInterfaces.Length; i++) {
-            objectInterfaces[i].transform.localPosition = objectInterfaces[i].InitialLocalPositionInLevel;
-            targetPositions[i] = objectInterfaces[i].InitialLocalPositionInLevel;
-            initialDelay[i] = (float)i / (objectInterfaces.Length - 1) * (tMax - individualDurationAbsolute);
+        for (int i = 0; i < levelObjects.Length; i++) {
+            levelObjects[i].transform.localPosition = levelObjects[i].InitialLocalPositionInLevel;
+            targetPositions[i] = levelObjects[i].InitialLocalPositionInLevel;
+            initialDelay[i] = (float)i / (levelObjects.Length - 1) * (tMax - individualDurationAbsolute);
 
             // Disassembled objects move up by yOffsetDisassemble from their level positions.
             targetPositions[i] += Vector3.up * yOffsetDisassemble;
@@ -1175,13 +1175,13 @@ public class LevelObjectHandler : MonoBehaviour
         while (t <= tMax) {
             currentObjectCount = 0;
 
-            for (int i = 0; i < objectInterfaces.Length; i++) {
+            for (int i = 0; i < levelObjects.Length; i++) {
                 var progress = (t - initialDelay[i]) / (individualDurationAbsolute);
-                if (!objectInterfaces[i].IgnoreDuringDisassembleAnimation && t < tMax) {
-                    objectInterfaces[i].transform.localPosition = Vector3.Lerp(objectInterfaces[i].transform.localPosition, targetPositions[i], progress);
+                if (!levelObjects[i].IgnoreDuringDisassembleAnimation && t < tMax) {
+                    levelObjects[i].transform.localPosition = Vector3.Lerp(levelObjects[i].transform.localPosition, targetPositions[i], progress);
                 }
-                else if (!objectInterfaces[i].DontAutoReturnToPool && !objectInterfaces[i].IgnoreDuringDisassembleAnimation) {
-                    objectInterfaces[i].transform.localPosition = targetPositions[i];
+                else if (!levelObjects[i].DontAutoReturnToPool && !levelObjects[i].IgnoreDuringDisassembleAnimation) {
+                    levelObjects[i].transform.localPosition = targetPositions[i];
                 }
                     
 
@@ -1196,15 +1196,15 @@ public class LevelObjectHandler : MonoBehaviour
 
         currentObjectCount = 0;
 
-        for (int i = 0; i < objectInterfaces.Length; i++) {
-            objectInterfaces[i].SetActiveInScene(false);
+        for (int i = 0; i < levelObjects.Length; i++) {
+            levelObjects[i].SetActiveInScene(false);
             if (returnToPool) {
                 // Clearing the handler link is how objects leave the level when returning to the
                 // pool.
-                objectInterfaces[i].LevelObjectHandler = null;
+                levelObjects[i].LevelObjectHandler = null;
             }
-            else if (!objectInterfaces[i].IgnoreDuringDisassembleAnimation) { // just ignore the objects that are supposed to move during the disassemble animation -> they will move back when entering the level again
-                objectInterfaces[i].transform.localPosition = targetPositions[i];
+            else if (!levelObjects[i].IgnoreDuringDisassembleAnimation) { // just ignore the objects that are supposed to move during the disassemble animation -> they will move back when entering the level again
+                levelObjects[i].transform.localPosition = targetPositions[i];
             }
 
             if (++currentObjectCount % maxObjectsPerFrame == 0) {
@@ -1245,10 +1245,10 @@ public class LevelObjectHandler : MonoBehaviour
         // get all timeline objects
         for (int i = 0; i < timelineParent.childCount; i++) {
             var timeline = timelineParent.GetChild(i);
-            for (int i2 = 0; i2 < timeline.childCount; i2++) {
-                var frame = timeline.GetChild(i2);
-                for (int i3 = 0; i3 < frame.childCount; i3++) {
-                    allObj.Add(frame.GetChild(i3).gameObject);
+            for (int frameIndex = 0; frameIndex < timeline.childCount; frameIndex++) {
+                var frame = timeline.GetChild(frameIndex);
+                for (int objectIndex = 0; objectIndex < frame.childCount; objectIndex++) {
+                    allObj.Add(frame.GetChild(objectIndex).gameObject);
                 }
             }
         }
@@ -1257,10 +1257,10 @@ public class LevelObjectHandler : MonoBehaviour
 
     private GameObject[] GetAllObjectsOfTimeline(Transform timeline) {
         List<GameObject> allObj = new List<GameObject>();
-        for (int i2 = 0; i2 < timeline.childCount; i2++) {
-            var frame = timeline.GetChild(i2);
-            for (int i3 = 0; i3 < frame.childCount; i3++) {
-                allObj.Add(frame.GetChild(i3).gameObject);
+        for (int frameIndex = 0; frameIndex < timeline.childCount; frameIndex++) {
+            var frame = timeline.GetChild(frameIndex);
+            for (int objectIndex = 0; objectIndex < frame.childCount; objectIndex++) {
+                allObj.Add(frame.GetChild(objectIndex).gameObject);
             }
         }
         return allObj.ToArray();
@@ -1268,8 +1268,8 @@ public class LevelObjectHandler : MonoBehaviour
 
     private GameObject[] GetAllObjectsOfFrame(Transform frame) {
         List<GameObject> allObj = new List<GameObject>();
-        for (int i3 = 0; i3 < frame.childCount; i3++) {
-            allObj.Add(frame.GetChild(i3).gameObject);
+        for (int objectIndex = 0; objectIndex < frame.childCount; objectIndex++) {
+            allObj.Add(frame.GetChild(objectIndex).gameObject);
         }
         return allObj.ToArray();
     }
@@ -1361,10 +1361,10 @@ public class LevelObjectHandler : MonoBehaviour
         if (endlessModeOutListDict.TryGetValue(currentSegmentId, out var connectionTypes)) {
             int connectionType = connectionTypes[random.Next(connectionTypes.Count)];
             EndlessModeConnectorTrigger targetInConnector;
-            int nextLevelId = GetSegmentIdByConnectionType(connectionType, out targetInConnector);
+            int firstNextSegmentId = GetSegmentIdByConnectionType(connectionType, out targetInConnector);
             // Endless mode is only marked initialized when a first successor exists; a result of 0
             // is treated like not found.
-            if (nextLevelId > 0) {
+            if (firstNextSegmentId > 0) {
                 segmentHistory.Enqueue(currentSegmentId);
                 SetupNextSegments(currentSegmentId, connectionType);
                 Singleton<AudioManager>.Instance.ResetTempo();
@@ -1399,8 +1399,7 @@ public class LevelObjectHandler : MonoBehaviour
             return;
         }
 
-        var segmentStateId = GetCurrentSegmentStateId(outConnector);
-        Debug.Log($"Current Segment: {segmentStateId}");
+        Debug.Log($"Current Segment: {GetCurrentSegmentStateId(outConnector)}");
 
         EndlessModeConnectorTrigger targetInConnector;
         var nextSegmentRandomId = GetSegmentIdByConnectionType(outConnector.OutConnection, out targetInConnector);
