@@ -825,9 +825,9 @@ public class GameManager : Singleton<GameManager>
 		LevelEditorUI.Hide();
 		CurrentState = GameState.playing;
 
-		RuntimeLevelEditor ed = ActiveLevelObjectHandler.gameObject.GetComponent<RuntimeLevelEditor>();
-		ed.CleanUp();
-		Destroy(ed);
+		RuntimeLevelEditor levelEditor = ActiveLevelObjectHandler.gameObject.GetComponent<RuntimeLevelEditor>();
+		levelEditor.CleanUp();
+		Destroy(levelEditor);
 		levelEditorRef = null;
 	}
 
@@ -1003,9 +1003,9 @@ public class GameManager : Singleton<GameManager>
 			var newTimeline = new GameObject(timeline.name);
 			newTimeline.transform.parent = timelinesContainer.transform;
 
-			var st = newTimeline.AddComponent<SerializableTimeline>();
-			st.Id = timeline.id;
-			st.DontLoop = levelData.nonLoopingTimelines.Contains(timeline.id);
+			var serializableTimeline = newTimeline.AddComponent<SerializableTimeline>();
+			serializableTimeline.Id = timeline.id;
+			serializableTimeline.DontLoop = levelData.nonLoopingTimelines.Contains(timeline.id);
 			var newFrame = new GameObject("Frame 0");
 			newFrame.transform.SetParent(newTimeline.transform);
 
@@ -1354,9 +1354,9 @@ public class GameManager : Singleton<GameManager>
 		var save = SaveDataHandler.saveData;
 		for (int i = FlagMappings.Length - 1; i >= 0; i--)
 		{
-			var el = FlagMappings[i];
-			if (save.GetFlag(el.flagName))
-				return el.levelId;
+			var mapping = FlagMappings[i];
+			if (save.GetFlag(mapping.flagName))
+				return mapping.levelId;
 		}
 
 		return null;
@@ -1388,13 +1388,13 @@ public class GameManager : Singleton<GameManager>
 				}
 				else
 				{
-					Vector3 anch = Vector3.zero;
+					Vector3 portalPosition = Vector3.zero;
 					string lastCompletedLevel = GetLastCompletedLevel();
 					if (!string.IsNullOrEmpty(lastCompletedLevel))
 					{
-						if (targetLevelData.ConnectsToLevel(lastCompletedLevel, out anch))
+						if (targetLevelData.ConnectsToLevel(lastCompletedLevel, out portalPosition))
 						{
-							return anch;
+							return portalPosition;
 						}
 					}
 				}
@@ -1488,9 +1488,9 @@ public class GameManager : Singleton<GameManager>
 			var newTimeline = new GameObject(timeline.name);
 			newTimeline.transform.parent = timelinesContainer.transform;
 
-			var st = newTimeline.AddComponent<SerializableTimeline>();
-			st.Id = timeline.id;
-			st.DontLoop = levelData.nonLoopingTimelines.Contains(timeline.id);
+			var serializableTimeline = newTimeline.AddComponent<SerializableTimeline>();
+			serializableTimeline.Id = timeline.id;
+			serializableTimeline.DontLoop = levelData.nonLoopingTimelines.Contains(timeline.id);
 			var newFrame = new GameObject("Frame 0");
 			newFrame.transform.SetParent(newTimeline.transform);
 
