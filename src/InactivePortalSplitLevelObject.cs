@@ -55,10 +55,10 @@ public class InactivePortalSplitLevelObject : OnRhythmPeriodic, ISerializableLev
 		// Removing first keeps the handler from being subscribed twice over repeated enables.
 		HubPortalSizeOnEnable.OnChange -= HubPortalSizeOnEnable_OnChange;
 		HubPortalSizeOnEnable.OnChange += HubPortalSizeOnEnable_OnChange;
-		var PaletteBehaviourSplitShapes = PaletteBehaviour.Instance.splitShapes;
-		if (!PaletteBehaviourSplitShapes.Contains(inner))
+		var splitShapes = PaletteBehaviour.Instance.splitShapes;
+		if (!splitShapes.Contains(inner))
 		{
-			PaletteBehaviourSplitShapes.Add(inner);
+			splitShapes.Add(inner);
 		}
 		// Starts big; a later size switch sets the opposite of the portal's Big flag.
 		animator.SetBool("big", true);
@@ -72,10 +72,10 @@ public class InactivePortalSplitLevelObject : OnRhythmPeriodic, ISerializableLev
 	private void OnDisable()
 	{
 		HubPortalSizeOnEnable.OnChange -= HubPortalSizeOnEnable_OnChange;
-		var PaletteBehaviourSplitShapes = PaletteBehaviour.Instance.splitShapes;
-		if (PaletteBehaviourSplitShapes.Contains(inner))
+		var splitShapes = PaletteBehaviour.Instance.splitShapes;
+		if (splitShapes.Contains(inner))
 		{
-			PaletteBehaviourSplitShapes.Remove(inner);
+			splitShapes.Remove(inner);
 		}
 	}
 	private void HubPortalSizeOnEnable_OnChange(bool big)
