@@ -8,13 +8,13 @@ public class IntroTextLevelObject : MonoBehaviour, ISerializableLevelObject
 	public LocalizedText text;
 	public bool loop;
 	protected bool m_triggered;
-	protected int i;
+	protected int shownIdIndex;
 
 	private void OnEnable()
 	{
-		i = 0;
+		shownIdIndex = 0;
 		AudioManager.OnBeat.AddListener(AudioManager_OnBeat);
-		text.Key = localizationIds[i];
+		text.Key = localizationIds[shownIdIndex];
 	}
 
 	private void OnDisable()
@@ -25,15 +25,15 @@ public class IntroTextLevelObject : MonoBehaviour, ISerializableLevelObject
 	private void AudioManager_OnBeat(AudioManager.TimelineInfo timelineInfo)
 	{
 		// Without loop the last id stays shown on later beats.
-		if (i + 1 < localizationIds.Length)
+		if (shownIdIndex + 1 < localizationIds.Length)
 		{
-			i++;
+			shownIdIndex++;
 		}
 		else if (loop)
 		{
-			i = 0;
+			shownIdIndex = 0;
 		}
-		text.Key = localizationIds[i];
+		text.Key = localizationIds[shownIdIndex];
 	}
 
 	public void SetData(string data)
