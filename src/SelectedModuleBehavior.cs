@@ -22,14 +22,14 @@ public class SelectedModuleBehavior : OnRhythmPeriodic {
 	protected override void Action(float value) {
 		// Brightness is pushed along the color's own direction, so hue holds while value grows;
 		// alpha is dropped.
-		Vector3 c = (Vector4)m_originalMaterial.color;
-		Vector3 vec = c + (c.normalized * value);
-		PanelRenderer.sharedMaterial.color = new Color(vec.x, vec.y, vec.z);
+		Vector3 color = (Vector4)m_originalMaterial.color;
+		Vector3 brightened = color + (color.normalized * value);
+		PanelRenderer.sharedMaterial.color = new Color(brightened.x, brightened.y, brightened.z);
 	}
 
 	void OnDisable() {
-		Material m = PanelRenderer.sharedMaterial;
+		Material materialCopy = PanelRenderer.sharedMaterial;
 		PanelRenderer.sharedMaterial = m_originalMaterial;
-		Destroy(m);
+		Destroy(materialCopy);
 	}
 }
