@@ -136,9 +136,9 @@ public class LevelDataIndex : GenericJsonClass<LevelDataIndex, UnityFileStorage>
         values = new string[LevelDataHashTable.Count];
 
         int index = 0;
-        foreach (System.Collections.DictionaryEntry d in LevelDataHashTable) {
-            keys[index] = d.Key.ToString();
-            values[index] = d.Value.ToString();
+        foreach (System.Collections.DictionaryEntry entry in LevelDataHashTable) {
+            keys[index] = entry.Key.ToString();
+            values[index] = entry.Value.ToString();
             index++;
         }
 
