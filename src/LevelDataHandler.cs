@@ -246,19 +246,19 @@ public static class LevelDataHandler {
         }
 
         var list = new List<LevelData>();
-        foreach (var fileInfo in files) {
+        foreach (var filePath in files) {
             LevelData data;
 
             // Player-made files use the API level schema and are converted; their id comes from
             // the file name rather than the file contents.
             if (userGenerated) {
-                var levelDef = GenericJsonClass<Vectronom.API.Schema.LevelDef, UnityFileStorage>.Load(fileInfo);
+                var levelDef = GenericJsonClass<Vectronom.API.Schema.LevelDef, UnityFileStorage>.Load(filePath);
                 if (levelDef == null)
                     continue;
                 data = new LevelData(new Vectronom.API.Schema.Level(levelDef));
-                data.id = Path.GetFileNameWithoutExtension(fileInfo);
+                data.id = Path.GetFileNameWithoutExtension(filePath);
             } else {
-                data = GenericJsonClass<LevelData, UnityFileStorage>.Load(fileInfo);
+                data = GenericJsonClass<LevelData, UnityFileStorage>.Load(filePath);
             }
             // A file that is not a level is skipped, so the rest still load.
             if (data == null)
