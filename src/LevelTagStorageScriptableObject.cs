@@ -23,10 +23,10 @@ public class LevelTagStorageScriptableObject : SingletonScriptableObject<LevelTa
     [SerializeField, HideInInspector]
     private int[] bitmasks;
 
-    public int SetTag(string levelId, string tag, bool flag) {
+    public int SetTag(string levelId, string tag, bool hasTag) {
         int tagIndex = SingletonScriptableObject<LevelDataTagsScriptableObject>.Instance.GetTagIndex(tag);
         if(tagIndex >= 0) {
-            return SetTag(levelId, tagIndex, flag);
+            return SetTag(levelId, tagIndex, hasTag);
         }
         Debug.LogWarningFormat("Tag {0} does not exist", tag);
         return -1;
@@ -70,14 +70,14 @@ public class LevelTagStorageScriptableObject : SingletonScriptableObject<LevelTa
         SerializeData();
     }
 
-    private int SetTag(string levelId, int tagIndex, bool flag) {
+    private int SetTag(string levelId, int tagIndex, bool hasTag) {
         int bitmask = 0;
         if(LevelDataTagsDict.ContainsKey(levelId)) {
             bitmask = LevelDataTagsDict[levelId];
         }
 
-        // Setting a flag ORs in the bit for the tag's index; for index 3, mask 0 becomes 8.
-        if (flag) bitmask |= 1 << tagIndex;
+        // Setting a tag ORs in the bit for the tag's index; for index 3, mask 0 becomes 8.
+        if (hasTag) bitmask |= 1 << tagIndex;
         else {
             // Clearing goes through two complements, ~(~m | bit), which equals m & ~bit; mask 13
             // with index 2 becomes 9.
