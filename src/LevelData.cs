@@ -1,4 +1,4 @@
-using MomentsRecorder;
+using Moments;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -9,7 +9,7 @@ using Rewired;
 using System.Linq;
 using DigitalRuby.Tween;
 using System.Diagnostics;
-using MomentsRecorder;
+using Moments;
 using Debug = UnityEngine.Debug;
 
 /// <summary>
