@@ -102,20 +102,20 @@ public class MIDICustomController : MonoBehaviour
             if (notes.Count < 4)
                 return;
 
-            float axis0 = 0, axis1 = 0;
+            float vertical = 0, horizontal = 0;
 
-            // Notes 0 and 1 move axis0 up and down; when both are held they cancel to 0.
+            // Notes 0 and 1 move vertical up and down; when both are held they cancel to 0.
             if (MidiMaster.GetKey(notes[0].channel, notes[0].note) > 0 || forceOn[0])
-                axis0++;
+                vertical++;
 
             if (MidiMaster.GetKey(notes[1].channel, notes[1].note) > 0 || forceOn[1])
-                axis0--;
+                vertical--;
 
             if (MidiMaster.GetKey(notes[2].channel, notes[2].note) > 0 || forceOn[2])
-                axis1--;
+                horizontal--;
 
             if (MidiMaster.GetKey(notes[3].channel, notes[3].note) > 0 || forceOn[3])
-                axis1++;
+                horizontal++;
 
             // Button 0 fires only on a fresh note-on since the last update, not while a key is
             // simply held.
@@ -125,9 +125,9 @@ public class MIDICustomController : MonoBehaviour
             // update.
             for(int i = 0; i < 4; i++) forceOn[i] = false;
 
-            // Axis 0 gets left/right and axis 1 gets up/down, the reverse of the local names.
-            controller.SetAxisValue(0, axis1);
-            controller.SetAxisValue(1, axis0);
+            // Axis 0 gets left/right and axis 1 gets up/down.
+            controller.SetAxisValue(0, horizontal);
+            controller.SetAxisValue(1, vertical);
         }
 
         public void Reset()
