@@ -136,7 +136,7 @@ public class PlayerSessionStats : MonoBehaviour
         }
     }
 
-    private void Collectable_OnCollect(PlayerBehavior playerRef, int amount)
+    private void Collectable_OnCollect(PlayerBehavior playerRef, int pickupId)
     {
         if (CurrentStatRef == null)
             return;
@@ -182,10 +182,10 @@ public class PlayerSessionStats : MonoBehaviour
 
         foreach (KeyValuePair<string, List<PlayerLevelStats>> levelEntry in playerStats)
         {
-            foreach (PlayerLevelStats playerStats in levelEntry.Value)
+            foreach (PlayerLevelStats stats in levelEntry.Value)
             {
-                total += playerStats.DeathByFallCount;
-                total += playerStats.DeathBySpikeCount;
+                total += stats.DeathByFallCount;
+                total += stats.DeathBySpikeCount;
             }
         }
 
@@ -223,23 +223,23 @@ public class PlayerSessionStats : MonoBehaviour
     /// </summary>
     public float GetAverageBeatPrecision()
     {
-        int totalLevels = 0;
+        int totalVisits = 0;
         float totalPrecision = 0f;
 
         foreach (KeyValuePair<string, List<PlayerLevelStats>> levelEntry in playerStats)
         {
-            foreach (PlayerLevelStats playerStats in levelEntry.Value)
+            foreach (PlayerLevelStats stats in levelEntry.Value)
             {
                 // A comparison with NaN is false, so visits with no moves fail this test.
-                if (playerStats.BeatPrecision >= 0f && playerStats.BeatPrecision <= 1f)
+                if (stats.BeatPrecision >= 0f && stats.BeatPrecision <= 1f)
                 {
-                    totalPrecision += playerStats.BeatPrecision;
-                    totalLevels++;
+                    totalPrecision += stats.BeatPrecision;
+                    totalVisits++;
                 }
             }
         }
 
-        return totalPrecision / totalLevels;
+        return totalPrecision / totalVisits;
     }
 
     GUIStyle style = new GUIStyle();
