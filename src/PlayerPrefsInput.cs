@@ -77,17 +77,17 @@ public class PlayerPrefsInput : MonoBehaviour {
 		}
 	}
 
-	public void OnValueChanged(int sliderValue) {
+	public void OnValueChanged(int dropdownValue) {
 		if (!string.IsNullOrEmpty(playerPrefsEntry)) {
 			// Dropdown indices are divided by divideBy too, so a divideBy other than 1 stores a
 			// truncated index.
-			PlayerPrefs.SetInt(playerPrefsEntry, (int)(sliderValue / divideBy));
+			PlayerPrefs.SetInt(playerPrefsEntry, (int)(dropdownValue / divideBy));
 		}
 	}
 
-	public void OnValueChanged(bool sliderValue) {
+	public void OnValueChanged(bool toggleValue) {
 		if (!string.IsNullOrEmpty(playerPrefsEntry)) {
-			PlayerPrefs.SetInt(playerPrefsEntry, sliderValue ? 1 : 0);
+			PlayerPrefs.SetInt(playerPrefsEntry, toggleValue ? 1 : 0);
 		}
 	}
 
