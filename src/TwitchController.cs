@@ -149,7 +149,7 @@ public class TwitchController : MonoBehaviour
         }
     }
 
-    private void HandleTwitchCommand(TwitchClient.TwitchCommand arg1, string arg2, string username)
+    private void HandleTwitchCommand(TwitchClient.TwitchCommand command, string value, string username)
     {
         // Every controller receives every command; only the one tagged with the sender acts on it.
         if (controller.tag != username)
@@ -157,11 +157,11 @@ public class TwitchController : MonoBehaviour
             return;
         }
 
-        if (arg1 == TwitchClient.TwitchCommand.Move)
+        if (command == TwitchClient.TwitchCommand.Move)
         {
             // "l r ." splits into three tokens and queues three moves, one per beat. Unrecognised
             // tokens are skipped and leave the idle timer running.
-            string[] values = arg2.Split(' ');
+            string[] values = value.Split(' ');
 
             // handle multiple axis commands
             if (values.Length > 1)
@@ -179,7 +179,7 @@ public class TwitchController : MonoBehaviour
             else
             {
                 // handle single axis commands
-                AxisValue axisValues = GetAxisByCommandString(arg2);
+                AxisValue axisValues = GetAxisByCommandString(value);
                 if (axisValues.id != -1)
                 {
                     commandQueue.Enqueue(axisValues);
