@@ -14,9 +14,7 @@ public class MIDIPaletteController : MonoBehaviour
     /// </summary>
     private Vector4 PackVector(int hueKnob, int satKnob, int valKnob)
     {
-        Vector4 v = Color.HSVToRGB(MidiMaster.GetKnob(hueKnob), MidiMaster.GetKnob(satKnob), MidiMaster.GetKnob(valKnob));
-
-        return v;
+        return Color.HSVToRGB(MidiMaster.GetKnob(hueKnob), MidiMaster.GetKnob(satKnob), MidiMaster.GetKnob(valKnob));
     }
 
     private void OnEnable()
