@@ -125,9 +125,9 @@ public class SaveData : GenericJsonClass<SaveData, UnityFileStorage>
     /// search with a copy each time.
     /// </summary>
     public LevelSaveData GetLevelSaveData(string levelId) {
-        foreach (var levelSaveDatas in levelSaveData) {
-            if (levelSaveDatas.levelId == levelId) {
-                return levelSaveDatas;
+        foreach (var entry in levelSaveData) {
+            if (entry.levelId == levelId) {
+                return entry;
             }
         }
 
