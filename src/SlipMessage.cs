@@ -33,7 +33,7 @@ class SlipMessage
 				m_buffer.Add((byte)Markers.ESC_ESC);
 				break;
 			default:
-				m_buffer.Add((byte)byt);
+				m_buffer.Add(byt);
 				break;
 		}
 	}
