@@ -199,7 +199,6 @@ public abstract class WorldspaceUI<T> : WorldspaceUI where T : WorldspaceUI<T>
         // Fade length is given in beats and converted to seconds, so fades keep time with the
         // music. For example, 2 beats at 0.5 s per beat gives a 1 s fade.
         float fadeTimeAbsolute = fadeTime * Singleton<AudioManager>.Instance.TimePerBeat;
-        float temp = canvasGroup.alpha;
         // Starts from the current alpha, so a fade-in that interrupts a fade-out picks up from the
         // partly faded state instead of jumping.
         float progress = canvasGroup.alpha;
@@ -220,7 +219,6 @@ public abstract class WorldspaceUI<T> : WorldspaceUI where T : WorldspaceUI<T>
     protected IEnumerator FadeOutCoroutine()
     {
         float fadeTimeAbsolute = fadeTime * Singleton<AudioManager>.Instance.TimePerBeat;
-        float temp = canvasGroup.alpha;
         // Progress is counted from the current alpha, so a fade-out that interrupts a fade-in only
         // covers the remaining distance.
         float progress = 1 - canvasGroup.alpha;
