@@ -25,15 +25,15 @@ public class CampaignProgressBehaviour : MonoBehaviour {
     public void UpdateProgress() {
         // Only distinct source levels of the campaign connections count, and only those of type
         // level, so each stage is weighed once.
-        IEnumerable<LevelData> saveData = Singleton<GameManager>.Instance.CampaignLevelConnectionSheet.Connections.Select(conn => conn.FromLevelId)
+        IEnumerable<LevelData> levels = Singleton<GameManager>.Instance.CampaignLevelConnectionSheet.Connections.Select(conn => conn.FromLevelId)
             .Distinct()
             .Select(id => LevelDataHandler.GetLevelData(id))
             .Where(data => data.type == LevelData.LevelType.level);
 
-        int completed = saveData.Count();
-        int beaten = saveData.Count(data => SaveDataHandler.GetLevelSaveData(data.id).wasBeaten);
+        int levelCount = levels.Count();
+        int beaten = levels.Count(data => SaveDataHandler.GetLevelSaveData(data.id).wasBeaten);
         // Sums each badge kind over all counted levels in one pass over the save data.
-        var badges = saveData.Aggregate(new { AllPickups = 0, NoDeath = 0, PerfectBP = 0 }, (count, data) => {
+        var badges = levels.Aggregate(new { AllPickups = 0, NoDeath = 0, PerfectBP = 0 }, (count, data) => {
             var save = SaveDataHandler.GetLevelSaveData(data.id);
             return new {
                 AllPickups = count.AllPickups + (save.badgeAllPickups ? 1 : 0),
@@ -45,8 +45,8 @@ public class CampaignProgressBehaviour : MonoBehaviour {
 
         // Beaten levels weigh 70% and badges 30%, out of three per level. Example: 7 of 10 beaten
         // and 15 of 30 badges gives 0.49 + 0.15 = 0.64, shown as "64%".
-        float progress = (float)beaten / completed * 0.7f +
-            totalBadges / completed / 3f * 0.3f;
+        float progress = (float)beaten / levelCount * 0.7f +
+            totalBadges / levelCount / 3f * 0.3f;
 
         // The tolerance lets float rounding still count a full campaign as complete.
         bool blinking = progress > 0.9999f;
@@ -55,11 +55,11 @@ public class CampaignProgressBehaviour : MonoBehaviour {
 
         LightBadgeBehaviour.Blink = blinking;
 
-        if (badges.AllPickups == completed)
+        if (badges.AllPickups == levelCount)
             Singleton<APIManager>.Instance.Backend?.GetAchievement("ALL_ALLPICKUPS");
-        if (badges.NoDeath == completed)
+        if (badges.NoDeath == levelCount)
             Singleton<APIManager>.Instance.Backend?.GetAchievement("ALL_ALLNODEATH");
-        if (badges.PerfectBP == completed)
+        if (badges.PerfectBP == levelCount)
             Singleton<APIManager>.Instance.Backend?.GetAchievement("ALL_PERFECTBP");
 
 
