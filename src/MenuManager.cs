@@ -158,12 +158,12 @@ public class MenuManager : Singleton<MenuManager>
                     // The same current selection is pushed once per dimmed menu, so the pops in
                     // CloseTopMenu match this count.
                     selectedObjectsStack.Push(eventSystem.currentSelectedGameObject);
-                    CanvasGroup cGrup = menu.GetComponent<CanvasGroup>();
-                    if (cGrup != null)
+                    CanvasGroup canvasGroup = menu.GetComponent<CanvasGroup>();
+                    if (canvasGroup != null)
                     {
                         // CanvasGroup is available, use it.
-                        cGrup.alpha = instance.alphaMenuUnderneath;
-                        cGrup.interactable = false;
+                        canvasGroup.alpha = instance.alphaMenuUnderneath;
+                        canvasGroup.interactable = false;
                     }
                     else
                     {
@@ -321,12 +321,12 @@ public class MenuManager : Singleton<MenuManager>
 
         foreach (var menu in menuStack)
         {
-            CanvasGroup cGrup = menu.GetComponent<CanvasGroup>();
+            CanvasGroup canvasGroup = menu.GetComponent<CanvasGroup>();
 
-            if (cGrup != null)
+            if (canvasGroup != null)
             {
-                cGrup.interactable = true;
-                cGrup.alpha = 1;
+                canvasGroup.interactable = true;
+                canvasGroup.alpha = 1;
             }
             else
             {
@@ -403,11 +403,11 @@ public class MenuManager : Singleton<MenuManager>
         if(controller == null)
         {
             // If player has not been using a controller yet, try to get at least one working controller
-            foreach(Controller availableControllers in rePlayer.controllers.Controllers)
+            foreach(Controller availableController in rePlayer.controllers.Controllers)
             {
-                if(availableControllers.isConnected)
+                if(availableController.isConnected)
                 {
-                    controller = availableControllers;
+                    controller = availableController;
                     break;
                 }
             }
