@@ -60,11 +60,11 @@ public class ReassignInputMenu : Menu<ReassignInputMenu>
 
         // Only the first controller of type Joystick is used; keyboard and mouse are never
         // remapped here.
-        foreach (var v in ReassignInputMenu.Instance.selectedPlayer.controllers.Controllers)
+        foreach (var controller in ReassignInputMenu.Instance.selectedPlayer.controllers.Controllers)
         {
-            if (v.type == ControllerType.Joystick)
+            if (controller.type == ControllerType.Joystick)
             {
-                ReassignInputMenu.Instance.selectedController = v;
+                ReassignInputMenu.Instance.selectedController = controller;
                 break;
             }
         }
