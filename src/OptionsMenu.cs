@@ -137,9 +137,9 @@ public class OptionsMenu : Menu<OptionsMenu>
     public override void OnBackPressed()
     {
         // close all dropdowns before closing menu
-        foreach (var dd in GetComponentsInChildren<Dropdown>())
+        foreach (var dropdown in GetComponentsInChildren<Dropdown>())
         {
-            var dropdownList = dd.transform.Find("Dropdown List");
+            var dropdownList = dropdown.transform.Find("Dropdown List");
             if(dropdownList != null)
                 Destroy(dropdownList.gameObject);
         }
