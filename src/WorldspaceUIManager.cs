@@ -84,9 +84,9 @@ public class WorldspaceUIManager : Singleton<WorldspaceUIManager>
     {
         // The first prefab assignable to T is used, so prefab order matters when types derive from
         // each other.
-        foreach (WorldspaceUI obj in uiPrefabs)
+        foreach (WorldspaceUI prefab in uiPrefabs)
         {
-            T entry = obj as T;
+            T entry = prefab as T;
 
             if (entry != null)
             {
