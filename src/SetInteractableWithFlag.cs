@@ -27,14 +27,14 @@ public class SetInteractableWithFlag : MonoBehaviour {
 	/// Read only on enable; flag changes while enabled are not picked up.
 	/// </summary>
 	void OnEnable() {
-		bool enabled = SaveDataHandler.saveData.GetFlag(flag);
+		bool interactable = SaveDataHandler.saveData.GetFlag(flag);
 		if(selectableIfOff) {
 			// selectableIfOff inverts the flag, and the sprite follows the inverted value.
-			enabled = !enabled;
+			interactable = !interactable;
 		}
-		target.interactable = enabled;
+		target.interactable = interactable;
 		if(Image != null) {
-			Image.sprite = enabled ? SpriteEnabled : SpriteDisabled;
+			Image.sprite = interactable ? SpriteEnabled : SpriteDisabled;
 		}
 	}
 }
