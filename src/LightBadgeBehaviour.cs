@@ -35,8 +35,8 @@ public class LightBadgeBehaviour : MonoBehaviour
         m_frequency = UnityEngine.Random.Range(0.1f, 3f);
     }
 
-    public void UpdateMaterials(LevelSaveData levelData) {
-        bool active = levelData.GetBadge(badge);
+    public void UpdateMaterials(LevelSaveData saveData) {
+        bool active = saveData.GetBadge(badge);
         bool blink = Blink;
         
         if (active) {
