@@ -223,8 +223,8 @@ public class RewiredUIElement : MonoBehaviour
             }
         }
 
-        IEnumerable<ActionElementMap> maps2 = player.controllers.maps.ElementMapsWithAction(actionId, false);
-        foreach (var item in maps2)
+        IEnumerable<ActionElementMap> elementMaps = player.controllers.maps.ElementMapsWithAction(actionId, false);
+        foreach (var item in elementMaps)
         {
             Debug.Log(item.elementIdentifierName);
         }
