@@ -30,7 +30,7 @@ public class PaletteBehaviour : Singleton<PaletteBehaviour> {
     /// Each palette slot takes 12 Vector4 entries, so slot k starts at k * 12; 65 slots give 780
     /// vectors.
     /// </summary>
-    private Vector4[] m_storage = new Vector4[MAX_PALETTES * 12];
+    private Vector4[] m_storage = new Vector4[MAX_PALETTES * Palette.SIZE];
 
     //Level stuff
     private LevelData currentLevelData;
