@@ -112,8 +112,7 @@ public class PaletteBehaviour : Singleton<PaletteBehaviour> {
                 return null;
             }
             else {
-                Palette p = Palette.GetPalette(paletteName);
-                return p;
+                return Palette.GetPalette(paletteName);
             }
         }
     }
@@ -151,8 +150,7 @@ public class PaletteBehaviour : Singleton<PaletteBehaviour> {
             else {
                 // Same name selection as A11yOverridePalette, resolved to its "_inverted"
                 // counterpart; null when no such palette exists.
-                Palette p = Palette.GetPalette(paletteName + "_inverted");
-                return p;
+                return Palette.GetPalette(paletteName + "_inverted");
             }
         }
     }
