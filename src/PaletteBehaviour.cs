@@ -259,12 +259,12 @@ public class PaletteBehaviour : Singleton<PaletteBehaviour> {
         }
     }
 
-    private void PortalSplitLevelObject_OnPortalSplitTriggered(PortalSplitLevelObject obj) {
-        LastPortalPaletteName = obj.InvertedPaletteName;
+    private void PortalSplitLevelObject_OnPortalSplitTriggered(PortalSplitLevelObject portal) {
+        LastPortalPaletteName = portal.InvertedPaletteName;
     }
 
-    private void RuntimeLevelEditor_OnLevelDataCreatedChanged(LevelData obj) {
-        currentLevelData = obj;
+    private void RuntimeLevelEditor_OnLevelDataCreatedChanged(LevelData levelData) {
+        currentLevelData = levelData;
         ReloadLevelBasePalette();
     }
 
