@@ -480,22 +480,22 @@ public class PaletteBehaviour : Singleton<PaletteBehaviour> {
             Shader.SetGlobalInt("linedef_num_offsets", 0);
             Shader.SetGlobalInt("shapedef_num_shapes", splitShapes.Count);
 
-            Vector4[] shapes2 = new Vector4[MAX_SHAPE_PALETTES];
+            Vector4[] overrideShapes = new Vector4[MAX_SHAPE_PALETTES];
             for (int i = 0; i < MAX_SHAPE_PALETTES; i++) {
                 if (i < splitShapes.Count) {
                     inverted.UpdatePalette(m_storage, INDEX_SHAPES + i);
-                    shapes2[i] = splitShapes[i].Pack();
+                    overrideShapes[i] = splitShapes[i].Pack();
                     // Shape centres are sent relative to the worldspace offset, matching the
                     // shader's shifted coordinates.
-                    shapes2[i] -= new Vector4(WorldspaceOffset.x, WorldspaceOffset.y, WorldspaceOffset.z);
+                    overrideShapes[i] -= new Vector4(WorldspaceOffset.x, WorldspaceOffset.y, WorldspaceOffset.z);
                 }
                 else {
 
                     // A negative radius marks an unused shape slot.
-                    shapes2[i].w = -1;
+                    overrideShapes[i].w = -1;
                 }
             }
-            Shader.SetGlobalVectorArray("shapedef_shapes", shapes2);
+            Shader.SetGlobalVectorArray("shapedef_shapes", overrideShapes);
             Shader.SetGlobalVectorArray("palettes", m_storage);
 
             return;
