@@ -44,7 +44,7 @@ public class PaletteBehaviour : Singleton<PaletteBehaviour> {
         public Palette palette;
         public float offset;
 
-        static ValueDropdownList<Palette> PalettesDropdown {
+        static ValueDropdownList<Palette> palettesDropdown {
             get {
                 return Palette.valueDropdown;
             }
