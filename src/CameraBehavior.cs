@@ -531,7 +531,7 @@ public class CameraBehavior : Singleton<CameraBehavior>
         }
     }
 
-    void PlayerBehavior_OnPlayerPositionChanged(PlayerBehavior arg1, Vector3 arg2)
+    void PlayerBehavior_OnPlayerPositionChanged(PlayerBehavior player, Vector3 position)
     {
         if(PlayerTransforms.Length > 1)
         {
