@@ -560,14 +560,14 @@ public class CameraBehavior : Singleton<CameraBehavior>
         UpdateTargetSize(levelData.overrideCameraSize ? levelData.startCameraSize : 0);
     }
 
-    public void UpdateBackgroundColorParameters(float hueMin, float hueMax, float satMin, float satMax, float velMin, float velMax)
+    public void UpdateBackgroundColorParameters(float hueMin, float hueMax, float satMin, float satMax, float intMin, float intMax)
     {
         currentBackgroundSettings.hueMin = hueMin;
         currentBackgroundSettings.hueMax = hueMax;
         currentBackgroundSettings.satMin = satMin;
         currentBackgroundSettings.satMax = satMax;
-        currentBackgroundSettings.intMin = velMin;
-        currentBackgroundSettings.intMax = velMax;
+        currentBackgroundSettings.intMin = intMin;
+        currentBackgroundSettings.intMax = intMax;
     }
 
     public void ToggleTopDownCamera()
