@@ -8,7 +8,7 @@ public class ScrollTexture : MonoBehaviour
 
     private Material m_material;
 
-    private Vector2 val;
+    private Vector2 offset;
 
     private void Start()
     {
@@ -18,33 +18,33 @@ public class ScrollTexture : MonoBehaviour
         m_material = new Material(renderer.sharedMaterial);
         renderer.material = m_material;
 
-        val = Vector2.zero;
+        offset = Vector2.zero;
     }
 
     private void Update()
     {
         // The offset is wrapped back into 0–1, which works as long as one frame's step stays below
         // 1. For example, 0.9 + 0.3 becomes 0.2.
-        val = val + (Speed * Time.deltaTime);
+        offset = offset + (Speed * Time.deltaTime);
 
-        if (val.x > 1)
+        if (offset.x > 1)
         {
-            val.x -= 1;
+            offset.x -= 1;
         }
-        if (val.y > 1)
+        if (offset.y > 1)
         {
-            val.y -= 1;
-        }
-
-        if (val.x < 0)
-        {
-            val.x += 1;
-        }
-        if (val.y < 0)
-        {
-            val.y += 1;
+            offset.y -= 1;
         }
 
-        m_material.SetTextureOffset(TextureName, val);
+        if (offset.x < 0)
+        {
+            offset.x += 1;
+        }
+        if (offset.y < 0)
+        {
+            offset.y += 1;
+        }
+
+        m_material.SetTextureOffset(TextureName, offset);
     }
 }
