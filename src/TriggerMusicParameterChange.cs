@@ -31,11 +31,11 @@ public class TriggerMusicParameterChange : MonoBehaviour, ITriggerable, ISeriali
         {
             paramName = parts[0];
 
-            int pv = 0;
-            if(!int.TryParse(parts[1], out pv))
+            int percent = 0;
+            if(!int.TryParse(parts[1], out percent))
                 Debug.LogErrorFormat("Could not parse paramValue from levelData");
             // Data stores the value times 100 as an integer: "50" gives 0.5.
-            paramValue = pv / 100f;
+            paramValue = percent / 100f;
 
             if(!bool.TryParse(parts[2], out relative))
             {
