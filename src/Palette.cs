@@ -67,9 +67,9 @@ public class Palette : ScriptableObject {
         // to 0.3.
         h += .5f;
         if (h > 1) h--; //wrap around 0-1 to ensure it's still 0-1
-        Color c2 = Color.HSVToRGB(h, s, v);
-        c2.a = c.a; // make sure opacity is same
-        return c2;
+        Color complement = Color.HSVToRGB(h, s, v);
+        complement.a = c.a; // make sure opacity is same
+        return complement;
     }
 
     [SerializeField, HeaderAttribute("Level Editor"), PropertyOrder(100)]
