@@ -281,8 +281,8 @@ public class Palette : ScriptableObject {
             // Scans the project folder on disk, so this works only where the Assets folder exists,
             // such as the editor.
             foreach(var file in Directory.GetFiles(assetpath, "*.asset")) {
-                var r = file.Replace(assetpath, "").Replace(".asset", "");
-                list.Add(r, GetPalette(r));
+                var paletteName = file.Replace(assetpath, "").Replace(".asset", "");
+                list.Add(paletteName, GetPalette(paletteName));
             }
             return list;
         }
@@ -292,8 +292,8 @@ public class Palette : ScriptableObject {
         get {
             ValueDropdownList<string> list = new ValueDropdownList<string>();
             foreach (var file in Directory.GetFiles(assetpath, "*.asset")) {
-                var r = file.Replace(assetpath, "").Replace(".asset", "");
-                list.Add(r, r);
+                var paletteName = file.Replace(assetpath, "").Replace(".asset", "");
+                list.Add(paletteName, paletteName);
             }
             return list;
         }
