@@ -67,9 +67,9 @@ public class Palette : ScriptableObject {
         // to 0.3.
         h += .5f;
         if (h > 1) h--; //wrap around 0-1 to ensure it's still 0-1
-        Color c2 = Color.HSVToRGB(h, s, v);
-        c2.a = c.a; // make sure opacity is same
-        return c2;
+        Color complement = Color.HSVToRGB(h, s, v);
+        complement.a = c.a; // make sure opacity is same
+        return complement;
     }
 
     [SerializeField, HeaderAttribute("Level Editor"), PropertyOrder(100)]
@@ -281,8 +281,8 @@ public class Palette : ScriptableObject {
             // Scans the project folder on disk, so this works only where the Assets folder exists,
             // such as the editor.
             foreach(var file in Directory.GetFiles(assetpath, "*.asset")) {
-                var r = file.Replace(assetpath, "").Replace(".asset", "");
-                list.Add(r, GetPalette(r));
+                var paletteName = file.Replace(assetpath, "").Replace(".asset", "");
+                list.Add(paletteName, GetPalette(paletteName));
             }
             return list;
         }
@@ -292,8 +292,8 @@ public class Palette : ScriptableObject {
         get {
             ValueDropdownList<string> list = new ValueDropdownList<string>();
             foreach (var file in Directory.GetFiles(assetpath, "*.asset")) {
-                var r = file.Replace(assetpath, "").Replace(".asset", "");
-                list.Add(r, r);
+                var paletteName = file.Replace(assetpath, "").Replace(".asset", "");
+                list.Add(paletteName, paletteName);
             }
             return list;
         }

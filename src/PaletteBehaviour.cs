@@ -30,7 +30,7 @@ public class PaletteBehaviour : Singleton<PaletteBehaviour> {
     /// Each palette slot takes 12 Vector4 entries, so slot k starts at k * 12; 65 slots give 780
     /// vectors.
     /// </summary>
-    private Vector4[] m_storage = new Vector4[MAX_PALETTES * 12];
+    private Vector4[] m_storage = new Vector4[MAX_PALETTES * Palette.SIZE];
 
     //Level stuff
     private LevelData currentLevelData;
@@ -44,7 +44,7 @@ public class PaletteBehaviour : Singleton<PaletteBehaviour> {
         public Palette palette;
         public float offset;
 
-        static ValueDropdownList<Palette> PalettesDropdown {
+        static ValueDropdownList<Palette> palettesDropdown {
             get {
                 return Palette.valueDropdown;
             }
@@ -112,8 +112,7 @@ public class PaletteBehaviour : Singleton<PaletteBehaviour> {
                 return null;
             }
             else {
-                Palette p = Palette.GetPalette(paletteName);
-                return p;
+                return Palette.GetPalette(paletteName);
             }
         }
     }
@@ -151,8 +150,7 @@ public class PaletteBehaviour : Singleton<PaletteBehaviour> {
             else {
                 // Same name selection as A11yOverridePalette, resolved to its "_inverted"
                 // counterpart; null when no such palette exists.
-                Palette p = Palette.GetPalette(paletteName + "_inverted");
-                return p;
+                return Palette.GetPalette(paletteName + "_inverted");
             }
         }
     }
@@ -261,12 +259,12 @@ public class PaletteBehaviour : Singleton<PaletteBehaviour> {
         }
     }
 
-    private void PortalSplitLevelObject_OnPortalSplitTriggered(PortalSplitLevelObject obj) {
-        LastPortalPaletteName = obj.InvertedPaletteName;
+    private void PortalSplitLevelObject_OnPortalSplitTriggered(PortalSplitLevelObject portal) {
+        LastPortalPaletteName = portal.InvertedPaletteName;
     }
 
-    private void RuntimeLevelEditor_OnLevelDataCreatedChanged(LevelData obj) {
-        currentLevelData = obj;
+    private void RuntimeLevelEditor_OnLevelDataCreatedChanged(LevelData levelData) {
+        currentLevelData = levelData;
         ReloadLevelBasePalette();
     }
 
@@ -482,22 +480,22 @@ public class PaletteBehaviour : Singleton<PaletteBehaviour> {
             Shader.SetGlobalInt("linedef_num_offsets", 0);
             Shader.SetGlobalInt("shapedef_num_shapes", splitShapes.Count);
 
-            Vector4[] shapes2 = new Vector4[MAX_SHAPE_PALETTES];
+            Vector4[] overrideShapes = new Vector4[MAX_SHAPE_PALETTES];
             for (int i = 0; i < MAX_SHAPE_PALETTES; i++) {
                 if (i < splitShapes.Count) {
                     inverted.UpdatePalette(m_storage, INDEX_SHAPES + i);
-                    shapes2[i] = splitShapes[i].Pack();
+                    overrideShapes[i] = splitShapes[i].Pack();
                     // Shape centres are sent relative to the worldspace offset, matching the
                     // shader's shifted coordinates.
-                    shapes2[i] -= new Vector4(WorldspaceOffset.x, WorldspaceOffset.y, WorldspaceOffset.z);
+                    overrideShapes[i] -= new Vector4(WorldspaceOffset.x, WorldspaceOffset.y, WorldspaceOffset.z);
                 }
                 else {
 
                     // A negative radius marks an unused shape slot.
-                    shapes2[i].w = -1;
+                    overrideShapes[i].w = -1;
                 }
             }
-            Shader.SetGlobalVectorArray("shapedef_shapes", shapes2);
+            Shader.SetGlobalVectorArray("shapedef_shapes", overrideShapes);
             Shader.SetGlobalVectorArray("palettes", m_storage);
 
             return;
