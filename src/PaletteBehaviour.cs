@@ -389,7 +389,7 @@ public class PaletteBehaviour : Singleton<PaletteBehaviour> {
         // Shader arrays are created once at full size here; Unity fixes a global array's length on
         // its first set, so later sets must not exceed it.
         Shader.SetGlobalFloatArray("splitLines", new float[MAX_LINE_PALETTES]);
-        Shader.SetGlobalVectorArray("splitShapes", new Vector4[MAX_LINE_PALETTES]);
+        Shader.SetGlobalVectorArray("splitShapes", new Vector4[MAX_SHAPE_PALETTES]);
         Shader.SetGlobalVectorArray("palettes", m_storage);
 
         currentLevelData = LevelDataHandler.GetLevelDataOfCurrentScene();
