@@ -36,9 +36,7 @@ public class SpecialButton: MonoBehaviour, ISubmitHandler
                 break;
             case CommunityLevelsMenu.CommunityView.ExploreLists:
                 menu.CurrentView = View;
-                var lists = api.GetRecentPlaylists();
-
-                menu.CurrentMenu.GetComponent<PlaylistsViewerMenu>().LoadLists(lists);
+                menu.CurrentMenu.GetComponent<PlaylistsViewerMenu>().LoadLists(api.GetRecentPlaylists());
                 break;
             default:
                 // Only the four views above have a list source; any other view set on a button
