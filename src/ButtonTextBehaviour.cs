@@ -19,7 +19,7 @@ public class ButtonTextBehaviour : MonoBehaviour, ISelectHandler, IDeselectHandl
     /// <summary>
     /// This is a period in seconds: 0.2 gives a new colour about five times a second.
     /// </summary>
-    [Range(0, 1)] private float colorChangeFrequency = 0.2f;
+    [Range(0, 1)] private float colorChangePeriod = 0.2f;
     private Color initialColor;
     private float timer;
     private Button button;
@@ -55,11 +55,11 @@ public class ButtonTextBehaviour : MonoBehaviour, ISelectHandler, IDeselectHandl
         {
             // Unscaled time keeps the flashing going while Time.timeScale is 0.
             timer += Time.unscaledDeltaTime;
-            if (timer > colorChangeFrequency)
+            if (timer > colorChangePeriod)
             {
                 // Subtracting keeps the leftover time, so the rate does not drift with frame
                 // length.
-                timer -= colorChangeFrequency;
+                timer -= colorChangePeriod;
                 SetRandomColor();
             }
         }
