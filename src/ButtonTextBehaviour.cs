@@ -44,7 +44,7 @@ public class ButtonTextBehaviour : MonoBehaviour, ISelectHandler, IDeselectHandl
     }
     private void OnDisable()
     {
-        AudioManager.OnSubBeat.RemoveListener(AudioManager_OnBeat);
+        AudioManager.OnSubBeat.RemoveListener(AudioManager_OnSubBeat);
         ResetColor();
         isSelected = false;
     }
@@ -78,7 +78,7 @@ public class ButtonTextBehaviour : MonoBehaviour, ISelectHandler, IDeselectHandl
         text.color = UnityEngine.Random.ColorHSV(hueMin, hueMax, satMin, satMax, intMin, intMax);
     }
 
-    private void AudioManager_OnBeat(AudioManager.TimelineInfo timelineInfo)
+    private void AudioManager_OnSubBeat(AudioManager.TimelineInfo timelineInfo)
     {
         if (isSelected)
             SetRandomColor();
