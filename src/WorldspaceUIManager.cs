@@ -69,10 +69,9 @@ public class WorldspaceUIManager : Singleton<WorldspaceUIManager>
         {
             if (listOfUIElements[i] is T)
             {
-                WorldspaceUI elementInstance = listOfUIElements[i];
                 // Closing goes through the manager directly, with no fade, so the cap is enforced
                 // at once.
-                CloseInstance(elementInstance);
+                CloseInstance(listOfUIElements[i]);
                 return;
             }
         }
