@@ -405,11 +405,11 @@ public class LevelData : GenericJsonClass<LevelData, UnityFileStorage>, ISeriali
 		SetMusicMusicParameter("progression", value);
 	}
 
-    public LevelState GetState(int index)
+    public LevelState GetState(int stateId)
     {
         foreach(LevelState state in levelStates)
         {
-            if(state.id == index)
+            if(state.id == stateId)
             {
                 return state;
             }
