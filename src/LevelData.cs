@@ -642,14 +642,14 @@ public class LevelData : GenericJsonClass<LevelData, UnityFileStorage>, ISeriali
 			}
 			if (numberTriggers == 0)
 			{
-				int id = levelBlocks.GetBlockId(layerObject.gameObject);
+				int typeId = levelBlocks.GetBlockId(layerObject.gameObject);
 				ISerializableLevelObject levelObject = layerObject.gameObject.GetComponent<ISerializableLevelObject>();
 				string data = "";
 				if (levelObject != null)
 				{
 					data = levelObject.GetData();
 				}
-				skyObjects.Add(new SerializedLevelObject(id, -1, 0, layerObject.position, data));
+				skyObjects.Add(new SerializedLevelObject(typeId, -1, 0, layerObject.position, data));
 			}
 		}
 		SimplifyGround(skyObjects, optimizationMode);
