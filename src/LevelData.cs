@@ -575,8 +575,7 @@ public class LevelData : GenericJsonClass<LevelData, UnityFileStorage>, ISeriali
 					// trigger entries, not also as a block.
 					if (numberTriggers == 0)
 					{
-                        SerializedLevelObject levelBlockData = new SerializedLevelObject(levelBlocks.GetBlockId(levelBlock.gameObject), owningTimeline, j, levelBlock.position, data);
-                        currentFrameObjects.Add(levelBlockData);
+                        currentFrameObjects.Add(new SerializedLevelObject(levelBlocks.GetBlockId(levelBlock.gameObject), owningTimeline, j, levelBlock.position, data));
                     }
                 }
 				//find all ground blocks on the same height, same x and same y
