@@ -230,13 +230,13 @@ public class LevelData : GenericJsonClass<LevelData, UnityFileStorage>, ISeriali
 		lastModifiedBy = author;
 		version = 0;
 		type = LevelType.UserGenerated;
-		if (DateTime.TryParse(level.created_at, out DateTime t))
+		if (DateTime.TryParse(level.created_at, out DateTime creationDate))
 		{
-			CreationDate = t;
+			CreationDate = creationDate;
 		}
-		if (DateTime.TryParse(level.created_at, out DateTime t2))
+		if (DateTime.TryParse(level.created_at, out DateTime lastModifiedDate))
 		{
-			LastModified = t2;
+			LastModified = lastModifiedDate;
 		}
 		status = level.level.status;
 		initialMusicParameters.Add(new SerializedParameter("level_index", level.level.musicLevelIndex));
