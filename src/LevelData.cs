@@ -230,13 +230,13 @@ public class LevelData : GenericJsonClass<LevelData, UnityFileStorage>, ISeriali
 		lastModifiedBy = author;
 		version = 0;
 		type = LevelType.UserGenerated;
-		if (DateTime.TryParse(level.created_at, out DateTime t))
+		if (DateTime.TryParse(level.created_at, out DateTime creationDate))
 		{
-			CreationDate = t;
+			CreationDate = creationDate;
 		}
-		if (DateTime.TryParse(level.created_at, out DateTime t2))
+		if (DateTime.TryParse(level.created_at, out DateTime lastModifiedDate))
 		{
-			LastModified = t2;
+			LastModified = lastModifiedDate;
 		}
 		status = level.level.status;
 		initialMusicParameters.Add(new SerializedParameter("level_index", level.level.musicLevelIndex));
@@ -405,11 +405,11 @@ public class LevelData : GenericJsonClass<LevelData, UnityFileStorage>, ISeriali
 		SetMusicMusicParameter("progression", value);
 	}
 
-    public LevelState GetState(int index)
+    public LevelState GetState(int stateId)
     {
         foreach(LevelState state in levelStates)
         {
-            if(state.id == index)
+            if(state.id == stateId)
             {
                 return state;
             }
@@ -575,8 +575,7 @@ public class LevelData : GenericJsonClass<LevelData, UnityFileStorage>, ISeriali
 					// trigger entries, not also as a block.
 					if (numberTriggers == 0)
 					{
-                        SerializedLevelObject levelBlockData = new SerializedLevelObject(levelBlocks.GetBlockId(levelBlock.gameObject), owningTimeline, j, levelBlock.position, data);
-                        currentFrameObjects.Add(levelBlockData);
+                        currentFrameObjects.Add(new SerializedLevelObject(levelBlocks.GetBlockId(levelBlock.gameObject), owningTimeline, j, levelBlock.position, data));
                     }
                 }
 				//find all ground blocks on the same height, same x and same y
@@ -642,14 +641,14 @@ public class LevelData : GenericJsonClass<LevelData, UnityFileStorage>, ISeriali
 			}
 			if (numberTriggers == 0)
 			{
-				int id = levelBlocks.GetBlockId(layerObject.gameObject);
+				int typeId = levelBlocks.GetBlockId(layerObject.gameObject);
 				ISerializableLevelObject levelObject = layerObject.gameObject.GetComponent<ISerializableLevelObject>();
 				string data = "";
 				if (levelObject != null)
 				{
 					data = levelObject.GetData();
 				}
-				skyObjects.Add(new SerializedLevelObject(id, -1, 0, layerObject.position, data));
+				skyObjects.Add(new SerializedLevelObject(typeId, -1, 0, layerObject.position, data));
 			}
 		}
 		SimplifyGround(skyObjects, optimizationMode);
