@@ -50,26 +50,26 @@ public class TwitchLevelEditor : MonoBehaviour
                 if (commands.Length < LEVEL_EDITOR_OBJECTS_REQUIRED_PLACE_MIN)
                 { return; }
 
-                if (!int.TryParse(commands[0], out int chainID)) { return; }
-                if (!int.TryParse(commands[1], out var spawnDistance)) { return; }
-                if (!int.TryParse(commands[2], out var spawnSide)) { return; }
-                if (!int.TryParse(commands[3], out var sideCount)) { return; }
+                if (!int.TryParse(commands[0], out int typeId)) { return; }
+                if (!int.TryParse(commands[1], out var x)) { return; }
+                if (!int.TryParse(commands[2], out var y)) { return; }
+                if (!int.TryParse(commands[3], out var z)) { return; }
 
                 #endregion
 
-                // Only exactly six tokens use the pivot form. Any other count from four up places
-                // with the first four tokens only.
+                // Only exactly six tokens add a timeline and a frame. Any other count from four up
+                // places with the first four tokens only.
                 if(commands.Length == LEVEL_EDITOR_OBJECTS_REQUIRED_PLACE_MAX)
                 {
-                    if (!int.TryParse(commands[4], out var solveForPosition)) { return; }
-                    if (!int.TryParse(commands[5], out var pivotOffset)) { return; }
-                    // Example: a pivot value of 0 typed in chat is passed as -1, and 3 is passed
+                    if (!int.TryParse(commands[4], out var timeline)) { return; }
+                    if (!int.TryParse(commands[5], out var frame)) { return; }
+                    // Example: a frame of 0 typed in chat is passed as -1, and 3 is passed
                     // as 2.
-                    levelObjectHandler.PlaceObject(chainID, new Vector3(spawnDistance, spawnSide, sideCount), solveForPosition, pivotOffset - 1); //subtract 1 for negative numbers and account for 0
+                    levelObjectHandler.PlaceObject(typeId, new Vector3(x, y, z), timeline, frame - 1); //subtract 1 for negative numbers and account for 0
                 }
                 else
                 {
-                    levelObjectHandler.PlaceObject(chainID, new Vector3(spawnDistance, spawnSide, sideCount));
+                    levelObjectHandler.PlaceObject(typeId, new Vector3(x, y, z));
                 }
                 break;
             case TwitchClient.TwitchCommand.RemoveObject:
@@ -80,26 +80,26 @@ public class TwitchLevelEditor : MonoBehaviour
 
                 #region Param Checks
 
-                // Same layout as placing, but without the chain id: three base tokens, or five for
-                // the pivot form.
+                // Same layout as placing, but without the type id: three base tokens, or five for
+                // the timeline-and-frame form.
                 if (removeCommands.Length < LEVEL_EDITOR_OBJECTS_REQUIRED_REMOVE_MIN) { return; }
 
-                if (!int.TryParse(removeCommands[0], out var removeDistance)) { return; }
-                if (!int.TryParse(removeCommands[1], out var removeSide)) { return; }
-                if (!int.TryParse(removeCommands[2], out var removeCount)) { return; }
+                if (!int.TryParse(removeCommands[0], out var removeX)) { return; }
+                if (!int.TryParse(removeCommands[1], out var removeY)) { return; }
+                if (!int.TryParse(removeCommands[2], out var removeZ)) { return; }
 
                 #endregion
 
                 if(removeCommands.Length == LEVEL_EDITOR_OBJECTS_REQUIRED_REMOVE_MAX)
                 {
-                    if (!int.TryParse(removeCommands[3], out var solveForPosition)) { return; }
-                    if (!int.TryParse(removeCommands[4], out var pivotOffset)) { return; }
+                    if (!int.TryParse(removeCommands[3], out var timeline)) { return; }
+                    if (!int.TryParse(removeCommands[4], out var frame)) { return; }
 
-                    levelObjectHandler.RemoveObject(new Vector3(removeDistance, removeSide, removeCount), solveForPosition, pivotOffset - 1); //subtract 1 for negative numbers and account for 0
+                    levelObjectHandler.RemoveObject(new Vector3(removeX, removeY, removeZ), timeline, frame - 1); //subtract 1 for negative numbers and account for 0
                 }
                 else
                 {
-                    levelObjectHandler.RemoveObject(new Vector3(removeDistance, removeSide, removeCount));
+                    levelObjectHandler.RemoveObject(new Vector3(removeX, removeY, removeZ));
                 }
                 break;
         }
