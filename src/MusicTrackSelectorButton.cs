@@ -33,7 +33,7 @@ public class MusicTrackSelectorButton : GenericButton, IMoveHandler, ISelectHand
             // bound.
             if (currentMusicProgressionIndex != value)
             {
-                currentMusicProgressionIndex = ExtensionMethods.Wrap(value, this.MaxMusicProgressionIndex);
+                currentMusicProgressionIndex = ExtensionMethods.Wrap(value, this.MusicProgressionCount);
                 UpdateUI();
             }
         }
@@ -41,7 +41,7 @@ public class MusicTrackSelectorButton : GenericButton, IMoveHandler, ISelectHand
     /// <summary>
     /// Falls back to 1 when no entry is set.
     /// </summary>
-    public int MaxMusicProgressionIndex => musicDataEntry == null ? 1 : musicDataEntry.progressionParameters.Length;
+    public int MusicProgressionCount => musicDataEntry == null ? 1 : musicDataEntry.progressionParameters.Length;
 
     public bool IsSelected => isSelected;
 
