@@ -341,9 +341,7 @@ public class Palette : ScriptableObject {
             return;
         }
 
-        BackgroundSettings.BackgroundStyle style = background.bgStyle;
-
-        switch (style) {
+        switch (background.bgStyle) {
             case BackgroundSettings.BackgroundStyle.randomColor:
                 color = UnityEngine.Random.ColorHSV(background.hueMin, background.hueMax, background.satMin, background.satMax, background.intMin, background.intMax);
 
