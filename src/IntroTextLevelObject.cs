@@ -41,7 +41,7 @@ public class IntroTextLevelObject : MonoBehaviour, ISerializableLevelObject
 		// Format is "loop;id1;id2" or "noloop;..."; the first field is the loop flag and the rest
 		// are ids in order.
 		string[] idsAndLoop = data.Split(';');
-		loop = idsAndLoop[0] == "loop" ? true : false;
+		loop = idsAndLoop[0] == "loop";
 		localizationIds = new string[idsAndLoop.Length - 1];
 		for (int i = 1; i < idsAndLoop.Length; i++)
 		{
