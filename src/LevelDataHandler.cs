@@ -111,8 +111,7 @@ public static class LevelDataHandler {
     }
 
     public static LevelData GetLevelDataOfCurrentScene() {
-        var scene = SceneManager.GetActiveScene();
-        return GetLevelData(scene);
+        return GetLevelData(SceneManager.GetActiveScene());
     }
 
     /// <summary>
