@@ -45,7 +45,7 @@ public class LevelStatsLabel : WorldspaceUI<LevelStatsLabel>
         // Seconds are cut to whole seconds and shown as m:ss. For example, 125.7 s becomes "2:05".
         // A level not beaten yet still holds infinity and shows "???".
         label.completionTimeValue.text = float.IsInfinity(levelSaveData.completionTime) ? "???" : string.Format("{0}:{1:00}", (int)levelSaveData.completionTime / 60, (int)levelSaveData.completionTime % 60);
-        label.bestTimeValue.text = float.IsInfinity(levelSaveData.completionTime) ? "???" : string.Format("{0}:{1:00}", (int)levelSaveData.completionTime / 60, (int)levelSaveData.completionTime % 60);
+        label.bestTimeValue.text = label.completionTimeValue.text;
 
         // Average precision is stored as a fraction 0–1 and truncated to a whole percentage. For
         // example, 0.876 becomes "87%".
